@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Collections;
+using UnityEngine;
+using ZalvaNo;
+using InterMsg;
+public class ExpController : MonoBehaviour
+{
+    public Transform leftAnchor;
+    public Transform rightAnchor;
+    public Transform expTransform;
+    public UILabel tip;
+    private bool isGrowing = false;
+    private int nowExp = 0;
+    private int targetInt = 0;
+
+
+    // Use this for initialization
+    void Awake()
+    {
+        MsgDispatch.AddListener((uint)32794, this.AdjustScreen);
+        MsgDispatch.AddListener((uint)16147, this.UpdateExperience);
+    }
+
+    void OnDestroy()
+    {
+        MsgDispatch.RemoveListener((uint)32794, this.AdjustScreen);
+        MsgDispatch.RemoveListener((uint)16147, this.UpdateExperience);
+    }
+
+    private void AdjustScreen(object param)
+    {
+        float anchor_width = rightAnchor.localPosition.x - leftAnchor.localPosition.x;
+        // The bar is scaled against a 1280-wide reference. For example, an anchor span of 640
+        // gives an x scale of 0.5.
+        float xOffset = (anchor_width / ((float)1280));
+
+        base.transform.localScale = new Vector3(xOffset, 1, 1);
+    }
+
+    private void UpdateExperience(object param = null)
+    {
+        // A zero threshold would divide by zero, so the update is skipped.
+        if (Global.mInterClient.mMainCharacter.mExperienceNext == 0) return;
+        float expValue = (float)Global.mInterClient.mMainCharacter.mExperience / (float)Global.mInterClient.mMainCharacter.mExperienceNext;
+        if (expValue > 1) expValue = 1;
+        AutoGoTarget(expValue);
+    }
+
+    private void AutoGoTarget(float target)
+    {
+        // The fraction is truncated to a whole percent, for example 0.457 becomes 45.
+        targetInt = (int)(target * 100);
+        if (targetInt == nowExp)
+        {
+            ChangeExpPer(targetInt);
+            return;
+        }
+
+        // While an animation is running, only targetInt changes, and the running loop picks up the
+        // new value.
+        if (isGrowing)
+        {
+            return;
+        }
+
+        isGrowing = true;
+
+        // If the object is inactive, isGrowing stays true with no coroutine running. Later calls
+        // then stop at the check above until the value matches.
+        if (base.gameObject.activeInHierarchy)
+        {
+            StartCoroutine(AddExp());
+        }
+    }
+
+
+    IEnumerator AddExp()
+    {
+
+        // The bar counts up one percent per frame. A target below the current value wraps past 100
+        // back to 0 and keeps climbing from there.
+        while (nowExp != targetInt)
+        {
+            nowExp = nowExp + 1;
+            ChangeExpPer(nowExp);
+            if (nowExp > 100)
+            {
+                nowExp = 0;
+                ChangeExpPer(0);
+            }
+            yield return 1;
+        }
+
+        isGrowing = false;
+    }
+
+    private void ChangeExpPer(int nowExp)
+    {
+        TransformUtil.SetScaleX(expTransform, (float)nowExp / (float)100);
+        tip.text = nowExp.ToString() + "%";
+    }
+
+}

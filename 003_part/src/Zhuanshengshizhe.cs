@@ -1,0 +1,331 @@
+using ZalvaNo;
+using InterMsg;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Dialog variant of the rebirth costs with a help text and item icons loaded by id.
+/// </summary>
+public class Zhuanshengshizhe : MonoBehaviour
+{
+	public UILabel GoldLabel;
+
+	public UILabel ZhuanshengdanLabel;
+
+	public UILabel ShenmiaowanLabel;
+
+	public UILabel HelpLabel;
+
+	public GameObject helpPenal;
+
+	public GameObject content;
+
+	public UILabel completed;
+
+	public XmlDataParse _xmlDataParse;
+
+	public string message;
+
+	public string needLevel;
+
+	public string needMoney;
+
+	public string haveSMW;
+
+	public string needSMW;
+
+	public string haveZSD;
+
+	public string needZSD;
+
+	public UnityEngine.Shader IconShader;
+
+	public string helpcontent = string.Empty;
+
+	public UIScrollBar Scroll;
+
+	private string ImageFormat = ".png";
+
+	private Dictionary<int, UITexture> mItemTextures = new Dictionary<int, UITexture>();
+
+	private List<int> mWaitDefList = new List<int>();
+
+	public List<UITexture> mTextures = new List<UITexture>();
+
+	public bool LockingSize = true;
+
+	private void Update()
+	{
+		if (this.LockingSize)
+		{
+			this.Scroll.barSize = 0.19f;
+		}
+		// barSize is pinned every frame while LockingSize is set, so content changes do not resize
+		// the bar.
+		this.Scroll.Karl_IsChange = true;
+	}
+
+	public void setMessage(XmlDataParse _XmlDataParse)
+	{
+		// Parsing only runs once message already holds a value.
+		if (this.message != null)
+		{
+			this._xmlDataParse = _XmlDataParse;
+			this.message = this._xmlDataParse.mDialogHtml;
+			int num = this.message.IndexOf("<value>");
+			int num2 = this.message.IndexOf("</value>");
+			string text = string.Empty;
+			if (num != -1 && num2 != -1)
+			{
+				text = this.message.Substring(num + 7, num2 - num - 7);
+				string[] array = text.Split(new char[]
+				{
+					','
+				});
+				this.needLevel = array[0];
+				this.needMoney = array[1];
+				this.haveSMW = array[2];
+				this.needSMW = array[3];
+				this.haveZSD = array[4];
+				this.needZSD = array[5];
+				this.initData();
+				num = this.message.IndexOf("<item>");
+				num2 = this.message.IndexOf("</item>");
+				text = this.message.Substring(num + 6, num2 - num - 6);
+				array = text.Split(new char[]
+				{
+					','
+				});
+				int num3 = 0;
+				for (int i = 0; i < array.Length; i++)
+				{
+					string[] array2 = array[i].Split(new char[]
+					{
+						'_'
+					});
+					int.TryParse(array2[1], out num3);
+					// Dictionary.Add throws if the same item id appears twice in <item>; textures
+					// are matched to entries by position.
+					this.mItemTextures.Add(num3, this.mTextures[i]);
+					lock (Global.mInterClient.mItemDesp2)
+					{
+						if (Global.mInterClient.mItemDesp2.ContainsKey(num3))
+						{
+							text = ToolsID2String.tran(Global.mInterClient.mItemDesp2[num3].mIconID);
+							text = "data/i/" + text + this.ImageFormat;
+							this.SetItemTexture(text);
+						}
+						else
+						{
+							Global.mInterClient.GetItemDesp(num3, string.Empty);
+							this.mWaitDefList.Add(num3);
+						}
+					}
+				}
+				if (this.mWaitDefList.Count > 0)
+				{
+					base.StartCoroutine(this.WaitItemDef());
+				}
+				num = this.message.IndexOf("<loccal save>");
+				num2 = this.message.IndexOf("</loccal save>");
+				// 13 is the length of "<loccal save>"; the help text inside has <br> turned into
+				// newlines.
+				this.helpcontent = this.message.Substring(num + 13, num2 - num - 13);
+				this.helpcontent = this.TipStringHander(this.helpcontent);
+			}
+			else
+			{
+				this.completed.text = this.message;
+				this.completed.gameObject.SetActive(true);
+				this.content.SetActive(false);
+			}
+		}
+	}
+
+	private string TipStringHander(string desp)
+	{
+		if (!string.IsNullOrEmpty(desp))
+		{
+			desp = desp.Replace("<br>", "\n");
+		}
+		return desp;
+	}
+
+	private IEnumerator WaitItemDef()
+	{
+		string url = string.Empty;
+		while (this.mWaitDefList.Count > 0)
+		{
+			for (int i = this.mWaitDefList.Count - 1; i >= 0; i--)
+			{
+				lock (Global.mInterClient.mItemDesp2)
+				{
+					if (Global.mInterClient.mItemDesp2.ContainsKey(this.mWaitDefList[i]))
+					{
+						url = ToolsID2String.tran(Global.mInterClient.mItemDesp2[this.mWaitDefList[i]].mIconID);
+						url = "data/i/" + url + this.ImageFormat;
+						this.SetItemTexture(url);
+						this.mWaitDefList.RemoveAt(i);
+					}
+					else
+					{
+						Global.mInterClient.GetItemDesp(this.mWaitDefList[i], string.Empty);
+					}
+				}
+			}
+			yield return new WaitForSeconds(0.5f);
+		}
+		yield break;
+	}
+
+	/// <summary>
+	/// Loads the icon into every texture whose item resolves to this path, so items sharing an icon
+	/// all get it.
+	/// </summary>
+	private void SetItemTexture(string url)
+	{
+		foreach (int current in this.mItemTextures.Keys)
+		{
+			lock (Global.mInterClient.mItemDesp2)
+			{
+				if (Global.mInterClient.mItemDesp2.ContainsKey(current))
+				{
+					string text = ToolsID2String.tran(Global.mInterClient.mItemDesp2[current].mIconID);
+					text = "data/i/" + text + this.ImageFormat;
+					if (text == url)
+					{
+						UITexture uITexture = this.mItemTextures[current];
+						Global.netload.LoadData(text, new LoadCallback(this.LoadDone_SetIcon), uITexture, false);
+					}
+				}
+			}
+		}
+	}
+
+	private void initData()
+	{
+		this.InitGold();
+		this.InitShenmiaowan();
+		this.InitZhuanshengdan();
+	}
+
+	public void close()
+	{
+	}
+
+	public void Help()
+	{
+		this.helpPenal.SetActive(!this.helpPenal.activeSelf);
+		this.HelpLabel.text = this.helpcontent;
+	}
+
+	public void CancleHelp()
+	{
+		this.helpPenal.SetActive(false);
+	}
+
+	public void setHelpContent(string zhuanshenshuoming)
+	{
+		this.helpcontent = "\n" + zhuanshenshuoming;
+	}
+
+	public void Reborn()
+	{
+		// With help open, the first press closes it instead of sending the request.
+		if (this.HelpLabel.gameObject.activeInHierarchy)
+		{
+			this.CancleHelp();
+			return;
+		}
+
+		if (DisplayMap.IsTooFar((uint)this._xmlDataParse.mCurNpcID))
+		{
+			Global.Alert("距离太远了！");
+			this.close();
+			return;
+		}
+		if (!this.HelpLabel.gameObject.activeInHierarchy)
+		{
+			Global.mInterClient.NpcTalk(this._xmlDataParse.mCurNpcID, "reborn");
+		}
+	}
+
+	/// <summary>
+	/// Formats gold in Chinese units: E is 100,000,000 and W is 10,000. For 250,000,000: 2 E and
+	/// 5000 W gives "2E5000W". Amounts below 10,000 show as "0W".
+	/// </summary>
+	private void InitGold()
+	{
+		int num;
+		int.TryParse(this.needMoney, out num);
+		int num2 = num / 100000000;
+		int num3 = num % 100000000 / 10000;
+		string text;
+		if (num2 > 0 && num3 > 0)
+		{
+			text = num2 + "E" + num3 + "W";
+		}
+		else if (num2 > 0)
+		{
+			text = num2 + "E";
+		}
+		else
+		{
+			text = num3 + "W";
+		}
+		this.GoldLabel.text = "[ffff00]" + text + "[-]";
+	}
+
+	private void InitShenmiaowan()
+	{
+		int num;
+		int.TryParse(this.haveSMW, out num);
+		int num2;
+		int.TryParse(this.needSMW, out num2);
+		// Green when the held count covers the need, red otherwise; the "/ need" part stays green.
+		string str = (num >= num2) ? "[00ff00]" : "[ff0000]";
+		this.ShenmiaowanLabel.text = str + num + "[-][00ff00] / " + num2 + "[-]";
+	}
+
+	private void InitZhuanshengdan()
+	{
+		int num;
+		int.TryParse(this.haveZSD, out num);
+		int num2;
+		int.TryParse(this.needZSD, out num2);
+		string str = (num >= num2) ? "[00ff00]" : "[ff0000]";
+		this.ZhuanshengdanLabel.text = str + num + "[-][00ff00] / " + num2 + "[-]";
+	}
+
+	public void shenmiaowanInfo()
+	{
+		ItemTipPanel.Instance.Init(null, 0, "神妙丸", true, true, -1);
+	}
+
+	public void zhuanshengdanInfo()
+	{
+		ItemTipPanel.Instance.Init(null, 0, "转生丹", true, true, -1);
+	}
+
+	private void LoadDone_SetIcon(object retValue, object param)
+	{
+		byte[] array = (byte[])retValue;
+		UITexture uITexture = (UITexture)param;
+		// A failed download or undecodable image leaves the texture unchanged.
+		if (array == null)
+		{
+			return;
+		}
+		Texture2D texture2D = Global.byte2texture(array);
+		if (texture2D == null)
+		{
+			return;
+		}
+		// Each icon gets its own material so the textures do not overwrite one another.
+		Material material = new Material(this.IconShader);
+		material.mainTexture = texture2D;
+		uITexture.material = material;
+	}
+}
