@@ -1,0 +1,2 @@
+// Stands in for NGUI's NGUITools (filled in as files call it).
+public static class NGUITools { }
