@@ -1,2 +1,19 @@
-// Stands in for NGUI's NGUITools (filled in as files call it).
-public static class NGUITools { }
+// Stands in for NGUI's NGUITools: the helper that instantiates a prefab under a parent.
+using UnityEngine;
+
+public static class NGUITools
+{
+    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    {
+        GameObject go = Object.Instantiate(prefab);
+        if (parent != null)
+        {
+            Transform t = go.transform;
+            t.parent = parent.transform;
+            t.localPosition = Vector3.zero;
+            t.localRotation = Quaternion.identity;
+            t.localScale = Vector3.one;
+        }
+        return go;
+    }
+}

@@ -1,0 +1,18 @@
+// Stands in for 2D Toolkit's sprite classes: a sprite keeps the collection and sprite name it is set to.
+using UnityEngine;
+
+public class tk2dSpriteCollectionData : MonoBehaviour { }
+
+public class tk2dBaseSprite : MonoBehaviour
+{
+    public tk2dSpriteCollectionData collection;
+    public string spriteName;
+
+    public void SetSprite(tk2dSpriteCollectionData newCollection, string name)
+    {
+        collection = newCollection;
+        spriteName = name;
+    }
+}
+
+public class tk2dSprite : tk2dBaseSprite { }
