@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// The tutorial hint: a frame sprite with a text pointing at one widget, whose click is the named
+/// method on the target. One hint shows at a time.
+/// </summary>
+public class GuideTip
+{
+    private static GuideTip mInstance;
+    public static GuideTip Instance
+    {
+        get
+        {
+            if (mInstance == null)
+            {
+                mInstance = new GuideTip();
+            }
+            return mInstance;
+        }
+    }
+
+    public Transform mPointAt;
+    public string mSprite;
+    public string mText;
+    public GameObject mTarget;
+    public string mMethod;
+    public GameObject mArg;
+
+    public void ShowGuide(Transform pointAt, string sprite, int width, int height, int dir, GameObject target, string method, GameObject arg, string text, int depth, int textDir, bool shield)
+    {
+        mPointAt = pointAt;
+        mSprite = sprite;
+        mText = text;
+        mTarget = target;
+        mMethod = method;
+        mArg = arg;
+        Debug.Log("guide: " + text + " at " + pointAt.name);
+    }
+
+    public void CloseGuide(bool done)
+    {
+        mPointAt = null;
+        mTarget = null;
+        mArg = null;
+        mText = null;
+    }
+}
