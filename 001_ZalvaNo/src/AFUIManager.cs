@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LitJson;
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Singleton that owns panel settings and tracks which panels are open, hidden or still loading.
