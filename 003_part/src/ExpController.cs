@@ -17,14 +17,14 @@ public class ExpController : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        MsgDispatch.AddListener((uint)32794, this.AdjustScreen);
-        MsgDispatch.AddListener((uint)16147, this.UpdateExperience);
+        MsgDispatch.AddListener(32794, this.AdjustScreen);
+        MsgDispatch.AddListener(16147, this.UpdateExperience);
     }
 
     void OnDestroy()
     {
-        MsgDispatch.RemoveListener((uint)32794, this.AdjustScreen);
-        MsgDispatch.RemoveListener((uint)16147, this.UpdateExperience);
+        MsgDispatch.RemoveListener(32794, this.AdjustScreen);
+        MsgDispatch.RemoveListener(16147, this.UpdateExperience);
     }
 
     private void AdjustScreen(object param)

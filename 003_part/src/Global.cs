@@ -526,6 +526,17 @@ public class Global
         }
         return mString;
     }
+
+    public static string GetRoleJobName(int job)
+    {
+        switch (job)
+        {
+            case Job.ZHANSHI_INDEX: return "战士";
+            case Job.FASHI_INDEX: return "法师";
+            case Job.DAOSHI_INDEX: return "道士";
+        }
+        return string.Empty;
+    }
 }
 class Job
 {

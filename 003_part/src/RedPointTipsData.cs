@@ -84,7 +84,7 @@ public class RedPointTipsData
             redPointOpenDic.Add(id, 2);
         }
         redPointCharacter = true;
-        MsgDispatch.SendMsg(LocalMsgType.UPDATE_RED_POINT_TIP);
+        MsgDispatch.SendMsg(LocalMsgType.UPDATE_RED_POINT_TIP, null);
     }
     /// <summary>
     /// Only resets ids already known; an unknown id is not added. The update message is sent in
@@ -96,7 +96,7 @@ public class RedPointTipsData
         {
             redPointOpenDic[id] = 0;
         }
-        MsgDispatch.SendMsg(LocalMsgType.UPDATE_RED_POINT_TIP);
+        MsgDispatch.SendMsg(LocalMsgType.UPDATE_RED_POINT_TIP, null);
     }
     /// <summary>
     /// Only a module name (id % 100 == 0) lowers its children from 2 to 1. A child name clears only
@@ -128,7 +128,7 @@ public class RedPointTipsData
                 if (level == 2)
                 {
                     redPointOpenDic[i] = 1;
-                    MsgDispatch.SendMsg(LocalMsgType.UPDATE_RED_POINT_TIP);
+                    MsgDispatch.SendMsg(LocalMsgType.UPDATE_RED_POINT_TIP, null);
                 }
             }
         }
@@ -137,7 +137,7 @@ public class RedPointTipsData
     public static void ClearCharacterRedPoint()
     {
         redPointCharacter = false;
-        MsgDispatch.SendMsg(LocalMsgType.UPDATE_RED_POINT_TIP);
+        MsgDispatch.SendMsg(LocalMsgType.UPDATE_RED_POINT_TIP, null);
     }
     public static bool HasCharacterRedPoint()
     {

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of objects on the map (DisplayObject.mObjectType).
+/// </summary>
+public enum DisplayObjType
+{
+    DOT_PLAYER,
+}

@@ -1,0 +1,59 @@
+using InterMsg;
+using UnityEngine;
+using ZalvaNo;
+
+/// <summary>
+/// On the "Game" object: creates the network client, connects it to Global.serverIP:serverPort,
+/// and brings the main character's messages to the HUD.
+/// </summary>
+public class GameMsgReceive : MonoBehaviour
+{
+    public static float GameScale = 1f;
+
+    void Awake()
+    {
+        Global.mGameReceive = gameObject;
+        Global.mInterClient = new InterClient();
+        MsgDispatch.AddListener(12291, OnMainCharacter);
+        MsgDispatch.AddListener(16137, OnAbility);
+        MsgDispatch.AddListener(16144, OnMoney);
+        MsgDispatch.AddListener(16148, OnLevelUp);
+        Global.mInterClient.Connect(Global.serverIP, Global.serverPort);
+    }
+
+    void OnDestroy()
+    {
+        MsgDispatch.RemoveListener(12291, OnMainCharacter);
+        MsgDispatch.RemoveListener(16137, OnAbility);
+        MsgDispatch.RemoveListener(16144, OnMoney);
+        MsgDispatch.RemoveListener(16148, OnLevelUp);
+    }
+
+    void OnMainCharacter(object param)
+    {
+        if (DownController.Instance != null)
+            DownController.Instance.UpdateHpMp();
+        if (LeftTopController.Instance != null)
+            LeftTopController.Instance.start();
+    }
+
+    void OnAbility(object param)
+    {
+        if (DownController.Instance != null)
+            DownController.Instance.UpdateHpMp();
+        if (LeftTopController.Instance != null)
+            LeftTopController.Instance.UpdatePower();
+    }
+
+    void OnMoney(object param)
+    {
+        if (LeftTopController.Instance != null)
+            LeftTopController.Instance.UpdateYuanbaoJinbi();
+    }
+
+    void OnLevelUp(object param)
+    {
+        if (LeftTopController.Instance != null)
+            LeftTopController.Instance.UpdateLevelAndName();
+    }
+}

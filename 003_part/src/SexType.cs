@@ -1,0 +1,5 @@
+public enum SexType
+{
+    SexMale = Sex.NAN,
+    SexFeMale = Sex.NV,
+}

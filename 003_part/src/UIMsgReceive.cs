@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// On the "UI" object, the UI root panels open under: sets Global's UI hub, starts the menu shell
+/// and gives AFUIManager the panel table (Resources UI/PanelTable) and the panel loader.
+/// </summary>
+public class UIMsgReceive : MonoBehaviour
+{
+    void Awake()
+    {
+        Global.uiMsgReceive = this;
+        Global.mUIReceive = gameObject;
+        AfWindowMgr shell = gameObject.AddComponent<AfWindowMgr>();
+        AFUIManager.GetInstance().Init("UI/PanelTable", transform, LoadPanel, string.Empty);
+        AFUIManager.GetInstance().SetFullShiledOpenImpl(shell.Open);
+        AFUIManager.GetInstance().SetFullShiledCloseImpl(shell.Close);
+    }
+
+    /// <summary>
+    /// Panel prefabs ship in Resources; the result goes to the callback at once.
+    /// </summary>
+    object LoadPanel(string url, ZalvaNo.LoadCallback loadCompleted, object param, bool IsSaveFile = false)
+    {
+        Object prefab = Resources.Load(url);
+        loadCompleted(prefab, param);
+        return prefab;
+    }
+}

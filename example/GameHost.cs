@@ -1,0 +1,138 @@
+// The host's part of the start: builds the scene objects, sets the settings, runs frames and runs typed commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public class GameHost
+{
+    /// <summary>The HUD prefabs (in 003_part/Resources) the scene holds under "UI".</summary>
+    public static readonly List<string> Hud = new List<string>
+    {
+        "UI/DownController",
+        "UI/LeftTopController",
+        "UI/ExpController",
+    };
+
+    public GameObject Game, UI, SdkBridge;
+
+    /// <summary>
+    /// Points the game at the server (host:port, its HTTP files at httpPort), keeps downloads and
+    /// settings under saveDir, and builds the scene.
+    /// </summary>
+    public static GameHost Build(string server, int port, int httpPort, string saveDir)
+    {
+        Directory.CreateDirectory(saveDir);
+        Host.ResourcesFolder = FindResources();
+        Host.PlayerPrefsFile = Path.Combine(saveDir, "prefs.txt");
+        PlayerPrefs.SetString("the_best_ip", server + ":" + httpPort);
+        Global.serverIP = server;
+        Global.serverPort = port;
+        Global.serverRes = "http://" + server + ":" + httpPort + "/";
+        InterSource.StaticData.SavePath = Path.GetFullPath(saveDir) + "/";
+        Global.ASSERT_PATH = InterSource.StaticData.SavePath + "asset/";
+
+        GameHost h = new GameHost();
+        h.Game = new GameObject("Game");
+        h.Game.AddComponent<GameMsgReceive>();
+        h.Game.AddComponent<XmlDataParse>();
+        h.Game.AddComponent<MouseEventDispatch>();
+        h.UI = new GameObject("UI");
+        h.UI.AddComponent<UIMsgReceive>();
+        h.SdkBridge = new GameObject("AF_Recieve");
+        h.SdkBridge.AddComponent<Recieve>();
+        foreach (string path in Hud)
+        {
+            GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path));
+            hud.name = path.Substring(path.LastIndexOf('/') + 1);
+            hud.transform.parent = h.UI.transform;
+        }
+        ZalvaNo.MsgDispatch.AddListener(32834, msg => Console.WriteLine("alert: " + msg));
+        return h;
+    }
+
+    static string FindResources()
+    {
+        for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+        {
+            string r = Path.Combine(d.FullName, "003_part", "Resources");
+            if (Directory.Exists(r)) return r;
+        }
+        throw new DirectoryNotFoundException("003_part/Resources");
+    }
+
+    /// <summary>Runs one typed command and returns what it prints.</summary>
+    public string Run(string line)
+    {
+        string[] w = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return "";
+        switch (w[0])
+        {
+            case "open":
+                if (w.Length < 2) return "usage: open NAME [PARAM]";
+                string param = w.Length > 2 ? w[2] : null;
+                if (AfWindowMgr.Instance.HasMenu(w[1]))
+                    AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg(w[1], null, param));
+                else
+                    AFUIManager.GetInstance().Open(w[1], param);
+                return "";
+            case "click":
+            {
+                if (w.Length < 2) return "usage: click PATH [METHOD]";
+                GameObject go = Find(w[1]);
+                if (go == null) return "no object " + w[1];
+                go.SendMessage(w.Length > 2 ? w[2] : "OnClick", SendMessageOptions.DontRequireReceiver);
+                return "";
+            }
+            case "type":
+            {
+                if (w.Length < 2) return "usage: type PATH TEXT";
+                GameObject go = Find(w[1]);
+                UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+                if (input == null) return "no input " + w[1];
+                input.value = w.Length > 2 ? w[2] : "";
+                return "";
+            }
+            case "show":
+                StringBuilder sb = new StringBuilder();
+                Show(UI.transform, "UI", sb);
+                return sb.ToString();
+            case "wait": // N frames at 20 per second
+                int n = w.Length > 1 ? int.Parse(w[1]) : 1;
+                for (int i = 0; i < n; i++) { Host.Frame(); System.Threading.Thread.Sleep(50); }
+                return "";
+        }
+        return "commands: open NAME [PARAM], click PATH [METHOD], type PATH TEXT, show, wait N, quit";
+    }
+
+    /// <summary>The object at a path such as "UI/LeftTopController/AttackMode".</summary>
+    public static GameObject Find(string path)
+    {
+        string[] names = path.Split('/');
+        GameObject root = GameObject.Find(names[0]);
+        if (root == null) return null;
+        Transform t = root.transform;
+        for (int i = 1; i < names.Length && t != null; i++)
+        {
+            Transform next = null;
+            foreach (Transform child in t)
+                if (child.name == names[i]) { next = child; break; }
+            t = next;
+        }
+        return t != null ? t.gameObject : null;
+    }
+
+    static void Show(Transform t, string path, StringBuilder sb)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        sb.Append(path);
+        UILabel label = t.GetComponent<UILabel>();
+        if (label != null) sb.Append(" \"" + label.text + "\"");
+        UISprite sprite = t.GetComponent<UISprite>();
+        if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" [" + sprite.spriteName + "]");
+        sb.Append('\n');
+        foreach (Transform child in t)
+            Show(child, path + "/" + child.name, sb);
+    }
+}

@@ -1,0 +1,13 @@
+// Stands in for the phone platform SDK bridge (the component on "AF_Recieve"); no SDK answers here.
+using UnityEngine;
+
+public class Recieve : MonoBehaviour
+{
+    /// <summary>
+    /// A value the platform SDK hands the game; without an SDK every key is empty.
+    /// </summary>
+    public static string GetSDKValue(string key)
+    {
+        return string.Empty;
+    }
+}

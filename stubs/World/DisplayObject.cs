@@ -1,0 +1,5 @@
+// Stands in for an object of the world display.
+public class DisplayObject
+{
+    public int mObjectType;
+}
