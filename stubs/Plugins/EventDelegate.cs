@@ -39,7 +39,8 @@ public class EventDelegate
             object arg = parameters != null && i < parameters.Length ? parameters[i] : null;
             GameObject go = arg as GameObject;
             if (go != null && typeof(Component).IsAssignableFrom(infos[i].ParameterType))
-                arg = go.GetComponent(infos[i].ParameterType);
+                arg = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes)
+                    .MakeGenericMethod(infos[i].ParameterType).Invoke(go, null);
             args[i] = arg;
         }
         method.Invoke(target, args);

@@ -1,6 +1,7 @@
 // Stands in for iTween: hash-driven move, scale and rotate tweens that run over frames and then send oncomplete.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -11,10 +12,13 @@ public class iTween : MonoBehaviour
 
     private enum Kind { Move, Scale, Rotate }
 
+    // The tweens still running, so that Stop and a new tween can find those on an object.
+    private static readonly List<iTween> running = new List<iTween>();
+
     private Kind kind;
     private Hashtable args;
     private float time, delay, elapsed;
-    private bool pingPong, running, stopped;
+    private bool pingPong, started, stopped;
     private bool local;
     private Vector3 start, end;
 
@@ -34,25 +38,31 @@ public class iTween : MonoBehaviour
 
     public static void Stop(GameObject target)
     {
-        foreach (iTween tween in target.GetComponents<iTween>())
-        {
-            tween.stopped = true;
-            Destroy(tween);
-        }
+        foreach (iTween tween in On(target)) tween.End();
+    }
+
+    private static List<iTween> On(GameObject target)
+    {
+        running.RemoveAll(t => t == null);
+        return running.FindAll(t => t.gameObject == target);
+    }
+
+    private void End()
+    {
+        stopped = true;
+        running.Remove(this);
+        Destroy(this);
     }
 
     private static void Launch(GameObject target, Hashtable args, Kind kind)
     {
         // A new tween of a kind replaces the one already running on the object.
-        foreach (iTween old in target.GetComponents<iTween>())
+        foreach (iTween old in On(target))
         {
-            if (old.kind == kind && !old.stopped)
-            {
-                old.stopped = true;
-                Destroy(old);
-            }
+            if (old.kind == kind) old.End();
         }
         iTween tween = target.AddComponent<iTween>();
+        running.Add(tween);
         tween.kind = kind;
         tween.args = args;
         tween.time = args.Contains("time") ? Convert.ToSingle(args["time"]) : 1f;
@@ -95,9 +105,9 @@ public class iTween : MonoBehaviour
         if (stopped) return;
         elapsed += Time.deltaTime;
         if (elapsed < delay) return;
-        if (!running)
+        if (!started)
         {
-            running = true;
+            started = true;
             start = Current;
             end = Target(start);
         }
@@ -114,8 +124,7 @@ public class iTween : MonoBehaviour
             return;
         }
         Current = end;
-        stopped = true;
-        Destroy(this);
+        End();
         if (args.Contains("oncomplete"))
         {
             GameObject receiver = args.Contains("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
