@@ -1,0 +1,67 @@
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void P0_SceneConnectsAndMenuShellOpensPagesOfItsTable()
+    {
+        using (GameScene s = new GameScene())
+        {
+            Assert.True(s.ServerGot("client connected"));
+            Assert.Same(Global.uiMsgReceive.gameObject, Global.mUIReceive);
+            s.Do("open 不存在");
+            Assert.DoesNotContain("UI/afmenu", s.Do("wait 1") + s.Do("show"));
+            s.Do("open 设置");
+            Assert.True(s.Shows("UI/afmenu/Title \"设置\""));
+            Assert.Contains("UI/afmenu/Content/设置", s.Do("show"));
+            s.Do("click UI/afmenu/CloseButton");
+            Assert.True(s.Until(() => !s.Do("show").Contains("UI/afmenu")));
+        }
+    }
+
+    [Fact]
+    public void P1_HpMpFromTheCharacterAndFeatureButtonsCheckTheLevel()
+    {
+        using (GameScene s = new GameScene())
+        {
+            Assert.True(s.Shows("UI/DownController/Hp/Label \"83%\""));
+            Assert.Contains("UI/DownController/Mp/Label \"100%\"", s.Do("show"));
+            s.Do("click UI/DownController/buttons/ChiBang");
+            Assert.True(s.Until(() => s.Alerts.Contains("翅膀功能40级开启，赶快去升级吧!")));
+            Assert.DoesNotContain("UI/afmenu", s.Do("show"));
+            s.Do("click UI/DownController/buttons/JiNeng");
+            Assert.True(s.Shows("UI/afmenu/Title \"技能\""));
+        }
+    }
+
+    [Fact]
+    public void P2_TopLeftShowsTheCharacterAndThePickerSendsTheAttackMode()
+    {
+        using (GameScene s = new GameScene())
+        {
+            Assert.True(s.Shows("UI/LeftTopController/Name \"勇士\""));
+            Assert.True(s.Shows("UI/LeftTopController/Level \"10\""));
+            Assert.Contains("UI/LeftTopController/Jinbi \"1000\"", s.Do("show"));
+            Assert.Contains("UI/LeftTopController/Portrait [MaleSoldiers]", s.Do("show"));
+            s.Do("click UI/LeftTopController/AttackMode");
+            string picker = "UI/LeftTopController/othermodelpanel(Clone)/";
+            Assert.True(s.Shows(picker + "5.AllButton"));
+            foreach (string b in new[] { "0.PeaceButton", "1.EvilButton", "2.CampButton", "3.GuildButton", "4.TeamButton" })
+                Assert.Contains(picker + b, s.Do("show"));
+            s.Do("click " + picker + "4.TeamButton");
+            Assert.True(s.ServerGot("recv 13056 i:" + (int)AttackMode.Team));
+            Assert.True(s.Until(() => !s.Do("show").Contains(picker)));
+        }
+    }
+
+    [Fact]
+    public void P3_ExpBarRisesToTheServersExperience()
+    {
+        using (GameScene s = new GameScene())
+        {
+            Assert.True(s.ServerGot("client connected"));
+            s.Server.Send("16147 u:45 u:100 i:5 i:1");
+            Assert.True(s.Shows("UI/ExpController/Tip \"45%\""));
+        }
+    }
+}
