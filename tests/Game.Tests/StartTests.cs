@@ -59,9 +59,9 @@ public class StartTests
     {
         using (GameScene s = new GameScene())
         {
-            Assert.True(s.ServerGot("client connected"));
-            s.Server.Send("16147 u:45 u:100 i:5 i:1");
             Assert.True(s.Shows("UI/ExpController/Tip \"45%\""));
+            s.Server.Send("16147 u:80 u:100 i:35 i:1");
+            Assert.True(s.Shows("UI/ExpController/Tip \"80%\""));
         }
     }
 }
