@@ -11,7 +11,7 @@ public static class NGUITools
             Transform t = go.transform;
             t.parent = parent.transform;
             t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
+            t.localEulerAngles = Vector3.zero;
             t.localScale = Vector3.one;
         }
         return go;

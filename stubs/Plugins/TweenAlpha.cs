@@ -11,7 +11,7 @@ public class TweenAlpha : UITweener
     protected override void OnUpdate(float factor)
     {
         UIWidget w = Widget;
-        if (w != null) w.alpha = Mathf.Lerp(from, to, factor);
+        if (w != null) w.alpha = from + (to - from) * factor;
     }
 
     public static TweenAlpha Begin(GameObject go, float duration, float alpha)

@@ -12,6 +12,6 @@ public class UIProgressBar : MonoBehaviour
     public float value
     {
         get { return mValue; }
-        set { mValue = Mathf.Clamp01(value); }
+        set { mValue = System.Math.Clamp(value, 0f, 1f); }
     }
 }

@@ -9,7 +9,7 @@ public abstract class UITweener : MonoBehaviour
 
     void Update()
     {
-        mFactor = duration > 0f ? Mathf.Clamp01(mFactor + Time.deltaTime / duration) : 1f;
+        mFactor = duration > 0f ? System.Math.Min(1f, mFactor + Time.deltaTime / duration) : 1f;
         OnUpdate(mFactor);
         if (mFactor >= 1f) enabled = false;
     }

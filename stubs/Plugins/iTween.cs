@@ -71,19 +71,19 @@ public class iTween : MonoBehaviour
         tween.pingPong = args.Contains("looptype") && args["looptype"].ToString() == LoopType.pingPong.ToString();
     }
 
+    // Every caller rotates in local space.
     private Vector3 Current
     {
         get
         {
             if (kind == Kind.Scale) return transform.localScale;
-            if (kind == Kind.Rotate) return local ? transform.localEulerAngles : transform.eulerAngles;
+            if (kind == Kind.Rotate) return transform.localEulerAngles;
             return local ? transform.localPosition : transform.position;
         }
         set
         {
             if (kind == Kind.Scale) transform.localScale = value;
-            else if (kind == Kind.Rotate && local) transform.localEulerAngles = value;
-            else if (kind == Kind.Rotate) transform.eulerAngles = value;
+            else if (kind == Kind.Rotate) transform.localEulerAngles = value;
             else if (local) transform.localPosition = value;
             else transform.position = value;
         }
@@ -102,7 +102,8 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
-        if (stopped) return;
+        // A copy made by Instantiate has no arguments of its own.
+        if (stopped || args == null) return;
         elapsed += Time.deltaTime;
         if (elapsed < delay) return;
         if (!started)

@@ -8,6 +8,12 @@ public class tk2dBaseSprite : MonoBehaviour
     public tk2dSpriteCollectionData collection;
     public string spriteName;
 
+    // A sprite draws through a renderer on its object, which the game reaches with GetComponent<Renderer>().
+    void Awake()
+    {
+        if (GetComponent<Renderer>() == null) gameObject.AddComponent<Renderer>();
+    }
+
     public void SetSprite(tk2dSpriteCollectionData newCollection, string name)
     {
         collection = newCollection;
