@@ -37,7 +37,7 @@ public class UIGrid : MonoBehaviour
             int col = arrangement == Arrangement.Horizontal ? cell : line;
             int row = arrangement == Arrangement.Horizontal ? line : cell;
             Vector3 pos = list[i].localPosition;
-            list[i].localPosition = new Vector3(cellWidth * col, -cellHeight * row, pos.z);
+            list[i].localPosition = new Vector3(cellWidth * col, 0f - cellHeight * row, pos.z);
         }
     }
 }
