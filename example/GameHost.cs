@@ -38,8 +38,8 @@ public class GameHost
         h.Game.AddComponent<GameMsgReceive>();
         h.Game.AddComponent<XmlDataParse>();
         h.Game.AddComponent<MouseEventDispatch>();
-        h.UI = new GameObject("UI");
-        h.UI.AddComponent<UIMsgReceive>();
+        h.UI = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/UI"));
+        h.UI.name = "UI";
         h.SdkBridge = new GameObject("AF_Recieve");
         h.SdkBridge.AddComponent<Recieve>();
         foreach (string path in Hud)
@@ -125,7 +125,8 @@ public class GameHost
 
     static void Show(Transform t, string path, StringBuilder sb)
     {
-        if (!t.gameObject.activeInHierarchy) return;
+        // Atlases and fonts are assets the widgets hold, not part of the tree.
+        if (!t.gameObject.activeInHierarchy || t.GetComponent<UIAtlas>() != null || t.GetComponent<UIFont>() != null) return;
         sb.Append(path);
         UILabel label = t.GetComponent<UILabel>();
         if (label != null) sb.Append(" \"" + label.text + "\"");

@@ -92,7 +92,7 @@ public class AfWindowMgr : MonoBehaviour
     {
         if (window == null)
             return;
-        window.transform.localScale = Vector3.one * scaleSize;
+        window.transform.localScale = new Vector3(scaleSize, scaleSize, scaleSize);
         window.GetComponent<AfMenuController>().background.alpha = transparent;
     }
 }
