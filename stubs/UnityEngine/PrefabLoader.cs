@@ -171,7 +171,7 @@ namespace UnityEngine
 
         static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsInitOnly) return false;
+            if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) return false;
             if (f.IsPublic) return true;
             foreach (object a in f.GetCustomAttributes(false))
                 if (a.GetType().Name == "SerializeField") return true;
@@ -261,7 +261,7 @@ namespace UnityEngine
                 bool game = t.Assembly.GetName().Name == "Game";
                 foreach (FieldInfo f in t.GetFields(All | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || !Copyable(f.FieldType, game) || (game && !IsSerialized(f))) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !Copyable(f.FieldType, game) || (game && !IsSerialized(f))) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
             }
