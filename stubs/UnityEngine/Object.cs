@@ -17,7 +17,8 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             if (other == null) return destroyed;
-            return ReferenceEquals(this, other) && !destroyed;
+            Object o = other as Object;
+            return !ReferenceEquals(o, null) && this == o;
         }
 
         public override int GetHashCode() { return instanceId; }
