@@ -176,7 +176,7 @@ public class GameServer
                 if (body.Length < 2 || !ReadFull(s, body)) break;
                 int id = (body[0] << 8) | body[1];
                 List<string> fields = Decode(id, body);
-                Print("recv " + id + " " + string.Join(" ", fields));
+                Print(("recv " + id + " " + string.Join(" ", fields)).TrimEnd());
                 string text = Encoding.UTF8.GetString(body, 2, body.Length - 2);
                 foreach (Reply r in Replies)
                     if (r.Request == id && (r.When == null || text.Contains(r.When))) Write(c, r.Message, fields);
