@@ -3,10 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using InterMsg;
 using Xunit;
 
+[Collection("Engine")]
 public class InterClientTests : IDisposable
 {
     const string MainChar = "12291 s:勇士 u:1001 i:100 i:120 i:4 i:0 i:0 i:0 i:0 u:500 i:10 i:100 i:100 i:50 i:50"
@@ -14,7 +16,13 @@ public class InterClientTests : IDisposable
     GameServer server;
     InterClient client;
 
-    public InterClientTests() { UnityEngine.Host.Reset(); }
+    public InterClientTests()
+    {
+        // A new session: the scene is cleared, so the engine object and its message module are made again.
+        UnityEngine.Host.Reset();
+        typeof(ZalvaNo.Engine).GetField("the_engine", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(ZalvaNo.MsgDispatch).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
 
     public void Dispose()
     {
