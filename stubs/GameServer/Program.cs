@@ -154,9 +154,9 @@ public class GameServer
             while (true)
             {
                 TcpClient c = mListener.AcceptTcpClient();
+                foreach (Message m in OnConnect) Write(c, m, null);
                 lock (mClients) mClients.Add(c);
                 Print("client connected");
-                foreach (Message m in OnConnect) Write(c, m, null);
                 new Thread(() => Serve(c)) { IsBackground = true }.Start();
             }
         }

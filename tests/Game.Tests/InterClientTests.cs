@@ -22,6 +22,8 @@ public class InterClientTests : IDisposable
         UnityEngine.Host.Reset();
         typeof(ZalvaNo.Engine).GetField("the_engine", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(ZalvaNo.MsgDispatch).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // The message module is made on this thread, as the game's listeners make it at the start.
+        ZalvaNo.MsgDispatch.RemoveListener(0, null);
     }
 
     public void Dispose()
@@ -51,7 +53,7 @@ public class InterClientTests : IDisposable
     /// <summary>Sends the messages, then 16339 as a fence, and waits until the client has decoded them all.</summary>
     void Push(params string[] messages)
     {
-        WaitFor(() => server.Log.Contains("client connected"));
+        WaitFor(() => ServerGot("client connected"));
         client.mLastCommand = 0;
         foreach (string m in messages) server.Send(m);
         server.Send("16339");
@@ -90,7 +92,7 @@ public class InterClientTests : IDisposable
     {
         Start("request 13376 s s s\nreply 13376 when BossReliveTime 13314 u:7 i:550 i:1 s:1|精英|1000|0|0|0|0");
         List<object> got = Listen(13314);
-        WaitFor(() => server.Log.Contains("client connected"));
+        WaitFor(() => ServerGot("client connected"));
         client.IconTalk("BossReliveTime", "", "1");
         client.IconTalk("other", "", "");
         WaitFor(() => ServerGot("recv 13376 s:other s: s:"));
@@ -132,7 +134,7 @@ public class InterClientTests : IDisposable
     {
         Start("request 12608 s i\nreply 12608 12609 s:$1\nrequest 12560 s s i\nreply 12560 12561 s:$1 s:$2");
         List<object> normal = Listen(12609), priv = Listen(12561);
-        WaitFor(() => server.Log.Contains("client connected"));
+        WaitFor(() => ServerGot("client connected"));
         client.NormalChat("你好 all", int.MaxValue);
         client.PrivateChat("小明", "hi", 3);
         WaitFor(() => ServerGot("recv 12560 s:小明 s:hi i:3"));
