@@ -13,6 +13,8 @@ public class GameHost
         "UI/DownController",
         "UI/LeftTopController",
         "UI/ExpController",
+        "UI/HDTSController",
+        "UI/MiniTaskPanel",
     };
 
     public GameObject Game, UI, SdkBridge;
@@ -38,6 +40,7 @@ public class GameHost
         h.Game.AddComponent<GameMsgReceive>();
         h.Game.AddComponent<XmlDataParse>();
         h.Game.AddComponent<MouseEventDispatch>();
+        h.Game.AddComponent<AndroidNotification>();
         h.UI = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/UI"));
         h.UI.name = "UI";
         h.SdkBridge = new GameObject("AF_Recieve");

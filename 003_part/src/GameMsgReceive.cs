@@ -18,6 +18,7 @@ public class GameMsgReceive : MonoBehaviour
         MsgDispatch.AddListener(16137, OnAbility);
         MsgDispatch.AddListener(16144, OnMoney);
         MsgDispatch.AddListener(16148, OnLevelUp);
+        MsgDispatch.AddListener(16301, OnEnableWindow);
         Global.mInterClient.Connect(Global.serverIP, Global.serverPort);
     }
 
@@ -27,6 +28,7 @@ public class GameMsgReceive : MonoBehaviour
         MsgDispatch.RemoveListener(16137, OnAbility);
         MsgDispatch.RemoveListener(16144, OnMoney);
         MsgDispatch.RemoveListener(16148, OnLevelUp);
+        MsgDispatch.RemoveListener(16301, OnEnableWindow);
     }
 
     void OnMainCharacter(object param)
@@ -35,6 +37,16 @@ public class GameMsgReceive : MonoBehaviour
             DownController.Instance.UpdateHpMp();
         if (LeftTopController.Instance != null)
             LeftTopController.Instance.start();
+        Global.LoginTime = System.DateTime.Now.ToUniversalTime().Ticks;
+        LocalTipManager.Instance.Init();
+        LocalTipManager.Instance.RefreshAll();
+        if (HDTSController.Instance != null)
+            HDTSController.Instance.InitStart();
+    }
+
+    void OnEnableWindow(object param)
+    {
+        LocalTipManager.Instance.RefreshAll();
     }
 
     void OnAbility(object param)

@@ -7,6 +7,7 @@ using InterMsg;
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using LitJson;
 
 /// <summary>
 /// Shows a single countdown button for whichever scheduled event or boss window is open now. The
@@ -40,6 +41,7 @@ public class HDTSController : MonoBehaviour
     }
 
     private List<TaskActivityParam> mObjs = new List<TaskActivityParam>();
+    private bool mStartWanted = false;
 
     void Awake()
     {
@@ -55,11 +57,14 @@ public class HDTSController : MonoBehaviour
 
     public void InitStart()
     {
-        // Nothing is scheduled until at least one entry has loaded. The CancelInvoke first means
-        // calling this again restarts the minute check instead of adding a second repeating one.
+        // Nothing is scheduled until at least one entry has loaded; a schedule that loads later
+        // starts it then. The CancelInvoke first means calling this again restarts the minute check
+        // and the automatic click instead of adding a second one.
+        mStartWanted = true;
         if (mObjs.Count > 0)
         {
             CancelInvoke("CheckServerTime");
+            CancelInvoke("HDTSButton_Click");
             InvokeRepeating("CheckServerTime", 0f, 60f);
             // The half-second delay lets the immediate CheckServerTime run first and fill CountMin
             // and HDTS_MSG before the automatic click.
@@ -557,6 +562,11 @@ public class HDTSController : MonoBehaviour
                 #endregion
             }
         }
+
+        if (mStartWanted)
+        {
+            InitStart();
+        }
     }
 
     IEnumerator loadXml1(string Path)
@@ -633,6 +643,11 @@ public class HDTSController : MonoBehaviour
                 }
                 #endregion
             }
+        }
+
+        if (mStartWanted)
+        {
+            InitStart();
         }
     }
 }

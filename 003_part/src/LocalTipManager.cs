@@ -83,13 +83,9 @@ public class LocalTipManager
 
     public void RefreshAll()
     {
-        int id = -1;
-        // Reads mActivityNum by indexes 0..Count-1 as keys, so the indexer throws when one of
-        // those keys is absent.
-        for (int i = 0; i < LittleMap.mActivityNum.Count; i++)
+        // Every registered badge, those with an activity count among them.
+        foreach (int id in new List<int>(m_tipHeap.Keys))
         {
-            id = LittleMap.mActivityNum[i];
-
             UpdateTipObject(id);
         }
     }

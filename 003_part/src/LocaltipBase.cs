@@ -25,11 +25,7 @@ public class LocalTipBase : MonoBehaviour
         LocalTipManager.Instance.Refresh(id);
     }
 
-    /// <summary>
-    /// Unity only calls OnDestroy, and this name is spelled differently, so this method is never
-    /// called by the engine.
-    /// </summary>
-    void OnDestory()
+    void OnDestroy()
     {
         LocalTipManager.Instance.Remove(this);
     }

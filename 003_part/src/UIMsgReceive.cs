@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
+    public MiniTaskController _MiniTaskController;
+
     void Awake()
     {
         Global.uiMsgReceive = this;

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using InterMsg;
 using UnityEngine;
+using ZalvaNo;
 
 /// <summary>
 /// The game's link and task text parser on the "Game" object.
@@ -10,5 +13,106 @@ public class XmlDataParse : MonoBehaviour
     void Awake()
     {
         mInstance = this;
+        MsgDispatch.AddListener(16146, OnTask);
+        MsgDispatch.AddListener(13137, OnTaskDesp);
+    }
+
+    /// <summary>
+    /// Runs a link of the game's text: an "event:NAME" link goes to the server as a talk with NAME
+    /// and the seed of the window that offered it.
+    /// </summary>
+    public void ParseLinkText(string link, string text, bool option1, int seed, bool option2)
+    {
+        if (link.StartsWith("event:"))
+            Global.mInterClient.NpcTalk(seed, link.Substring(6));
+    }
+
+    /// <summary>
+    /// While set, the tracker does not start a quest marked "doing" by itself.
+    /// </summary>
+    public static bool mIsFirstOpenTask;
+    public TaskController taskController;
+    /// <summary>
+    /// The main character's quests by id, from the server's quests (16146) and descriptions (13137).
+    /// </summary>
+    public Dictionary<int, TaskData> mTaskMap = new Dictionary<int, TaskData>();
+    public int mTaskCount;
+    /// <summary>
+    /// The HUD quest tracker's lines.
+    /// </summary>
+    public List<UILabel> TaskLabels = new List<UILabel>();
+    public string mTaskHtml = string.Empty;
+    public string mTaskName = string.Empty;
+
+    void OnDestroy()
+    {
+        MsgDispatch.RemoveListener(16146, OnTask);
+        MsgDispatch.RemoveListener(13137, OnTaskDesp);
+    }
+
+    private void OnTask(object param)
+    {
+        InterTask task = (InterTask)param;
+        TaskData data = new TaskData();
+        data.mTaskID = task.mTaskID;
+        data.mName = task.mName;
+        data.mDesp = task.mDesp;
+        data.mState = task.mState;
+        data.mParam_1 = task.mParam_1;
+        data.mParam_2 = task.mParam_2;
+        data.mParam_3 = task.mParam_3;
+        data.mParam_4 = task.mParam_4;
+        mTaskMap[task.mTaskID] = data;
+        mTaskCount = mTaskMap.Count;
+        RefreshTask(task.mTaskID);
+    }
+
+    private void OnTaskDesp(object param)
+    {
+        int id = (int)param;
+        InterTask task = Global.mInterClient.mMainCharacter.mTasks[id] as InterTask;
+        if (task == null || !mTaskMap.ContainsKey(id))
+        {
+            return;
+        }
+        mTaskMap[id].mDesp = task.mDesp;
+        if (taskController != null)
+        {
+            taskController.UpdateTaskDescript(new string[] { mTaskMap[id].mName, task.mDesp });
+        }
+        RefreshTask(id);
+    }
+
+    /// <summary>
+    /// The tracker line showing the quest is filled again, an empty line takes a quest not shown yet,
+    /// and the quest panel rebuilds its list (32866).
+    /// </summary>
+    private void RefreshTask(int id)
+    {
+        if (MiniTaskController.Instance != null)
+        {
+            MiniTaskController.Instance._TaskLabelData.DoingTaskIsOver(id);
+            MiniTaskController.Instance._TaskLabelData.ShowNewTask();
+        }
+        MsgDispatch.SendMsg(LocalMsgType.UPDATETASKUI, id);
+    }
+
+    /// <summary>
+    /// Does the quest a tracker line shows: runs the first link of its text.
+    /// </summary>
+    public void StartToGetTask(string label)
+    {
+        int start = label.IndexOf("[url=");
+        if (start < 0)
+        {
+            return;
+        }
+        start += 5;
+        int end = label.IndexOf(']', start);
+        if (end < 0)
+        {
+            return;
+        }
+        ParseLinkText(label.Substring(start, end - start), string.Empty, false, 0, false);
     }
 }
