@@ -1,5 +1,4 @@
 using UnityEngine;
-using AF;
 
 /// <summary>
 /// Inventory slot that shows an item's icon, quality glow, upgrade level and lock mark, and opens

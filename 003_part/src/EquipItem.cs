@@ -188,6 +188,7 @@ public class EquipItem : MonoBehaviour
 
 	public void SetEquipInfo(int mTypeId)
 	{
+		interItem = null;
 		this.mTypeId = mTypeId;
 		LoadIcon(mTypeId);
 	}

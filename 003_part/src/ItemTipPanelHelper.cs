@@ -188,11 +188,9 @@ public class ItemTipPanelHelper
         {
             foreach (InterMsg.InterItem itmp in Global.mInterClient.mMainCharacter.mItems.Values)
             {
-                // item is assigned on every pass, so if no slot matches it holds the last item
-                // visited rather than null.
-                item = itmp;
                 if (itmp.mPosition == pos)
                 {
+                    item = itmp;
                     lock (Global.mInterClient.mItemDesp2)
                     {
                         // The indexer throws if the worn item's type is missing from mItemDesp2.

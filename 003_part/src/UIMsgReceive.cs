@@ -14,6 +14,7 @@ public class UIMsgReceive : MonoBehaviour
         AFUIManager.GetInstance().Init("UI/PanelTable", transform, LoadPanel, string.Empty);
         AFUIManager.GetInstance().SetFullShiledOpenImpl(shell.Open);
         AFUIManager.GetInstance().SetFullShiledCloseImpl(shell.Close);
+        ZalvaNo.MsgDispatch.AddListener(eMsgOperate.eOP_CreatItem, CreatItem);
     }
 
     /// <summary>
@@ -24,5 +25,19 @@ public class UIMsgReceive : MonoBehaviour
         Object prefab = Resources.Load(url);
         loadCompleted(prefab, param);
         return prefab;
+    }
+
+    /// <summary>The item glow and item selection atlases (art: blank placeholders of the UI prefab).</summary>
+    public UIAtlas Res_ItemEffect;
+    public UIAtlas SelectedEffect;
+
+    /// <summary>
+    /// The item cell factory: builds a PubItemInit cell (prefab ItemPrefab/PubItem) from the
+    /// ItemParam of an eOP_CreatItem message.
+    /// </summary>
+    void CreatItem(object param)
+    {
+        GameObject cell = Instantiate(Resources.Load("ItemPrefab/PubItem", typeof(GameObject))) as GameObject;
+        cell.GetComponent<PubItemInit>().Creat(param);
     }
 }

@@ -8,6 +8,7 @@ public class UILabel : UIWidget
 
     public string text = "";
     public int fontSize = 16;
+    public Effect effectStyle = Effect.None;
     public UIFont bitmapFont;
     public Color gradientTop = Color.white;
     public Color gradientBottom = Color.white;

@@ -23,6 +23,8 @@ namespace UnityEngine
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         static readonly Dictionary<string, GameObject> cache = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+        // Fields a prefab sets to null stay null: only fields it leaves out get a new child.
+        static readonly HashSet<KeyValuePair<Component, string>> givenNull = new HashSet<KeyValuePair<Component, string>>();
 
         internal static void ClearCache() { cache.Clear(); }
 
@@ -56,9 +58,16 @@ namespace UnityEngine
             List<KeyValuePair<Component, JsonElement>> given = new List<KeyValuePair<Component, JsonElement>>();
             GameObject root = BuildObject(rootJson, null, given);
             if (cacheKey != null) cache[cacheKey] = root;
+            List<KeyValuePair<Component, string>> nulls = new List<KeyValuePair<Component, string>>();
             foreach (KeyValuePair<Component, JsonElement> p in given)
-                foreach (JsonProperty f in p.Value.EnumerateObject()) SetMember(p.Key, f.Name, f.Value, root);
+                foreach (JsonProperty f in p.Value.EnumerateObject())
+                {
+                    SetMember(p.Key, f.Name, f.Value, root);
+                    if (f.Value.ValueKind == JsonValueKind.Null) nulls.Add(new KeyValuePair<Component, string>(p.Key, f.Name));
+                }
+            givenNull.UnionWith(nulls);
             FillTree(root);
+            givenNull.ExceptWith(nulls);
             return root;
         }
 
@@ -192,7 +201,7 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
                 Type ft = f.FieldType;
-                if (f.GetValue(c) != null) continue;
+                if (f.GetValue(c) != null || givenNull.Contains(new KeyValuePair<Component, string>(c, f.Name))) continue;
                 if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
                 {
                     f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
