@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The activity reminder, the quests, the badges and the push reminders, through the scene and
+// stubs/GameServer/hud.script (a level-45 soldier whose server time is 20:15 UTC, two quests).
+public class HudTests
+{
+    static string Script()
+    {
+        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
+        return File.ReadAllText(Path.Combine(d.FullName, "stubs/GameServer/hud.script"));
+    }
+
+    [Fact]
+    public void P4_CountdownOfTheOpenActivityAndItsClickPostsTheActivity()
+    {
+        using (GameScene s = new GameScene(Script()))
+        {
+            List<string> posted = new List<string>();
+            ZalvaNo.MsgDispatch.AddListener((int)NetMsgType.NMT_HDTSACTIVITY, m => posted.Add((string)m));
+            Assert.True(s.Shows("UI/HDTSController/HDTSButton/Time \"4", 200));
+            // 20:15 inside 19:30-21:00: 45 minutes left.
+            Assert.Matches("HDTSButton/Time \"(45:00|44:[0-5][0-9])\"", s.Do("show"));
+            Assert.Equal(5, PlayerPrefs.GetInt("ActivityVersion"));
+            Assert.True(File.Exists(InterSource.StaticData.SavePath + "cache/data/xml/TesewanfaXml/rchd.xml"));
+            Assert.True(s.Until(() => posted.Count > 0));
+            posted.Clear();
+            s.Do("click UI/HDTSController/HDTSButton");
+            Assert.True(s.Until(() => posted.Count > 0));
+            Assert.Equal("1#3#120#85#武林盟主#武林争霸#local:1.png#经验,元宝?||Local_Msg", posted[0]);
+            Assert.Equal(-1, HDTS.HDTSSeed);
+        }
+    }
+
+    [Fact]
+    public void P4_NoCountdownBelowTheActivityLevel()
+    {
+        using (GameScene s = new GameScene(Script().Replace("u:500 i:45", "u:500 i:30")))
+        {
+            string cache = InterSource.StaticData.SavePath + "cache/data/xml/";
+            Assert.True(s.Until(() => File.Exists(cache + "TesewanfaXml/rchd.xml") && File.Exists(cache + "BossXml/boss.xml"), 200));
+            s.Do("wait 10");
+            Assert.DoesNotContain("HDTSButton", s.Do("show"));
+        }
+    }
+
+    [Fact]
+    public void P5_PanelListsTheQuestsWithTheSelectedOnesDescriptionAndGoDoesIt()
+    {
+        using (GameScene s = new GameScene(Script()))
+        {
+            Assert.True(s.Until(() => XmlDataParse.mInstance.mTaskCount == 2 && XmlDataParse.mInstance.mTaskMap[101].mDesp != ""));
+            s.Do("open taskpanel");
+            string panel = "UI/taskpanel(Clone)/";
+            Assert.True(s.Shows(panel + "TaskList/01/Name \"[ff0000][主线][-] 拜见盟主\""));
+            string show = s.Do("show");
+            Assert.Contains(panel + "Describe/Name \"拜见盟主(进行中)\"", show);
+            Assert.Contains(panel + "TaskList/02/Name \"[b600ff][经验][-] 除魔\"", show);
+            Assert.Contains(panel + "Describe/Desc \"[url=event:task150]拜见武林盟主[/url]\"", show);
+            Assert.Contains(panel + "Describe/Desc/RewardItem(Clone)/Name \"经验\"", show);
+            Assert.Contains(panel + "Describe/Desc/RewardItem(Clone)/Num \"1000\"", show);
+
+            s.Do("click " + panel + "TaskList/02");
+            Assert.True(s.Shows(panel + "Describe/Desc/RewardItem(Clone)/Name \"金创药\""));
+            Assert.True(s.Until(() => !s.Do("show").Contains("RewardItem(Clone)/Name \"经验\"")));
+            Assert.True(s.Shows(panel + "GoButton"));
+            s.Do("click " + panel + "GoButton");
+            Assert.True(s.ServerGot("recv 13312 i:0 s:task101"));
+            Assert.True(s.Until(() => !s.Do("show").Contains(panel)));
+        }
+    }
+
+    [Fact]
+    public void P5_TrackerShowsTheQuestsByKindAndAClickDoesIt()
+    {
+        using (GameScene s = new GameScene(Script()))
+        {
+            // The main quest (dialog kind) on the first line, the experience quest on the second.
+            Assert.True(s.Shows("UI/MiniTaskPanel/Task1 \"[url=event:task101]击杀半兽人[/url] 0/10\""));
+            Assert.Contains("UI/MiniTaskPanel/Task0 \"[url=event:task150]拜见武林盟主[/url]\"", s.Do("show"));
+            Assert.Contains("UI/MiniTaskPanel/Task2 \"\"", s.Do("show"));
+            s.Do("click UI/MiniTaskPanel/Task0");
+            Assert.True(s.ServerGot("recv 13312 i:0 s:task150"));
+
+            // A new description of a shown quest replaces its line.
+            s.Server.Send("13137 i:101 h:0 \"s:{'taskdesp':{'label':{'text':'击杀半兽人 10/10'}}}\"");
+            Assert.True(s.Shows("UI/MiniTaskPanel/Task1 \"击杀半兽人 10/10\""));
+        }
+    }
+
+    [Fact]
+    public void P20_BadgeCountsTheEnabledDailyWindowsNotVisitedToday()
+    {
+        using (GameScene s = new GameScene(Script()))
+        {
+            // 119 and 121 are enabled and not visited today: 1 each under the parent 10001.
+            Assert.True(s.Shows("UI/HDTSController/Tip10001/Num \"2\""));
+            Assert.Contains("UI/HDTSController/Tip10001/BG [hongdian]", s.Do("show"));
+        }
+    }
+
+    [Fact]
+    public void P20_VisitedTodayStaysOffAndActivityCountsRaiseTheBadge()
+    {
+        try
+        {
+            using (GameScene s = new GameScene(Script()))
+            {
+                PlayerPrefs.SetString("119勇士", DateTime.Now.ToShortDateString());
+                // RefreshAll after the arrival goes by the badges, not by positions in the counts.
+                LittleMap.mActivityNum[121] = 3;
+                Assert.True(s.Shows("UI/HDTSController/Tip10001/Num \"3\""));
+            }
+        }
+        finally
+        {
+            LittleMap.mActivityNum.Clear();
+        }
+    }
+
+    [Fact]
+    public void P20_PushRemindersGoToTheSdk()
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            using (GameScene s = new GameScene(Script()))
+            {
+                s.Do("wait 2");
+                string text = output.ToString();
+                Assert.Contains("push at 12:5 Game: 武林争霸即将开始", text);
+                Assert.Contains("push at 18:25 Game: 3倍挂机经验", text);
+                Assert.Equal(2, text.Split("push at 20:5 Game:").Length - 1);
+
+                Global.eightDiagramsLeftMin = 30;
+                s.Game.Game.SendMessage("OnApplicationPause", true);
+                Assert.Contains("push enabled: True\npush cleared\npush in 30 min Game: 八卦宝藏已聚满，请尽快领取！\n", output.ToString().Replace("\r", ""));
+            }
+        }
+        finally
+        {
+            Global.eightDiagramsLeftMin = 0;
+            Console.SetOut(console);
+        }
+    }
+}
