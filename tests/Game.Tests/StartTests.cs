@@ -1,3 +1,5 @@
+using System.IO;
+using System.Text;
 using Xunit;
 
 public class StartTests
@@ -16,6 +18,23 @@ public class StartTests
             Assert.Contains("UI/afmenu/Content/设置", s.Do("show"));
             s.Do("click UI/afmenu/CloseButton");
             Assert.True(s.Until(() => !s.Do("show").Contains("UI/afmenu")));
+        }
+    }
+
+    [Fact]
+    public void P0_NetLoadDataReadsTheLocalCopyElseTheServersFileElseNull()
+    {
+        using (GameScene s = new GameScene())
+        {
+            Directory.CreateDirectory(Global.ASSERT_PATH + "data");
+            File.WriteAllText(Global.ASSERT_PATH + "data/local.txt", "local");
+            var got = new System.Collections.Generic.Dictionary<object, object>();
+            foreach (string path in new[] { "data/local.txt", "asset/csby/data/json/Detect/openlevel.txt", "data/none.txt" })
+                Global.netload.LoadData(path, (bytes, param) => got[param] = bytes, path);
+            Assert.True(s.Until(() => got.Count == 3));
+            Assert.Equal("local", Encoding.UTF8.GetString((byte[])got["data/local.txt"]));
+            Assert.StartsWith("30#", Encoding.UTF8.GetString((byte[])got["asset/csby/data/json/Detect/openlevel.txt"]));
+            Assert.Null(got["data/none.txt"]);
         }
     }
 
