@@ -8,7 +8,6 @@ using System.Threading;
 using InterMsg;
 using Xunit;
 
-[Collection("Engine")]
 public class InterClientTests : IDisposable
 {
     const string MainChar = "12291 s:勇士 u:1001 i:100 i:120 i:4 i:0 i:0 i:0 i:0 u:500 i:10 i:100 i:100 i:50 i:50"
