@@ -16,8 +16,6 @@ namespace InterMessageLib
         public ByteArray() { mData = new List<byte>(); }
         public ByteArray(byte[] data) { mData = new List<byte>(data); }
 
-        public int length { get { return mData.Count; } }
-        public int position { get { return mPos; } }
         public byte[] ToArray() { return mData.ToArray(); }
 
         private uint read(int n)
