@@ -159,6 +159,17 @@ namespace UnityEngine
             if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
             if (t == typeof(bool)) return v.GetBoolean();
             if (t.IsPrimitive || t == typeof(decimal)) return System.Convert.ChangeType(v.GetDouble(), t);
+            if (v.ValueKind == JsonValueKind.Object && !t.IsValueType)
+            {
+                // A plain serializable class: field by field, so its object references resolve in the prefab.
+                object o = Activator.CreateInstance(t, true);
+                foreach (JsonProperty m in v.EnumerateObject())
+                {
+                    FieldInfo f = t.GetField(m.Name, All);
+                    if (f != null) f.SetValue(o, Convert(m.Value, f.FieldType, root));
+                }
+                return o;
+            }
             return JsonSerializer.Deserialize(v.GetRawText(), t, new JsonSerializerOptions { IncludeFields = true });
         }
 
@@ -290,6 +301,14 @@ namespace UnityEngine
             {
                 IList r = (IList)Activator.CreateInstance(v.GetType());
                 foreach (object x in l) r.Add(CopyValue(x, map));
+                return r;
+            }
+            if (v != null && !(v is string) && !(v is IEnumerable) && !v.GetType().IsValueType && v.GetType().IsDefined(typeof(SerializableAttribute), false))
+            {
+                // A plain serializable class gets its own copy, its object references pointing into the clone.
+                object r = Activator.CreateInstance(v.GetType(), true);
+                foreach (FieldInfo f in v.GetType().GetFields(All))
+                    if (!typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(r, CopyValue(f.GetValue(v), map));
                 return r;
             }
             return v;
