@@ -71,7 +71,10 @@ public class GameHost
         {
             case "open":
                 if (w.Length < 2) return "usage: open NAME [PARAM]";
-                string param = w.Length > 2 ? w[2] : null;
+                object param = w.Length > 2 ? w[2] : null;
+                // A number goes to the page as an int (the boss page takes its category so).
+                int number;
+                if (param != null && int.TryParse(w[2], out number)) param = number;
                 if (AfWindowMgr.Instance.HasMenu(w[1]))
                     AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg(w[1], null, param));
                 else

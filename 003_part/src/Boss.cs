@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using InterMsg;
+using LitJson;
 using ZalvaNo;
 using System.IO;
 using System.Text;
@@ -416,7 +417,7 @@ public class Boss : CustomBehavior
 		int msgID=0;
 		if(item!=null){
 			foreach(string[] btn in leftBtnData.Values){
-				if(btn[1].Equals(item.Type)){
+				if(btn[1].Equals(TypeCorrect(item.Type))){
 					msgID=int.Parse(btn[2])+item.ID+1;
 					return msgID.ToString();
 				}

@@ -1,4 +1,3 @@
-using AF.Sound;
 using System.Collections.Generic;
 using UnityEngine;
 

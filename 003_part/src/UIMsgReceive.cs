@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
+    /// <summary>The loading overlay, raised over a page while it waits for the web server.</summary>
+    public GameObject JiaZai;
+
     void Awake()
     {
         Global.uiMsgReceive = this;

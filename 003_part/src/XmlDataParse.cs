@@ -11,4 +11,23 @@ public class XmlDataParse : MonoBehaviour
     {
         mInstance = this;
     }
+
+    /// <summary>
+    /// Runs a link of the game's text: an "event:NAME" link goes to the server as a talk with NAME
+    /// and the seed of the window that offered it.
+    /// </summary>
+    public void ParseLinkText(string link, string text, bool option1, int seed, bool option2)
+    {
+        if (link.StartsWith("event:"))
+            Global.mInterClient.NpcTalk(seed, link.Substring(6));
+    }
+
+    /// <summary>
+    /// The flying effect on the player before a server script moves it (art, which the world
+    /// stand-in does not draw: it prints it).
+    /// </summary>
+    public void PlayFlyEffect()
+    {
+        System.Console.WriteLine("world: fly effect");
+    }
 }

@@ -5,4 +5,9 @@ public class DisplayObjectPlayer : DisplayObject
     /// What the player attacks; null when nothing.
     /// </summary>
     public DisplayObject AttackTarget;
+
+    public void StopMove()
+    {
+        System.Console.WriteLine("world: player stops");
+    }
 }
