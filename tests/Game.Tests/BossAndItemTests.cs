@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class BossAndItemTests
+{
+    const string Boss = "UI/afmenu/Content/BOSS/";
+    const string Cell = Boss + "ItemTran/PubItem(Clone)";
+
+    static GameScene Scene()
+    {
+        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
+        return new GameScene(File.ReadAllText(Path.Combine(d.FullName, "stubs/GameServer/boss.script")));
+    }
+
+    [Fact]
+    public void P6_BossPageShowsCategoriesBossesAndRespawnAndWalksToTheBoss()
+    {
+        using (GameScene s = Scene())
+        {
+            s.Do("open BOSS 1");
+            Assert.True(s.Shows(Boss + "BossPanel/BossList/0/BossTime \"01:02:04\"", 300));
+            string show = s.Do("show");
+            Assert.Contains("BossButton(Clone)/Name \"精英BOSS\"", show);
+            Assert.Contains("BossButton(Clone)/Name \"挑战BOSS\"", show);
+            Assert.Contains("BossButton(Clone)/RedPoint/Num \"3\"", show);
+            Assert.Contains(Boss + "BossPanel/BossList/1/BossName \"沃玛教主\"", show);
+            Assert.Contains(Boss + "mBossName \"赤月恶魔\"", show);
+            Assert.Contains(Boss + "Time/BossTime \"每2小时刷新\"", show);
+            Assert.True(s.ServerGot("recv 13376 s:BossReliveTime s: s:1001"));
+            Assert.True(s.Shows(Boss + "Level/RecommendLevel \"55级\""));
+
+            s.Do("click " + Boss + "GoButton");
+            Assert.Equal("chiyue", DisplayMap.mLastFindMap);
+            Assert.Equal(120, DisplayMap.mLastFindMapX);
+            Assert.Equal("赤月恶魔", DisplayMap.mLastFindTargetName);
+            Assert.True(s.Until(() => !s.Do("show").Contains("UI/afmenu")));
+        }
+    }
+
+    [Fact]
+    public void P18_DropCellAsksForItsDescriptionAndOpensTheTipAgainstTheWornItem()
+    {
+        using (GameScene s = Scene())
+        {
+            s.Do("open BOSS 1");
+            Assert.True(s.ServerGot("recv 13440 i:20001", 300));
+            Assert.True(s.Shows(Cell + "/ItemEffect [golden]", 300));
+            Assert.Contains(Cell + "/ItemTex/Tag [tag_better]", s.Do("show"));
+            s.Do("click " + Cell);
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[ffd200]裁决之杖[-]\""));
+            string show = s.Do("show");
+            Assert.Contains("攻击 30-60", show);
+            Assert.Contains("UI/ItemTipPanel/mWorn \"已装备: 铁剑", show);
+            Assert.Contains(Boss + "ItemTran/SelectEffect(Clone)", show);
+            s.Do("click UI/ItemTipPanel");
+            show = s.Do("show");
+            Assert.DoesNotContain("UI/ItemTipPanel", show);
+            Assert.DoesNotContain("SelectEffect", show);
+        }
+    }
+
+    [Fact]
+    public void P11_GuideShowsTheChainAndRunsARowsLink()
+    {
+        using (GameScene s = Scene())
+        {
+            string page = "UI/afmenu/Content/获取途径/";
+            s.Do("open 获取途径 装备获取");
+            Assert.True(s.Shows(page + "RowPanel/RowGrid/EquipObtainWayRow(Clone)/labelLeft \"赤月峡谷\"", 300));
+            string show = s.Do("show");
+            Assert.Contains("UI/afmenu/Title \"装备获取\"", show);
+            Assert.Contains(page + "ItemPanel/EquipObtainWayItem(Clone)/labelUp \"幽灵项链\"", show);
+            Assert.Contains(page + "DownTitle \"装备获取途径\"", show);
+            Assert.True(s.Shows(page + "ItemPanel/EquipObtainWayItem(Clone)/Name \"[ffd200]裁决之杖[-]\""));
+            s.Do("click " + page + "RowPanel/RowGrid/EquipObtainWayRow(Clone)");
+            Assert.True(s.ServerGot("recv 13312 i:0 s:boss_chiyue"));
+        }
+    }
+
+    [Fact]
+    public void PersonalBossesAskTheirTimeUnderTheChallengeCategoryAndEventBossesGoByScript()
+    {
+        using (GameScene s = Scene())
+        {
+            s.Do("open BOSS 2");
+            Assert.True(s.Shows(Boss + "mBossName \"心魔\"", 300));
+            Assert.True(s.ServerGot("recv 13376 s:BossReliveTime s: s:3001"));
+
+            s.Do("open BOSS 1");
+            Assert.True(s.Shows(Boss + "BossPanel/BossList/1/BossName \"沃玛教主\"", 300));
+            s.Do("click " + Boss + "BossPanel/BossList/1");
+            Assert.True(s.ServerGot("recv 13376 s:BossReliveTime s: s:1002"));
+            s.Do("click " + Boss + "GoButton");
+            Assert.True(s.ServerGot("recv 13392 s:goto_woma"));
+        }
+    }
+
+    [Fact]
+    public void ABagItemIsTaggedAgainstTheItemWornInItsOwnSlotOnly()
+    {
+        using (GameScene s = Scene())
+        {
+            Assert.True(s.Until(() => Global.mInterClient.mMainCharacter.mItems.ContainsKey(-4)));
+            UITexture icon = new UnityEngine.GameObject("icon").AddComponent<UITexture>();
+            // The worn sword (-4, power 80) is not in the necklace's slot (-18), which is empty.
+            EquipTagAdder.AddTag(icon, new InterMsg.InterItem { mTypeID = 90001, mPosition = 3, mComat_effectiveness = 50 });
+            Assert.True(icon.transform.FindChild("Tag").gameObject.activeSelf);
+            EquipTagAdder.AddTag(icon, new InterMsg.InterItem { mTypeID = 20001, mPosition = 4, mComat_effectiveness = 50 });
+            Assert.False(icon.transform.FindChild("Tag").gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AnEquipSlotSetByTypeNoLongerUndressesTheItemItShowedBefore()
+    {
+        using (GameScene s = Scene())
+        {
+            Assert.True(s.Until(() => Global.mInterClient.mMainCharacter.mItems.ContainsKey(-4)));
+            EquipItem slot = new UnityEngine.GameObject("slot").AddComponent<EquipItem>();
+            slot.shine = new UnityEngine.GameObject("shine");
+            slot.loading = new UnityEngine.GameObject("loading");
+            slot.quality = new UnityEngine.GameObject("quality");
+            slot.quality.AddComponent<UISprite>();
+            slot.icon = new UnityEngine.GameObject("icon");
+            slot.icon.AddComponent<UITexture>();
+            slot.ShowXiexia();
+            slot.SetEquipInfo((InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[-4]);
+            slot.SetEquipInfo(20001);
+            slot.ClickHandler();
+            Assert.True(s.Shows("UI/ItemTipPanel/Buttons/ResurrectionButton"));
+            s.Do("click UI/ItemTipPanel/Buttons/ResurrectionButton");
+            Assert.False(s.ServerGot("recv 13968", 20));
+        }
+    }
+}
