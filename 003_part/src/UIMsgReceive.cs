@@ -7,6 +7,8 @@ using UnityEngine;
 public class UIMsgReceive : MonoBehaviour
 {
     public MiniTaskController _MiniTaskController;
+    /// <summary>The loading overlay, raised over a page while it waits for the web server.</summary>
+    public GameObject JiaZai;
 
     void Awake()
     {
