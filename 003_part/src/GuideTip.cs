@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The tutorial hint: a frame sprite with a text pointing at one widget, whose click is the named
-/// method on the target. One hint shows at a time.
+/// method on the target. One hint shows at a time; the stand-in UI draws none, so it is printed.
 /// </summary>
 public class GuideTip
 {
@@ -19,29 +19,19 @@ public class GuideTip
         }
     }
 
+    /// <summary>
+    /// The widget the hint shown points at; null when none shows.
+    /// </summary>
     public Transform mPointAt;
-    public string mSprite;
-    public string mText;
-    public GameObject mTarget;
-    public string mMethod;
-    public GameObject mArg;
 
     public void ShowGuide(Transform pointAt, string sprite, int width, int height, int dir, GameObject target, string method, GameObject arg, string text, int depth, int textDir, bool shield)
     {
         mPointAt = pointAt;
-        mSprite = sprite;
-        mText = text;
-        mTarget = target;
-        mMethod = method;
-        mArg = arg;
         Debug.Log("guide: " + text + " at " + pointAt.name);
     }
 
     public void CloseGuide(bool done)
     {
         mPointAt = null;
-        mTarget = null;
-        mArg = null;
-        mText = null;
     }
 }
