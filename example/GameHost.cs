@@ -32,6 +32,7 @@ public class GameHost
         Global.serverRes = "http://" + server + ":" + httpPort + "/";
         InterSource.StaticData.SavePath = Path.GetFullPath(saveDir) + "/";
         Global.ASSERT_PATH = InterSource.StaticData.SavePath + "asset/";
+        Global.APP_Path = Path.GetFullPath(saveDir);
 
         GameHost h = new GameHost();
         h.Game = new GameObject("Game");

@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
+    /// <summary>The loading overlay, raised over a page while it waits for the web server.</summary>
+    public GameObject JiaZai;
+
     void Awake()
     {
         Global.uiMsgReceive = this;
@@ -39,5 +42,13 @@ public class UIMsgReceive : MonoBehaviour
     {
         GameObject cell = Instantiate(Resources.Load("ItemPrefab/PubItem", typeof(GameObject))) as GameObject;
         cell.GetComponent<PubItemInit>().Creat(param);
+    }
+
+    /// <summary>The link parser on "Game".</summary>
+    public XmlDataParse _xmlDataParse;
+
+    void Start()
+    {
+        _xmlDataParse = GameObject.Find("Game").GetComponent<XmlDataParse>();
     }
 }

@@ -10,4 +10,24 @@ public class Recieve : MonoBehaviour
     {
         return string.Empty;
     }
+
+    /// <summary>
+    /// Billing: whether the store took the last payment. No store is here, so nothing is paid; only
+    /// a test may set it.
+    /// </summary>
+    public static bool Paid;
+
+    /// <summary>
+    /// Billing stand-in: starts a purchase of yuanbao. It answers at once, unpaid unless a test set
+    /// Paid, and credits nothing either way (coins come from the game server); the loading overlay
+    /// the caller raised goes away.
+    /// </summary>
+    public void ChargeCoin(int yuanbao)
+    {
+        System.Console.WriteLine("sdk: charge " + yuanbao + " yuanbao: " + (Paid ? "paid" : "unpaid"));
+        if (Global.uiMsgReceive != null && Global.uiMsgReceive.JiaZai != null)
+            Global.uiMsgReceive.JiaZai.SetActive(false);
+        if (!Paid)
+            Global.Alert("支付未完成");
+    }
 }
