@@ -196,7 +196,7 @@ public class CZLB : MonoBehaviour
 	{
         SevenDayItem mSevenDayItem = obj.GetComponent<SevenDayItem>();
 	    //物品提示
-		ItemTipPanel.Instance.Init(null, mSevenDayItem.Pos, string.Empty, true, true, -1);
+		ItemTipPanel.Instance.Init(null, mSevenDayItem.TypeID, string.Empty, true, true, -1);
 		ItemTipPanel.Instance.mTargetTip = SelectedEffect.gameObject;	
 		SelectedEffect.gameObject.transform.parent = obj.transform.parent;
 		SelectedEffect.gameObject.transform.localScale = new Vector3(obj.transform.localScale.x,obj.transform.localScale.y,obj.transform.localScale.z);

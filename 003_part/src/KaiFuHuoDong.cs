@@ -1348,7 +1348,7 @@ public class KaiFuHuoDong : CustomBehavior
         OnLineYLQ1.SetActive(false);
         OnLineYLQ2.SetActive(false);
         OnLineButtonBG1.transform.parent.gameObject.SetActive(false);
-        OnLineButtonBG1.transform.parent.gameObject.SetActive(false);
+        OnLineButtonBG2.transform.parent.gameObject.SetActive(false);
         OnLineButtonMSG1 = OnLineButton1 = OnLineButton2 = OnLineButtonMSG2 = string.Empty;
 
         int length = AllDrags.Count;
