@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class KaiFuTests
+{
+    const string Page = "UI/afmenu/Content/开服活动/";
+    const string Local = Page + "LocalPanel/";
+
+    static GameScene Scene()
+    {
+        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
+        return new GameScene(File.ReadAllText(Path.Combine(d.FullName, "stubs/GameServer/kaifu.script")));
+    }
+
+    [Fact]
+    public void P10_ActivityPageShowsTheServersButtonPageAndAClaimedRowGoes()
+    {
+        using (GameScene s = Scene())
+        {
+            s.Do("open 开服活动 充值");
+            Assert.True(s.Shows(Local + "ChongZhi(Clone)/TiQu"));
+            Assert.Contains(Page + "Buttons/4_Button/Num/Label \"1\"", s.Do("show"));
+            s.Do("click " + Page + "Buttons/4_Button");
+            Assert.True(s.Shows(Page + "RightPanel/LeiJi/Label \"已累计充值：300元\""));
+            string show = s.Do("show");
+            Assert.Contains("DragObj(Clone)/Desc \"单笔充值满68元\"", show);
+            Assert.Contains("DragObj(Clone)/Items/101/Num \"100\"", show);
+            Assert.True(s.Shows(Page + "RightPanel/TimeCount/Label \"剩余时间：0天0"));
+            Assert.True(s.Shows(Page + "Top/Param \"每档每日可领一次\""));
+            s.Do("click " + Page + "RightPanel/DragPanel/DragObj(Clone)/LQ");
+            Assert.True(s.ServerGot("recv 13376 s:czlq s: s:1201"));
+            Assert.True(s.Until(() => !s.Do("show").Contains("单笔充值满68元")));
+            Assert.Contains("单笔充值满328元", s.Do("show"));
+            Assert.DoesNotContain("4_Button/Num", s.Do("show"));
+        }
+    }
+
+    [Fact]
+    public void P10_OnlineRewardsWithoutRowsHideBothClaimButtons()
+    {
+        using (GameScene s = Scene())
+        {
+            s.Do("open 开服活动 充值");
+            Assert.True(s.Shows(Page + "Buttons/4_Button"));
+            s.Server.Send("13314 u:1 i:66 i:2 s:zaixian_bj,101x1#10分钟_zxlq_1301_E;102x1#30分钟_zxlq_1302_E?");
+            Assert.True(s.Shows("OnLine/Slot2/Button/BG [lvanniu]"));
+            s.Server.Send("13314 u:1 i:66 i:2 s:zaixian_bj,?");
+            Assert.True(s.Until(() => !s.Do("show").Contains("OnLine/Slot1/Button")));
+            Assert.DoesNotContain("OnLine/Slot2/Button", s.Do("show"));
+        }
+    }
+
+    [Fact]
+    public void P10_RechargeTilesAndBannerShowAndTheBillingStandInLeavesThePaymentUnpaid()
+    {
+        using (GameScene s = Scene())
+        {
+            s.Do("open 开服活动 充值");
+            string zc = Local + "ChongZhi(Clone)/";
+            Assert.True(s.Shows(zc + "Tiles/CZPrefab2/Pay/Money \"￥68.00\""));
+            Assert.Contains(zc + "Tiles/CZPrefab2/YuanBao \"680\"", s.Do("show"));
+            Assert.True(s.ServerGot("get /kaifu/chongzhi_ad.png"));
+            Assert.True(s.Until(() => File.Exists(Global.APP_Path + "/cache/kaifu/chongzhi_ad.png")));
+            s.Do("click " + zc + "Tiles/CZPrefab2/Pay");
+            Assert.True(s.Until(() => s.Alerts.Contains("支付未完成")));
+            Assert.False(Recieve.Paid);
+            Assert.False(Global.uiMsgReceive.JiaZai.activeSelf);
+            Assert.Contains("UI/LeftTopController/Yuanbao \"50\"", s.Do("show"));
+            s.Do("click " + zc + "AD");
+            Assert.True(s.ServerGot("recv 13312 i:0 s:talk_chongzhi"));
+            s.Do("click " + zc + "TiQu");
+            Assert.True(s.ServerGot("recv 15152"));
+        }
+    }
+
+    [Fact]
+    public void P10_GiftTierShowsItsItemsTipAndIsClaimed()
+    {
+        using (GameScene s = Scene())
+        {
+            s.Do("open 开服活动 累充豪礼");
+            string tier = Local + "SevenDay(Clone)/Tiers/CZLB0/";
+            Assert.True(s.Shows(tier + "LQ [lingqu_a]"));
+            Assert.Contains(tier + "Need \"68\"", s.Do("show"));
+            Assert.Contains(tier + "Items/102/Num \"10\"", s.Do("show"));
+            s.Do("click " + tier + "Items/101");
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[ffd200]元宝[-]\""));
+            s.Do("click " + tier + "LQ");
+            Assert.True(s.ServerGot("recv 13376 s:jfdh s: s:lc1"));
+            Assert.True(s.Shows(tier + "YLQ [yilingqu]"));
+            Assert.Contains(Local + "SevenDay(Clone)/Tiers/CZLB1/LQ [lingqu_b]", s.Do("show"));
+        }
+    }
+
+    [Fact]
+    public void P10_FundShowsTheThreeTiersAndMarksTheBoughtOne()
+    {
+        using (GameScene s = Scene())
+        {
+            s.Do("open 基金");
+            string fund = "UI/afmenu/Content/基金/";
+            Assert.True(s.Shows(fund + "Tier2/Multiple \"6倍\""));
+            Assert.Contains(fund + "Tier3/D [yigoumai]", s.Do("show"));
+            s.Do("click " + fund + "Tier2/E");
+            Assert.True(s.ServerGot("recv 13376 s:foundation s: s:jj2"));
+            Assert.True(s.Shows(fund + "Tier2/D [yigoumai]"));
+            Assert.Contains(fund + "Tier1/E [goumai]", s.Do("show"));
+        }
+    }
+
+    [Fact]
+    public void P10_GiftCodeIsPostedWithTheSessionAndThenGiftsAreRefreshed()
+    {
+        using (GameScene s = Scene())
+        {
+            s.Do("open 开服活动 激活码");
+            string code = Local + "Jihuoma(Clone)/";
+            Assert.True(s.Shows(code + "Button"));
+            s.Do("wait 1");
+            s.Do("click " + code + "Button");
+            Assert.True(s.Until(() => s.Alerts.Contains("请输入激活码")));
+            s.Do("type " + code + "Input VIP888");
+            s.Do("click " + code + "Button");
+            Assert.True(s.ServerGot("post /newgetgift.php name=勇士 code=VIP888 sid=kaifu-session"));
+            Assert.True(s.ServerGot("recv 15168"));
+        }
+    }
+
+    [Fact]
+    public void P10_OffersListRowsAndAClaimedRowShowsClaimed()
+    {
+        using (GameScene s = Scene())
+        {
+            s.Do("open 特惠");
+            string row = "UI/afmenu/Content/特惠/DragPanel/DBTHObj(Clone)/";
+            Assert.True(s.Shows(row + "Desc \"充值满30元特惠\""));
+            Assert.Contains(row + "LQ [lvanniu]", s.Do("show"));
+            Assert.Contains(row + "Items/103/Name \"[ff00ff]祝福油[-]\"", s.Do("show"));
+            s.Do("click " + row + "LQ");
+            Assert.True(s.ServerGot("recv 13376 s:dblq s: s:th1"));
+            Assert.True(s.Until(() => !s.Do("show").Contains(row + "LQ")));
+        }
+    }
+}
