@@ -19,7 +19,7 @@ public class KaiFuTests
     {
         using (GameScene s = Scene())
         {
-            s.Do("open 开服活动 充值");
+            s.Do("click UI/LeftTopController/Recharge");
             Assert.True(s.Shows(Local + "ChongZhi(Clone)/TiQu"));
             Assert.Contains(Page + "Buttons/4_Button/Num/Label \"1\"", s.Do("show"));
             s.Do("click " + Page + "Buttons/4_Button");
@@ -42,7 +42,7 @@ public class KaiFuTests
     {
         using (GameScene s = Scene())
         {
-            s.Do("open 开服活动 充值");
+            s.Do("click UI/LeftTopController/Recharge");
             Assert.True(s.Shows(Page + "Buttons/4_Button"));
             s.Server.Send("13314 u:1 i:66 i:2 s:zaixian_bj,101x1#10分钟_zxlq_1301_E;102x1#30分钟_zxlq_1302_E?");
             Assert.True(s.Shows("OnLine/Slot2/Button/BG [lvanniu]"));
@@ -57,7 +57,7 @@ public class KaiFuTests
     {
         using (GameScene s = Scene())
         {
-            s.Do("open 开服活动 充值");
+            s.Do("click UI/LeftTopController/Recharge");
             string zc = Local + "ChongZhi(Clone)/";
             Assert.True(s.Shows(zc + "Tiles/CZPrefab2/Pay/Money \"￥68.00\""));
             Assert.Contains(zc + "Tiles/CZPrefab2/YuanBao \"680\"", s.Do("show"));
