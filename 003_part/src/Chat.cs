@@ -263,7 +263,7 @@ public class Chat: CustomBehavior, ChatEventHandler
         }
         else
         {
-            if (this.TargetName == Global.mInterClient.mMainCharacter.mName)
+            if (Name == Global.mInterClient.mMainCharacter.mName)
                 return;
             this.TargetName = Name;
             this.currentSelectPage = (int)ChatEventHandler.CHANEL_TYPE.TO_PRIVATE;

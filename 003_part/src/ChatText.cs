@@ -1,0 +1,75 @@
+using System.Collections;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+/// <summary>
+/// One line of the chat window: a label with the line's text. Clicking it runs its link
+/// (a name, an item or a position) through the chat window.
+/// </summary>
+public class ChatText : MonoBehaviour
+{
+    public UILabel label;
+    public int type;
+    public bool showFace;
+    private Chat mChat;
+    private static readonly Regex UrlTag = new Regex(@"\[url=([^\]]+)\]");
+
+    public void init(Chat chat, int fontSize, int width, int type, string text, bool showFace)
+    {
+        this.mChat = chat;
+        this.type = type;
+        this.showFace = showFace;
+        if (this.label == null) this.label = this.GetComponent<UILabel>();
+        this.label.fontSize = fontSize;
+        this.label.width = width;
+        this.label.text = text;
+        this.label.height = this.RealHeight();
+    }
+
+    /// <summary>
+    /// Height of the line: one font height per text line.
+    /// </summary>
+    public int RealHeight()
+    {
+        return this.label.fontSize * (this.label.text.Split('\n').Length);
+    }
+
+    public void UpdateCollider2()
+    {
+        BoxCollider box = this.GetComponent<BoxCollider>();
+        if (box != null)
+        {
+            box.size = new Vector3(this.label.width, this.RealHeight(), 0);
+            box.center = new Vector3(this.label.width / 2f, -this.RealHeight() / 2f, 0);
+        }
+    }
+
+    /// <summary>
+    /// After a frame, places this line on top of the given one.
+    /// </summary>
+    public IEnumerator AppendAttachChatTextTop(ChatText below)
+    {
+        yield return null;
+        if (below != null)
+        {
+            this.transform.localPosition = below.transform.localPosition + new Vector3(0, this.RealHeight(), 0);
+        }
+    }
+
+    /// <summary>
+    /// The link under the touch; the stand-in label finds none, so the first link of the line.
+    /// </summary>
+    void OnClick()
+    {
+        string link = this.label.GetUrlAtPosition(UICamera.lastWorldPosition);
+        if (link == null)
+        {
+            Match m = UrlTag.Match(this.label.text);
+            if (m.Success) link = m.Groups[1].Value;
+        }
+        if (link != null && this.mChat != null)
+        {
+            this.mChat.HadleLink(link, this);
+        }
+    }
+}
