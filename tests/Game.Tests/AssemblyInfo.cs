@@ -1,2 +1,2 @@
-// The engine stand-in, Global and the panel manager are static: tests run one at a time.
+// The engine stand-in's scene and frame loop are process-wide, so test classes run one at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
