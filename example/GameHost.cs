@@ -40,6 +40,7 @@ public class GameHost
         h.Game.AddComponent<MouseEventDispatch>();
         h.UI = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/UI"));
         h.UI.name = "UI";
+        Global.mRTAnchor = Find("UI/RTAnchor").GetComponent<UIAnchor>();
         h.SdkBridge = new GameObject("AF_Recieve");
         h.SdkBridge.AddComponent<Recieve>();
         foreach (string path in Hud)

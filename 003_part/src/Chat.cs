@@ -1246,7 +1246,7 @@ public class Chat: CustomBehavior, ChatEventHandler
         }
         form.AddField("r", key + md51 + key2);
 
-        WWW www = new WWW("http://203.0.113.10/chat/chat.php", form);
+        WWW www = new WWW(Global.serverRes + "chat/chat.php", form);
         yield return www;
         if (www.HasNoError())
         {

@@ -31,12 +31,6 @@ public class ChatMessage : MonoBehaviour
 
     void Awake()
     {
-        if (this.trumpet == null)
-        {
-            GameObject go = new GameObject("trumpet");
-            go.transform.parent = this.transform;
-            this.trumpet = go.AddComponent<Trumpet>();
-        }
         foreach (int id in Broadcasts.Keys)
         {
             MsgDispatch.AddListener(id, this.OnBroadcast(Broadcasts[id]));

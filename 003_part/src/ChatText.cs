@@ -52,7 +52,8 @@ public class ChatText : MonoBehaviour
         yield return null;
         if (below != null)
         {
-            this.transform.localPosition = below.transform.localPosition + new Vector3(0, this.RealHeight(), 0);
+            Vector3 p = below.transform.localPosition;
+            this.transform.localPosition = new Vector3(p.x, p.y + this.RealHeight(), p.z);
         }
     }
 

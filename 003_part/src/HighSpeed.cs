@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The quick-phrase panel of the chat window. Each child holding a label is a phrase button
+/// The quick-phrase panel of the chat window. Each child with a label is a phrase button
 /// that adds its text to the chat input; the child "close" closes the panel.
 /// </summary>
 public class HighSpeed : MonoBehaviour
@@ -18,7 +18,7 @@ public class HighSpeed : MonoBehaviour
                 UIEventListener.Get(child.gameObject).onClick = go => this.mChat.CloseHighSpeed();
                 continue;
             }
-            UILabel label = child.GetComponentInChildren<UILabel>();
+            UILabel label = child.GetComponent<UILabel>();
             if (label != null)
             {
                 UIEventListener.Get(child.gameObject).onClick = go => this.mChat.HighSpeedTalk(label.text);

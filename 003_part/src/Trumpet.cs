@@ -10,11 +10,6 @@ public class Trumpet : MonoBehaviour
 
     public void Init(string name, string msg, bool isVip)
     {
-        if (this.label == null)
-        {
-            this.label = this.GetComponent<UILabel>();
-            if (this.label == null) this.label = this.gameObject.AddComponent<UILabel>();
-        }
         this.label.text = (isVip ? "[ff9900][VIP][-]" : string.Empty) + name + msg;
         this.gameObject.SetActive(true);
         CancelInvoke("Hide");

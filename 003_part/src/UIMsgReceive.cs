@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
+    public ChatMessage _ChatMessage;
     /// <summary>The loading overlay, raised over a page while it waits for the web server.</summary>
     public GameObject JiaZai;
 

@@ -4,6 +4,11 @@ using UnityEngine;
 public class Recieve : MonoBehaviour
 {
     /// <summary>
+    /// The platform account id of the player; empty without an SDK login.
+    /// </summary>
+    public string uid = string.Empty;
+
+    /// <summary>
     /// A value the platform SDK hands the game; without an SDK every key is empty.
     /// </summary>
     public static string GetSDKValue(string key)

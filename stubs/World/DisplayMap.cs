@@ -2,6 +2,11 @@
 public class DisplayMap
 {
     /// <summary>
+    /// The id of the server (zone) the player is in.
+    /// </summary>
+    public static int mServerId;
+
+    /// <summary>
     /// The main player's display object.
     /// </summary>
     public static DisplayObjectPlayer mTarget = new DisplayObjectPlayer();

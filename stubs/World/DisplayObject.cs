@@ -2,4 +2,8 @@
 public class DisplayObject
 {
     public int mObjectType;
+    /// <summary>
+    /// The object's cell on the map.
+    /// </summary>
+    public int mLogicPositionX, mLogicPositionY;
 }
