@@ -7,6 +7,7 @@ using UnityEngine;
 public class UIMsgReceive : MonoBehaviour
 {
     public MiniTaskController _MiniTaskController;
+    public ChatMessage _ChatMessage;
     /// <summary>The loading overlay, raised over a page while it waits for the web server.</summary>
     public GameObject JiaZai;
 
