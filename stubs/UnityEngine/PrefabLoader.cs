@@ -293,7 +293,9 @@ namespace UnityEngine
             if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return Copyable(t.GetElementType(), game);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Copyable(t.GetGenericArguments()[0], game);
-            return game ? t.IsDefined(typeof(SerializableAttribute), false) : !typeof(IEnumerable).IsAssignableFrom(t);
+            // Other collections (a Dictionary) are not serialized: the copy keeps the one its constructor made.
+            if (typeof(IEnumerable).IsAssignableFrom(t)) return false;
+            return !game || t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)

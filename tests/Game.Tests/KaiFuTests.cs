@@ -72,6 +72,10 @@ public class KaiFuTests
             Assert.True(s.ServerGot("recv 13312 i:0 s:talk_chongzhi"));
             s.Do("click " + zc + "TiQu");
             Assert.True(s.ServerGot("recv 15152"));
+            s.Do("click UI/afmenu/CloseButton");
+            Assert.True(s.Until(() => !s.Do("show").Contains(zc)));
+            s.Do("click UI/LeftTopController/Recharge");
+            Assert.True(s.Shows(zc + "Tiles/CZPrefab2/Pay/Money \"￥68.00\""));
         }
     }
 
