@@ -10,4 +10,25 @@ public class Recieve : MonoBehaviour
     {
         return string.Empty;
     }
+
+    /// <summary>
+    /// The player's account id on the platform; without an SDK there is none.
+    /// </summary>
+    public string uid = string.Empty;
+
+    /// <summary>
+    /// The channel the game was installed from, "operating_platform"; without an SDK it is empty.
+    /// </summary>
+    public string getChannel()
+    {
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// The platform's own account page (the personal centre); the stand-in prints that it opens.
+    /// </summary>
+    public void OpenAccountsManager()
+    {
+        System.Console.WriteLine("sdk: account manager opened");
+    }
 }

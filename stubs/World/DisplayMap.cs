@@ -5,4 +5,39 @@ public class DisplayMap
     /// The main player's display object.
     /// </summary>
     public static DisplayObjectPlayer mTarget = new DisplayObjectPlayer();
+
+    public static bool mIsAutoLogin = true;
+
+    // Camera sizes: the UI camera's and the map camera's orthographic size, as the settings set them.
+    public static float UICameraSize = 1.1f;
+    public static float ChangeCameraParam = 1.1f;
+    public static float GameCameraSize = 0.45f;
+
+    // What the map draws: item glow per quality, how many other players, names and levels, wings,
+    // and whether NPCs and players take their last (single) model.
+    public static bool mBlueEffectFlag = true;
+    public static bool mPurpleEffectFlag = true;
+    public static bool mGoldenEffectFlag = true;
+    public static bool mOrangeEffectFlag = true;
+    public static bool mRedEffectFlag = true;
+    public static int mShowPlayerNum = 50;
+    public static bool mLevelFlag;
+    public static bool mHideWing;
+    public static bool mUseNPCLast;
+    public static bool mUsePlayerLast;
+
+    /// <summary>
+    /// The layer of the map that holds the players and NPCs.
+    /// </summary>
+    public static DisplayMapLayer mLayerMid = new DisplayMapLayer();
+
+    public static void RefreshGhostNameLevel()
+    {
+        System.Console.WriteLine("world: names and levels " + (mLevelFlag ? "shown" : "hidden"));
+    }
+
+    public static void RefreshGhostCloth(int kind, int part)
+    {
+        System.Console.WriteLine("world: redraw part " + part + " of kind " + kind + " (wings hidden " + mHideWing + ", single npc model " + mUseNPCLast + ", single player model " + mUsePlayerLast + ")");
+    }
 }
