@@ -31,6 +31,7 @@ public class GameHost
         Global.serverPort = port;
         Global.serverRes = "http://" + server + ":" + httpPort + "/";
         InterSource.StaticData.SavePath = Path.GetFullPath(saveDir) + "/";
+        Global.APP_Path = Path.GetFullPath(saveDir);
         Global.ASSERT_PATH = InterSource.StaticData.SavePath + "asset/";
 
         GameHost h = new GameHost();
@@ -38,8 +39,18 @@ public class GameHost
         h.Game.AddComponent<GameMsgReceive>();
         h.Game.AddComponent<XmlDataParse>();
         h.Game.AddComponent<MouseEventDispatch>();
+        // The map's camera (Camera.main, the first camera), the little map's and the HUD joystick.
+        new GameObject("Main Camera").AddComponent<Camera>();
+        GameObject littleMap = new GameObject("LittleMapCamera");
+        littleMap.AddComponent<Camera>();
+        h.Game.GetComponent<GameMsgReceive>().littleMapCamera = littleMap;
+        h.Game.AddComponent<GamePanelController>();
         h.UI = new GameObject("UI");
         h.UI.AddComponent<UIMsgReceive>();
+        GameObject uiCamera = new GameObject("Camera");
+        uiCamera.transform.parent = h.UI.transform;
+        uiCamera.AddComponent<Camera>();
+        uiCamera.AddComponent<UICamera>();
         h.SdkBridge = new GameObject("AF_Recieve");
         h.SdkBridge.AddComponent<Recieve>();
         foreach (string path in Hud)
@@ -94,6 +105,16 @@ public class GameHost
                 input.value = w.Length > 2 ? w[2] : "";
                 return "";
             }
+            case "notice": // the notice list the login fetches: sent as the notice board's open message
+            {
+                if (w.Length < 2) return "usage: notice FILE";
+                LitJson.JsonData data = LitJson.JsonMapper.ToObject(File.ReadAllText(w[1]));
+                Dictionary<string, object> notice = new Dictionary<string, object>();
+                notice["type"] = LitJson.JsonMapper.ToObject<Dictionary<string, string>>(data["type"].ToJson());
+                notice["content"] = LitJson.JsonMapper.ToObject<List<BullentinData>>(data["content"].ToJson());
+                ZalvaNo.MsgDispatch.SendMsg(LocalMsgType.OPENMAINBULLENTIN, notice, false);
+                return "";
+            }
             case "show":
                 StringBuilder sb = new StringBuilder();
                 Show(UI.transform, "UI", sb);
@@ -103,7 +124,7 @@ public class GameHost
                 for (int i = 0; i < n; i++) { Host.Frame(); System.Threading.Thread.Sleep(50); }
                 return "";
         }
-        return "commands: open NAME [PARAM], click PATH [METHOD], type PATH TEXT, show, wait N, quit";
+        return "commands: open NAME [PARAM], click PATH [METHOD], type PATH TEXT, notice FILE, show, wait N, quit";
     }
 
     /// <summary>The object at a path such as "UI/LeftTopController/AttackMode".</summary>

@@ -9,6 +9,8 @@ using ZalvaNo;
 public class GameMsgReceive : MonoBehaviour
 {
     public static float GameScale = 1f;
+    /// <summary>The little map's camera; the settings keep it at twice the game camera's size.</summary>
+    public GameObject littleMapCamera;
 
     void Awake()
     {

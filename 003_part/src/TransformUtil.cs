@@ -19,4 +19,15 @@ public class TransformUtil
         Vector3 v = t.localScale;
         t.localScale = new Vector3(x, v.y, v.z);
     }
+
+    public static void SetEulerAnglesY(Transform t, float y)
+    {
+        Vector3 v = t.localEulerAngles;
+        t.localEulerAngles = new Vector3(v.x, y, v.z);
+    }
+
+    public static void SetScale(Transform t, float scale)
+    {
+        t.localScale = new Vector3(scale, scale, scale);
+    }
 }

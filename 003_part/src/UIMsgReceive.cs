@@ -6,6 +6,11 @@ using UnityEngine;
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
+    /// <summary>The loading overlay, raised over a page while it waits for the web server.</summary>
+    public GameObject JiaZai;
+    /// <summary>The platform SDK bridge on "AF_Recieve".</summary>
+    public Recieve m_Recieve;
+
     void Awake()
     {
         Global.uiMsgReceive = this;
@@ -14,6 +19,49 @@ public class UIMsgReceive : MonoBehaviour
         AFUIManager.GetInstance().Init("UI/PanelTable", transform, LoadPanel, string.Empty);
         AFUIManager.GetInstance().SetFullShiledOpenImpl(shell.Open);
         AFUIManager.GetInstance().SetFullShiledCloseImpl(shell.Close);
+        JiaZai = new GameObject("JiaZai");
+        JiaZai.AddComponent<UIPanel>();
+        JiaZai.transform.parent = transform;
+        JiaZai.SetActive(false);
+        ZalvaNo.MsgDispatch.AddListener(LocalMsgType.OPENMAINBULLENTIN, OnOpenMainBullentin);
+    }
+
+    void Start()
+    {
+        m_Recieve = GameObject.Find("AF_Recieve").GetComponent<Recieve>();
+    }
+
+    void OnDestroy()
+    {
+        ZalvaNo.MsgDispatch.RemoveListener(LocalMsgType.OPENMAINBULLENTIN, OnOpenMainBullentin);
+    }
+
+    /// <summary>
+    /// The notice board is a menu page; the message carries its {"type", "content"} parameter.
+    /// </summary>
+    void OnOpenMainBullentin(object param)
+    {
+        AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg("公告", null, param));
+    }
+
+    public void SetDepth(GameObject go, int depth, int offset)
+    {
+        UIPanel panel = go.GetComponent<UIPanel>();
+        if (panel != null)
+            panel.depth = depth + offset;
+    }
+
+    /// <summary>
+    /// Applies the sound settings: "isGameMusicOn" 1 turns off the music source on this object, and
+    /// "isIncidentalMusicOn" 1 the UI sounds (Global.UIOpen).
+    /// </summary>
+    public void SoundInit()
+    {
+        AudioSource music = GetComponent<AudioSource>();
+        if (music != null)
+            music.enabled = PlayerPrefs.GetInt("isGameMusicOn") != 1;
+        if (Global.UIOpen != null)
+            Global.UIOpen.enabled = PlayerPrefs.GetInt("isIncidentalMusicOn") != 1;
     }
 
     /// <summary>

@@ -11,4 +11,14 @@ public class XmlDataParse : MonoBehaviour
     {
         mInstance = this;
     }
+
+    /// <summary>
+    /// Runs a link of the game's text: an "event:NAME" link goes to the server as a talk with NAME
+    /// and the seed of the window that offered it.
+    /// </summary>
+    public void ParseLinkText(string link, string text, bool option1, int seed, bool option2)
+    {
+        if (link.StartsWith("event:"))
+            Global.mInterClient.NpcTalk(seed, link.Substring(6));
+    }
 }

@@ -132,7 +132,7 @@ namespace UnityEngine
                     go = child == null ? null : child.gameObject;
                 }
                 if (go == null) { Debug.LogError("Prefab: no object at " + s); return null; }
-                if (t == typeof(GameObject)) return go;
+                if (t == typeof(GameObject) || t == typeof(Object)) return go;
                 return go.components.Find(x => t.IsInstanceOfType(x));
             }
             if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
@@ -159,6 +159,17 @@ namespace UnityEngine
             if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
             if (t == typeof(bool)) return v.GetBoolean();
             if (t.IsPrimitive || t == typeof(decimal)) return System.Convert.ChangeType(v.GetDouble(), t);
+            if (v.ValueKind == JsonValueKind.Object && t.IsClass && t != typeof(string))
+            {
+                // A serializable class (such as an event delegate) whose fields may refer to objects of the prefab.
+                object o = Activator.CreateInstance(t);
+                foreach (JsonProperty p in v.EnumerateObject())
+                {
+                    FieldInfo f = t.GetField(p.Name, All);
+                    if (f != null) f.SetValue(o, Convert(p.Value, f.FieldType, root));
+                }
+                return o;
+            }
             return JsonSerializer.Deserialize(v.GetRawText(), t, new JsonSerializerOptions { IncludeFields = true });
         }
 
@@ -290,6 +301,13 @@ namespace UnityEngine
             {
                 IList r = (IList)Activator.CreateInstance(v.GetType());
                 foreach (object x in l) r.Add(CopyValue(x, map));
+                return r;
+            }
+            if (v != null && !(v is string) && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false))
+            {
+                // A serializable class (such as an event delegate) is copied, its references pointed into the copy.
+                object r = Activator.CreateInstance(v.GetType(), true);
+                foreach (FieldInfo f in v.GetType().GetFields(All)) f.SetValue(r, CopyValue(f.GetValue(v), map));
                 return r;
             }
             return v;
