@@ -43,11 +43,7 @@ public class NewCharacter : MonoBehaviour
         SelectChar = 0;
         InitType(CharPanelType.Select);
         for (int i = 0; i < mCharSlots.Count; i++)
-        {
-            mCharSlots[i].mChar = this;
-            mCharSlots[i].mIndex = i;
             mCharSlots[i].Init();
-        }
     }
 
     public void Char_Click(Char slot)

@@ -1,0 +1,1 @@
+namespace UnityEngine { public struct Quaternion { public static Quaternion identity; } }
