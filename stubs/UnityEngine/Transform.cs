@@ -13,8 +13,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
         public Vector3 localEulerAngles { get { return le; } set { le = value; } }
-        public Vector3 eulerAngles { get { return le; } set { le = value; } }
-        public Quaternion localRotation { get; set; }
 
         Vector3 lossyScale
         {

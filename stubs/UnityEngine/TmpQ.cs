@@ -1,1 +1,0 @@
-namespace UnityEngine { public struct Quaternion { public static Quaternion identity; } }
