@@ -9,7 +9,7 @@ public class UIMsgReceive : MonoBehaviour
     /// <summary>The loading overlay, raised over a page while it waits for the web server.</summary>
     public GameObject JiaZai;
     /// <summary>The platform SDK bridge on "AF_Recieve".</summary>
-    public Recieve m_Recieve;
+    public Recieve m_Recieve { get { return GameObject.Find("AF_Recieve").GetComponent<Recieve>(); } }
 
     void Awake()
     {
@@ -19,16 +19,7 @@ public class UIMsgReceive : MonoBehaviour
         AFUIManager.GetInstance().Init("UI/PanelTable", transform, LoadPanel, string.Empty);
         AFUIManager.GetInstance().SetFullShiledOpenImpl(shell.Open);
         AFUIManager.GetInstance().SetFullShiledCloseImpl(shell.Close);
-        JiaZai = new GameObject("JiaZai");
-        JiaZai.AddComponent<UIPanel>();
-        JiaZai.transform.parent = transform;
-        JiaZai.SetActive(false);
         ZalvaNo.MsgDispatch.AddListener(LocalMsgType.OPENMAINBULLENTIN, OnOpenMainBullentin);
-    }
-
-    void Start()
-    {
-        m_Recieve = GameObject.Find("AF_Recieve").GetComponent<Recieve>();
     }
 
     void OnDestroy()
