@@ -159,14 +159,14 @@ namespace UnityEngine
             if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
             if (t == typeof(bool)) return v.GetBoolean();
             if (t.IsPrimitive || t == typeof(decimal)) return System.Convert.ChangeType(v.GetDouble(), t);
-            if (v.ValueKind == JsonValueKind.Object && t.IsClass && t != typeof(string))
+            if (v.ValueKind == JsonValueKind.Object && !t.IsValueType)
             {
-                // A serializable class (such as an event delegate) whose fields may refer to objects of the prefab.
-                object o = Activator.CreateInstance(t);
-                foreach (JsonProperty p in v.EnumerateObject())
+                // A plain serializable class: field by field, so its object references resolve in the prefab.
+                object o = Activator.CreateInstance(t, true);
+                foreach (JsonProperty m in v.EnumerateObject())
                 {
-                    FieldInfo f = t.GetField(p.Name, All);
-                    if (f != null) f.SetValue(o, Convert(p.Value, f.FieldType, root));
+                    FieldInfo f = t.GetField(m.Name, All);
+                    if (f != null) f.SetValue(o, Convert(m.Value, f.FieldType, root));
                 }
                 return o;
             }
@@ -303,11 +303,12 @@ namespace UnityEngine
                 foreach (object x in l) r.Add(CopyValue(x, map));
                 return r;
             }
-            if (v != null && !(v is string) && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false))
+            if (v != null && !(v is string) && !(v is IEnumerable) && !v.GetType().IsValueType && v.GetType().IsDefined(typeof(SerializableAttribute), false))
             {
-                // A serializable class (such as an event delegate) is copied, its references pointed into the copy.
+                // A plain serializable class gets its own copy, its object references pointing into the clone.
                 object r = Activator.CreateInstance(v.GetType(), true);
-                foreach (FieldInfo f in v.GetType().GetFields(All)) f.SetValue(r, CopyValue(f.GetValue(v), map));
+                foreach (FieldInfo f in v.GetType().GetFields(All))
+                    if (!typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(r, CopyValue(f.GetValue(v), map));
                 return r;
             }
             return v;
