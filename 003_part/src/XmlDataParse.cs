@@ -21,4 +21,13 @@ public class XmlDataParse : MonoBehaviour
         if (link.StartsWith("event:"))
             Global.mInterClient.NpcTalk(seed, link.Substring(6));
     }
+
+    /// <summary>
+    /// The flying effect on the player before a server script moves it (art, which the world
+    /// stand-in does not draw: it prints it).
+    /// </summary>
+    public void PlayFlyEffect()
+    {
+        System.Console.WriteLine("world: fly effect");
+    }
 }
