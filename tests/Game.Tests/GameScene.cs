@@ -15,8 +15,11 @@ public sealed class GameScene : IDisposable
     /// <summary>Every Global.Alert text, in order.</summary>
     public readonly List<string> Alerts = new List<string>();
 
-    /// <summary>Starts the server with the script (null: stubs/GameServer/sample.script) and builds the scene.</summary>
-    public GameScene(string script = null)
+    /// <summary>
+    /// Starts the server with the script (null: stubs/GameServer/sample.script) and builds the scene,
+    /// its downloads and settings in saveDir (null: a new folder).
+    /// </summary>
+    public GameScene(string script = null, string saveDir = null)
     {
         Host.Reset();
         // The game's own singletons hold objects of the last scene.
@@ -28,7 +31,7 @@ public sealed class GameScene : IDisposable
         Server.HttpPort = FreePort();
         Server.Root = Path.Combine(repo, "stubs/GameServer/root");
         Server.Start();
-        Game = GameHost.Build("127.0.0.1", Server.Port, Server.HttpPort, Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
+        Game = GameHost.Build("127.0.0.1", Server.Port, Server.HttpPort, saveDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
         ZalvaNo.MsgDispatch.AddListener(32834, msg => Alerts.Add((string)msg));
     }
 
@@ -69,7 +72,7 @@ public sealed class GameScene : IDisposable
         Host.Reset();
     }
 
-    static string Repo()
+    public static string Repo()
     {
         DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
         while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
