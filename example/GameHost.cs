@@ -13,6 +13,8 @@ public class GameHost
         "UI/DownController",
         "UI/LeftTopController",
         "UI/ExpController",
+        "UI/HDTSController",
+        "UI/MiniTaskPanel",
     };
 
     public GameObject Game, UI, SdkBridge;
@@ -45,6 +47,7 @@ public class GameHost
         littleMap.AddComponent<Camera>();
         h.Game.GetComponent<GameMsgReceive>().littleMapCamera = littleMap;
         h.Game.AddComponent<GamePanelController>();
+        h.Game.AddComponent<AndroidNotification>();
         h.UI = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/UI"));
         h.UI.name = "UI";
         h.SdkBridge = new GameObject("AF_Recieve");

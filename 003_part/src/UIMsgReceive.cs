@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
+    public MiniTaskController _MiniTaskController;
     /// <summary>The loading overlay, raised over a page while it waits for the web server.</summary>
     public GameObject JiaZai;
     /// <summary>The platform SDK bridge on "AF_Recieve".</summary>

@@ -41,6 +41,16 @@ public class DisplayMap
         System.Console.WriteLine("world: redraw part " + part + " of kind " + kind + " (wings hidden " + mHideWing + ", single npc model " + mUseNPCLast + ", single player model " + mUsePlayerLast + ")");
     }
 
+    /// <summary>
+    /// The war or map state of the current map (200 and 201 open two of the timed activities).
+    /// </summary>
+    public static int HCorZYZ;
+
+    /// <summary>
+    /// True while the player collects.
+    /// </summary>
+    public static bool mIsCollecting;
+
     // Auto-run state the boss page cancels before it walks: task auto-run, cross-map walk, auto-fight.
     public static bool mIsDoTask;
     public static bool mIsDoingTask;
