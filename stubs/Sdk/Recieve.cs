@@ -17,11 +17,6 @@ public class Recieve : MonoBehaviour
     }
 
     /// <summary>
-    /// The player's account id on the platform; without an SDK there is none.
-    /// </summary>
-    public string uid = string.Empty;
-
-    /// <summary>
     /// The channel the game was installed from, "operating_platform"; without an SDK it is empty.
     /// </summary>
     public string getChannel()
