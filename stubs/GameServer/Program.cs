@@ -278,7 +278,7 @@ public class GameServer
                 else ctx.Response.StatusCode = 404;
                 ctx.Response.Close();
             }
-            catch (Exception e) when (e is IOException || e is HttpListenerException) { }
+            catch (Exception e) when (e is IOException || e is HttpListenerException || e is InvalidOperationException) { }
         }
     }
 
