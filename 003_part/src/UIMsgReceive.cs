@@ -6,10 +6,12 @@ using UnityEngine;
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
-    public MiniTaskController _MiniTaskController;
     public ChatMessage _ChatMessage;
+    public MiniTaskController _MiniTaskController;
     /// <summary>The loading overlay, raised over a page while it waits for the web server.</summary>
     public GameObject JiaZai;
+    /// <summary>The platform SDK bridge on "AF_Recieve".</summary>
+    public Recieve m_Recieve { get { return GameObject.Find("AF_Recieve").GetComponent<Recieve>(); } }
 
     void Awake()
     {
@@ -20,6 +22,40 @@ public class UIMsgReceive : MonoBehaviour
         AFUIManager.GetInstance().SetFullShiledOpenImpl(shell.Open);
         AFUIManager.GetInstance().SetFullShiledCloseImpl(shell.Close);
         ZalvaNo.MsgDispatch.AddListener(eMsgOperate.eOP_CreatItem, CreatItem);
+        ZalvaNo.MsgDispatch.AddListener(LocalMsgType.OPENMAINBULLENTIN, OnOpenMainBullentin);
+    }
+
+    void OnDestroy()
+    {
+        ZalvaNo.MsgDispatch.RemoveListener(LocalMsgType.OPENMAINBULLENTIN, OnOpenMainBullentin);
+    }
+
+    /// <summary>
+    /// The notice board is a menu page; the message carries its {"type", "content"} parameter.
+    /// </summary>
+    void OnOpenMainBullentin(object param)
+    {
+        AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg("公告", null, param));
+    }
+
+    public void SetDepth(GameObject go, int depth, int offset)
+    {
+        UIPanel panel = go.GetComponent<UIPanel>();
+        if (panel != null)
+            panel.depth = depth + offset;
+    }
+
+    /// <summary>
+    /// Applies the sound settings: "isGameMusicOn" 1 turns off the music source on this object, and
+    /// "isIncidentalMusicOn" 1 the UI sounds (Global.UIOpen).
+    /// </summary>
+    public void SoundInit()
+    {
+        AudioSource music = GetComponent<AudioSource>();
+        if (music != null)
+            music.enabled = PlayerPrefs.GetInt("isGameMusicOn") != 1;
+        if (Global.UIOpen != null)
+            Global.UIOpen.enabled = PlayerPrefs.GetInt("isIncidentalMusicOn") != 1;
     }
 
     /// <summary>

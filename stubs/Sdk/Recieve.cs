@@ -17,6 +17,22 @@ public class Recieve : MonoBehaviour
     }
 
     /// <summary>
+    /// The channel the game was installed from, "operating_platform"; without an SDK it is empty.
+    /// </summary>
+    public string getChannel()
+    {
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// The platform's own account page (the personal centre); the stand-in prints that it opens.
+    /// </summary>
+    public void OpenAccountsManager()
+    {
+        System.Console.WriteLine("sdk: account manager opened");
+    }
+
+    /// <summary>
     /// Billing: whether the store took the last payment. No store is here, so nothing is paid; only
     /// a test may set it.
     /// </summary>
