@@ -141,7 +141,7 @@ namespace UnityEngine
                     go = child == null ? null : child.gameObject;
                 }
                 if (go == null) { Debug.LogError("Prefab: no object at " + s); return null; }
-                if (t == typeof(GameObject)) return go;
+                if (t == typeof(GameObject) || t == typeof(Object)) return go;
                 return go.components.Find(x => t.IsInstanceOfType(x));
             }
             if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
@@ -293,7 +293,9 @@ namespace UnityEngine
             if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return Copyable(t.GetElementType(), game);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Copyable(t.GetGenericArguments()[0], game);
-            return game ? t.IsDefined(typeof(SerializableAttribute), false) : !typeof(IEnumerable).IsAssignableFrom(t);
+            // Other collections (a Dictionary) are not serialized: the copy keeps the one its constructor made.
+            if (typeof(IEnumerable).IsAssignableFrom(t)) return false;
+            return !game || t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
