@@ -82,12 +82,12 @@ public class EquipmentRecycleUIPanel : CustomBehavior
     private string test_tab_data = "[\"全部回收\",\"白色品质\",\"蓝色品质\",\"紫色品质\",\"完美装备\",\"传说装备\",\"转1回收\",\"转2回收\"]"; // tab
     #endregion
 	void OnEnable() { 
-        MsgDispatch.AddListener((uint)MsgID.NPCTALK, NpcTalkWindow);
-	    MsgDispatch.AddListener((uint)MsgID.ITEM_CHANGE, this.ItemChangeResp);
+        MsgDispatch.AddListener((int)MsgID.NPCTALK, NpcTalkWindow);
+	    MsgDispatch.AddListener((int)MsgID.ITEM_CHANGE, this.ItemChangeResp);
     }
     void OnDisable() { 
-        MsgDispatch.RemoveListener((uint)MsgID.NPCTALK, NpcTalkWindow);
-        MsgDispatch.RemoveListener((uint)MsgID.ITEM_CHANGE, this.ItemChangeResp);
+        MsgDispatch.RemoveListener((int)MsgID.NPCTALK, NpcTalkWindow);
+        MsgDispatch.RemoveListener((int)MsgID.ITEM_CHANGE, this.ItemChangeResp);
     }
 
     void OnDestroy() {
@@ -776,7 +776,7 @@ public class EquipmentRecycleUIPanel : CustomBehavior
             cp.enterTitle = "确 认";
             cp.closeTitle = "取 消";
             cp.clickbutton = this.SureDecompose;
-            MsgDispatch.SendMsg((uint)MsgID.MSG_CONFIRM_WINDOW, cp, false);
+            MsgDispatch.SendMsg((int)MsgID.MSG_CONFIRM_WINDOW, cp, false);
 
         }
         else

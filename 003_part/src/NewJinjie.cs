@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Equipment-upgrade window. The script side talks to it through talk window 202, and it replies
@@ -262,11 +261,12 @@ public class NewJinjie : MonoBehaviour {
         ui.leftItem.AutoSetData(int.Parse(left),string.Empty);
         if(string.IsNullOrEmpty(right))
         {
-            // With no next tier, the right-hand icon is hidden. It is not re-enabled here.
+            // With no next tier, the right-hand icon is hidden.
             ui.rightItem.gameObject.SetActive(false);
             return;
         }
 
+        ui.rightItem.gameObject.SetActive(true);
         ui.rightItem.AutoSetData(int.Parse(right),string.Empty);
     }
 

@@ -39,6 +39,7 @@ public class NewXiLian : MonoBehaviour {
     {
         MsgDispatch.AddListener(13314, OnNpcTalkWindow);//监听官方的npc对话事件
 		MsgDispatch.AddListener(16134, ItemChangeResp);
+		MsgDispatch.AddListener(13329, ShowBuyBox);// the shop page: the buy box of the refining stone
 		//请求元宝数文字
 		Global.mInterClient.IconTalk("PrayEquipt", string.Empty, "100");
 		Instance = this;
@@ -55,6 +56,7 @@ public class NewXiLian : MonoBehaviour {
     {
         MsgDispatch.RemoveListener(13314, OnNpcTalkWindow);
 		MsgDispatch.RemoveListener(16134, ItemChangeResp);
+		MsgDispatch.RemoveListener(13329, ShowBuyBox);
 		
     }
 
@@ -549,7 +551,7 @@ public class NewXiLian : MonoBehaviour {
 			else if (TypeID == ItemTypeID.BIND_GAME_MONEY)
 			{ 
 				//绑金
-				num = Global.mInterClient.mMainCharacter.mBindGameMoney;
+				num = Global.mInterClient.mMainCharacter.mGameMoneyBind;
 			}
 			else
 			{

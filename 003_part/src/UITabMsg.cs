@@ -1,9 +1,3 @@
-using AF.ArmAssets;
-using AF.BAWeaponAssets;
-using AF.Config;
-using AF.SHItemAssets;
-using AF.TXAssets;
-using AF.XQuickAssets;
 using InterMsg;
 
 using UnityEngine;

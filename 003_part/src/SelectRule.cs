@@ -1,0 +1,6 @@
+using InterMsg;
+
+/// <summary>
+/// A filter over items: true keeps the item.
+/// </summary>
+public delegate bool SelectRule(InterItem item);
