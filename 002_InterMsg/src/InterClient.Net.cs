@@ -193,20 +193,24 @@ namespace InterMsg
         void netNotifyItemChange(ByteArray msg)
         {
             int pos = msg.readInt();
-            InterItem it = new InterItem();
-            it.mPosition = pos;
-            it.mTypeID = msg.readInt();
-            if (it.mTypeID != 0)
-            {
-                it.mZipNum = msg.readInt(); it.mUpgradeCount = msg.readInt(); it.mQuality = msg.readInt(); it.mSubType = msg.readInt();
-                it.mItemFlags = msg.readInt(); it.mComat_effectiveness = msg.readInt();
-                it.mWashPrayAdd1 = msg.readInt(); it.mWashPrayAdd2 = msg.readInt(); it.mWashPrayAdd3 = msg.readInt(); it.mWashPrayAdd4 = msg.readInt();
-                it.mWashPrayflags1 = msg.readInt(); it.mWashPrayflags2 = msg.readInt(); it.mWashPrayflags3 = msg.readInt(); it.mWashPrayflags4 = msg.readInt();
-            }
+            int typeId = msg.readInt();
             lock (mMainCharacter.mItems)
             {
-                if (it.mTypeID == 0) mMainCharacter.mItems.Remove(pos);
-                else mMainCharacter.mItems[pos] = it;
+                if (typeId == 0) mMainCharacter.mItems.Remove(pos);
+                else
+                {
+                    // The item already at the position is changed in place: a page that keeps it
+                    // (the refining page its selected item) reads it again on this message.
+                    object old;
+                    InterItem it = mMainCharacter.mItems.TryGetValue(pos, out old) ? (InterItem)old : new InterItem();
+                    it.mPosition = pos;
+                    it.mTypeID = typeId;
+                    it.mZipNum = msg.readInt(); it.mUpgradeCount = msg.readInt(); it.mQuality = msg.readInt(); it.mSubType = msg.readInt();
+                    it.mItemFlags = msg.readInt(); it.mComat_effectiveness = msg.readInt();
+                    it.mWashPrayAdd1 = msg.readInt(); it.mWashPrayAdd2 = msg.readInt(); it.mWashPrayAdd3 = msg.readInt(); it.mWashPrayAdd4 = msg.readInt();
+                    it.mWashPrayflags1 = msg.readInt(); it.mWashPrayflags2 = msg.readInt(); it.mWashPrayflags3 = msg.readInt(); it.mWashPrayflags4 = msg.readInt();
+                    mMainCharacter.mItems[pos] = it;
+                }
             }
             dispatchMsg(16134, pos);
         }

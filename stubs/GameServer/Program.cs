@@ -11,7 +11,8 @@
 // token may be put in double quotes to hold spaces ("s:hello world" or s:"hello world").
 //   connect ID FIELD...                    sent to each client as soon as it connects
 //   reply REQ [when TEXT] ID FIELD...      sent each time request REQ arrives (with "when",
-//                                          only if the request's bytes contain TEXT); several
+//                                          only if the request's bytes or its printed fields,
+//                                          e.g. "i:-4 i:0", contain TEXT); several
 //                                          replies to one request are sent in script order
 //   request REQ TYPE...                    the field types of request REQ, for printing it
 //                                          (and for $N below)
@@ -179,7 +180,7 @@ public class GameServer
                 Print(("recv " + id + " " + string.Join(" ", fields)).TrimEnd());
                 string text = Encoding.UTF8.GetString(body, 2, body.Length - 2);
                 foreach (Reply r in Replies)
-                    if (r.Request == id && (r.When == null || text.Contains(r.When))) Write(c, r.Message, fields);
+                    if (r.Request == id && (r.When == null || text.Contains(r.When) || string.Join(" ", fields).Contains(r.When))) Write(c, r.Message, fields);
             }
         }
         catch (IOException) { }
