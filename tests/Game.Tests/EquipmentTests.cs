@@ -1,0 +1,167 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// P12-P14 through the scene and the stand-in server with stubs/GameServer/equipment.script.
+public class EquipmentTests
+{
+    const string Page = "UI/afmenu/Content/分解/";
+    const string XiLian = "UI/afmenu/Content/洗炼/";
+    const string Jinjie = "UI/NewJinjie(Clone)/";
+
+    static GameScene Scene()
+    {
+        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
+        return new GameScene(File.ReadAllText(Path.Combine(d.FullName, "stubs/GameServer/equipment.script")));
+    }
+
+    static string Bitmap(params int[] positions)
+    {
+        char[] c = new string('0', 60).ToCharArray();
+        foreach (int p in positions) c[p] = '1';
+        return new string(c);
+    }
+
+    /// <summary>The items shown in the page's tray.</summary>
+    static int Tray(GameScene s)
+    {
+        return s.Do("show").Split('\n').Count(l => Regex.IsMatch(l, "^" + Page + "Recycle/RecycleItem\\d+/Item\\d+$"));
+    }
+
+    [Fact]
+    public void P12_NpcWindowOpensThePageAndTwoPickedItemsAreDecomposed()
+    {
+        using (GameScene s = Scene())
+        {
+            Assert.True(s.Shows(Page + "Tabs/RecycleTab(Clone)/Label \"全部\""));
+            Assert.True(s.ServerGot("recv 13312 i:77 s:all"));
+            Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2/Title [better]"));
+            s.Do("click " + Page + "IsSelfVocation");
+            s.Do("click " + Page + "OneKeyPick");
+            Assert.True(s.Until(() => Tray(s) == 2));
+            s.Do("click " + Page + "RecycleButton");
+            Assert.True(s.Shows("UI/PubConfirmWindow/Text \"是否分解已选择的物品？\""));
+            s.Do("click UI/PubConfirmWindow/EnterButton");
+            Assert.True(s.ServerGot("recv 14848 i:0 s:" + Bitmap(0, 2)));
+            // The item change empties both slots: the tray clears and the bag keeps the necklace.
+            Assert.True(s.Until(() => Tray(s) == 0));
+            Assert.True(s.Shows(Page + "Package/RecycleItem0/Item0/Upgrade \"+2\""));
+            Assert.DoesNotContain(Page + "Package/RecycleItem1/Item1", s.Do("show"));
+        }
+    }
+
+    [Fact]
+    public void P13_RerollKeepsTheLockedAttributeAndABuyBoxBringsTheStone()
+    {
+        using (GameScene s = Scene())
+        {
+            Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
+            s.Do("open 洗炼");
+            Assert.True(s.ServerGot("recv 14880 i:-4 i:5"));
+            Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 50\""));
+            s.Do("click " + XiLian + "Left/Params/XiLianParam(Clone)/Lock");
+            Assert.True(s.ServerGot("recv 14880 i:-4 i:1"));
+            s.Do("click " + XiLian + "XiLianButton");
+            // The unlocked 8-star attribute asks first.
+            Assert.True(s.Shows("UI/PubConfirmWindow/Title \"小提示\""));
+            s.Do("click UI/PubConfirmWindow/EnterButton");
+            Assert.True(s.ServerGot("recv 14880 i:-4 i:0"));
+            Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 30\""));
+            string shown = s.Do("show");
+            Assert.Contains(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 10\"", shown);
+            Assert.Contains(XiLian + "Left/Params/XiLianParam(Clone)/Lock/Gou [suo]", shown);
+            // The stone is used up: the next reroll asks the shop, whose page opens the buy box.
+            s.Do("click " + XiLian + "XiLianButton");
+            Assert.True(s.ServerGot("recv 13200 i:1 i:0"));
+            Assert.True(s.Shows(XiLian + "BuyBox/Title \"洗炼石\""));
+            s.Do("click " + XiLian + "BuyBox/Buy");
+            Assert.True(s.ServerGot("recv 13360 u:500 i:0 i:3 i:9 i:10205 i:1"));
+            Assert.True(s.Shows(XiLian + "Left/CaiLiao/XiLianItem(Clone)/Num \"[ffffff]1[-]/1\""));
+        }
+    }
+
+    [Fact]
+    public void P14_AdvanceShowsMaterialsAndStatsAndSendsTheReply()
+    {
+        using (GameScene s = Scene())
+        {
+            Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
+            s.Do("open activityfbplane");
+            Assert.True(s.ServerGot("recv 13376 s:jinjie s: s:sel1"));
+            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[00b4ff]精钢剑[-]\""));
+            string shown = s.Do("show");
+            Assert.Contains(Jinjie + "Left/Stuff/RewardItem(Clone)/Num \"[00ff00]8/5[-]\"", shown);
+            Assert.Contains(Jinjie + "Left/NextAtt/7 \"20\"", shown);
+            Assert.True(s.Shows(Jinjie + "Left/Arrows/3 [jiantou]"));
+            s.Do("click " + Jinjie + "JinjieButton");
+            Assert.True(s.ServerGot("recv 13376 s:jinjie s: s:up1"));
+            Assert.True(s.Shows(Jinjie + "Texiao [jinjie_chenggong]"));
+            Assert.True(s.Shows(Jinjie + "Left/Cur/Name \"[00b4ff]精钢剑[-]\""));
+            s.Do("click " + Jinjie + "CloseButton");
+            Assert.True(s.Until(() => !s.Do("show").Contains(Jinjie)));
+        }
+    }
+
+    [Fact]
+    public void OneKeyPickTakesStrengthenedAndOwnJobItemsOnlyWithTheirToggles()
+    {
+        using (GameScene s = Scene())
+        {
+            Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
+            // Neither toggle: only the mage staff (not the own job, not strengthened).
+            s.Do("click " + Page + "OneKeyPick");
+            Assert.True(s.Until(() => Tray(s) == 1));
+            s.Do("click " + Page + "HasStrengthen");
+            s.Do("click " + Page + "OneKeyPick");
+            Assert.True(s.Until(() => Tray(s) == 2));
+            // Toggled off again, the warrior's own sword still stays in the bag.
+            s.Do("click " + Page + "HasStrengthen");
+            s.Do("click " + Page + "OneKeyPick");
+            s.Do("click " + Page + "RecycleButton");
+            Assert.True(s.Shows("UI/PubConfirmWindow/EnterButton"));
+            s.Do("click UI/PubConfirmWindow/EnterButton");
+            Assert.True(s.ServerGot("recv 14848 i:0 s:" + Bitmap(1, 2)));
+        }
+    }
+
+    [Fact]
+    public void DeclinedConfirmSendsNothingAndLockingTheHighStarSkipsIt()
+    {
+        using (GameScene s = Scene())
+        {
+            Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
+            s.Do("open 洗炼");
+            Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 50\""));
+            s.Do("click " + XiLian + "XiLianButton");
+            Assert.True(s.Shows("UI/PubConfirmWindow/Title \"小提示\""));
+            s.Do("click UI/PubConfirmWindow/CloseButton");
+            s.Do("wait 5");
+            lock (s.Server.Log) Assert.DoesNotContain("recv 14880 i:-4 i:0", s.Server.Log);
+            // Locking the 8-star attribute (second row) lets the reroll go without asking.
+            NewXiLian.Instance.mParams[1].gameObject.SendMessage("Lock_Click");
+            Assert.True(s.ServerGot("recv 14880 i:-4 i:2"));
+            s.Do("click " + XiLian + "XiLianButton");
+            Assert.True(s.ServerGot("recv 14880 i:-4 i:0"));
+            Assert.DoesNotContain("UI/PubConfirmWindow", s.Do("show"));
+        }
+    }
+
+    [Fact]
+    public void NextTierIconShowsAgainAfterATopTierItem()
+    {
+        using (GameScene s = Scene())
+        {
+            Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
+            s.Do("open activityfbplane");
+            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[00b4ff]精钢剑[-]\""));
+            s.Server.Send("13314 u:0 i:202 i:1 s:30001#10300_0#none?");
+            Assert.True(s.Until(() => !s.Do("show").Contains(Jinjie + "Left/Next\n")));
+            s.Server.Send("13314 u:0 i:202 i:1 s:20001_20011#10300_5#up1?");
+            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[00b4ff]精钢剑[-]\""));
+        }
+    }
+}
