@@ -4,10 +4,31 @@ using UnityEngine;
 public class Recieve : MonoBehaviour
 {
     /// <summary>
+    /// The platform account id of the player; empty without an SDK login.
+    /// </summary>
+    public string uid = string.Empty;
+
+    /// <summary>
     /// A value the platform SDK hands the game; without an SDK every key is empty.
     /// </summary>
     public static string GetSDKValue(string key)
     {
         return string.Empty;
+    }
+
+    /// <summary>
+    /// The channel the game was installed from, "operating_platform"; without an SDK it is empty.
+    /// </summary>
+    public string getChannel()
+    {
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// The platform's own account page (the personal centre); the stand-in prints that it opens.
+    /// </summary>
+    public void OpenAccountsManager()
+    {
+        System.Console.WriteLine("sdk: account manager opened");
     }
 }

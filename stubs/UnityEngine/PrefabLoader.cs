@@ -141,7 +141,7 @@ namespace UnityEngine
                     go = child == null ? null : child.gameObject;
                 }
                 if (go == null) { Debug.LogError("Prefab: no object at " + s); return null; }
-                if (t == typeof(GameObject)) return go;
+                if (t == typeof(GameObject) || t == typeof(Object)) return go;
                 return go.components.Find(x => t.IsInstanceOfType(x));
             }
             if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))

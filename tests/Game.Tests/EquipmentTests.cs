@@ -75,6 +75,7 @@ public class EquipmentTests
             Assert.Contains(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 10\"", shown);
             Assert.Contains(XiLian + "Left/Params/XiLianParam(Clone)/Lock/Gou [suo]", shown);
             // The stone is used up: the next reroll asks the shop, whose page opens the buy box.
+            Assert.True(s.Shows(XiLian + "Left/CaiLiao/XiLianItem(Clone)/Num \"[f6352f]0[-]/1\""));
             s.Do("click " + XiLian + "XiLianButton");
             Assert.True(s.ServerGot("recv 13200 i:1 i:0"));
             Assert.True(s.Shows(XiLian + "BuyBox/Title \"洗炼石\""));
