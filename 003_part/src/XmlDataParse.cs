@@ -51,6 +51,7 @@ public class XmlDataParse : MonoBehaviour
     {
         MsgDispatch.RemoveListener(16146, OnTask);
         MsgDispatch.RemoveListener(13137, OnTaskDesp);
+        MsgDispatch.RemoveListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
     }
 
     private void OnTask(object param)
