@@ -19,6 +19,15 @@ public class XmlDataParse : MonoBehaviour
         mInstance = this;
         MsgDispatch.AddListener(16146, OnTask);
         MsgDispatch.AddListener(13137, OnTaskDesp);
+        MsgDispatch.AddListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
+    }
+
+    /// <summary>An NPC's decomposition window opens the decomposition page with the window's talk.</summary>
+    void OnNpcTalkWindow(object param)
+    {
+        Dictionary<object, object> talk = (Dictionary<object, object>)param;
+        if ((int)talk["windowid"] == (int)NPC_WINDOW_ID.NPC_WINDOW_DECOMPOSITION && (int)talk["talkid"] == 0)
+            AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg("分解", null, talk));
     }
 
     /// <summary>
@@ -42,6 +51,7 @@ public class XmlDataParse : MonoBehaviour
     {
         MsgDispatch.RemoveListener(16146, OnTask);
         MsgDispatch.RemoveListener(13137, OnTaskDesp);
+        MsgDispatch.RemoveListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
     }
 
     private void OnTask(object param)
