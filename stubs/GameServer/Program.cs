@@ -162,6 +162,8 @@ public class GameServer
         }
         catch (SocketException) { }
         catch (ObjectDisposedException) { }
+        // Stop between two accepts: the listener is no longer listening.
+        catch (InvalidOperationException) { }
     }
 
     void Serve(TcpClient c)
