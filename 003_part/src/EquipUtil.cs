@@ -25,7 +25,7 @@ public static class EquipUtil
     /// Hands the description of typeId to callBack: at once when it is known, otherwise after
     /// GetItemDesp has brought it.
     /// </summary>
-    public static void GetDesp(int typeId, EquipUtilHelper.GetDespCallBack callBack, object param)
+    public static void GetDesp(int typeId, EquipUtilHelper.GetDespCallBack callBack, object param = null)
     {
         InterItemDef def = FindDesp(typeId);
         if (def != null)
