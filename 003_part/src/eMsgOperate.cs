@@ -7,6 +7,6 @@ public static class eMsgOperate
     public const int eOP_NpcTalk = 13314;
     // param: int, the state to cancel (Boss sends 7 before walking to a boss).
     public const int eOP_CancelState = 33281;
-    // param: ItemParam; UIMsgReceive builds a PubItemInit cell from it.
-    public const int eOP_CreatItem = 33282;
+    // param: ItemParam; UIMsgReceive builds a PubItemInit cell (the public item) from it.
+    public const int eOP_CreatItem = LocalMsgType.BUILDPUBLICITEM;
 }
