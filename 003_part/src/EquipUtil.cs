@@ -7,9 +7,10 @@ using UnityEngine;
 /// </summary>
 public static class EquipUtil
 {
-    // Quality 0 white, 1 green, 2 blue, 3 purple, 4 golden, 5 orange, 6 red; from blue up an item glows.
-    static readonly string[] EffectColors = { "", "", "blue", "purple", "golden", "orange", "red" };
-    static readonly string[] ColorCodes = { "ffffff", "00ff00", "00b4ff", "ff00ff", "ffd200", "ff7800", "ff0000" };
+    // Quality 1 blue, 2 purple, 3 golden, 4 orange, 5 red (the colours the refine and advance pages
+    // give them); any other quality is white and has no glow.
+    static readonly string[] EffectColors = { "", "blue", "purple", "golden", "orange", "red" };
+    static readonly string[] ColorCodes = { "ffffff", "00b1ff", "f100ff", "fffa00", "ff8400", "ff0000" };
 
     public static InterItemDef FindDesp(int typeId)
     {
@@ -36,7 +37,7 @@ public static class EquipUtil
 
     static int QualityIndex(int quality)
     {
-        return System.Math.Max(0, System.Math.Min(quality, EffectColors.Length - 1));
+        return quality > 0 && quality < EffectColors.Length ? quality : 0;
     }
 
     /// <summary>The glow colour of a quality; "" when the quality has no glow.</summary>
@@ -45,7 +46,7 @@ public static class EquipUtil
         return EffectColors[QualityIndex(quality)];
     }
 
-    /// <summary>The NGUI colour tag of a quality, e.g. "[ff00ff]" for purple.</summary>
+    /// <summary>The NGUI colour tag of a quality, e.g. "[f100ff]" for purple.</summary>
     public static string GetEffectColorCode(int quality)
     {
         return "[" + ColorCodes[QualityIndex(quality)] + "]";

@@ -49,7 +49,7 @@ public class BossAndItemTests
             Assert.True(s.Shows(Cell + "/ItemEffect [golden]", 300));
             Assert.Contains(Cell + "/ItemTex/Tag [tag_better]", s.Do("show"));
             s.Do("click " + Cell);
-            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[ffd200]裁决之杖[-]\""));
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[fffa00]裁决之杖[-]\""));
             string show = s.Do("show");
             Assert.Contains("攻击 30-60", show);
             Assert.Contains("UI/ItemTipPanel/mWorn \"已装备: 铁剑", show);
@@ -73,7 +73,7 @@ public class BossAndItemTests
             Assert.Contains("UI/afmenu/Title \"装备获取\"", show);
             Assert.Contains(page + "ItemPanel/EquipObtainWayItem(Clone)/labelUp \"幽灵项链\"", show);
             Assert.Contains(page + "DownTitle \"装备获取途径\"", show);
-            Assert.True(s.Shows(page + "ItemPanel/EquipObtainWayItem(Clone)/Name \"[ffd200]裁决之杖[-]\""));
+            Assert.True(s.Shows(page + "ItemPanel/EquipObtainWayItem(Clone)/Name \"[fffa00]裁决之杖[-]\""));
             s.Do("click " + page + "RowPanel/RowGrid/EquipObtainWayRow(Clone)");
             Assert.True(s.ServerGot("recv 13312 i:0 s:boss_chiyue"));
         }
