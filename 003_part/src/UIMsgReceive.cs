@@ -81,4 +81,12 @@ public class UIMsgReceive : MonoBehaviour
         GameObject cell = Instantiate(Resources.Load("ItemPrefab/PubItem", typeof(GameObject))) as GameObject;
         cell.GetComponent<PubItemInit>().Creat(param);
     }
+
+    /// <summary>The link parser on "Game".</summary>
+    public XmlDataParse _xmlDataParse;
+
+    void Start()
+    {
+        _xmlDataParse = GameObject.Find("Game").GetComponent<XmlDataParse>();
+    }
 }

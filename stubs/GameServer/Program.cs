@@ -161,8 +161,6 @@ public class GameServer
             }
         }
         catch (SocketException) { }
-        catch (ObjectDisposedException) { }
-        // Stop between two accepts: the listener is no longer listening.
         catch (InvalidOperationException) { }
     }
 
