@@ -90,7 +90,7 @@ public class KaiFuTests
             Assert.Contains(tier + "Need \"68\"", s.Do("show"));
             Assert.Contains(tier + "Items/102/Num \"10\"", s.Do("show"));
             s.Do("click " + tier + "Items/101");
-            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[ffd200]元宝[-]\""));
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[ff8400]元宝[-]\""));
             s.Do("click " + tier + "LQ");
             Assert.True(s.ServerGot("recv 13376 s:jfdh s: s:lc1"));
             Assert.True(s.Shows(tier + "YLQ [yilingqu]"));
@@ -141,7 +141,7 @@ public class KaiFuTests
             string row = "UI/afmenu/Content/特惠/DragPanel/DBTHObj(Clone)/";
             Assert.True(s.Shows(row + "Desc \"充值满30元特惠\""));
             Assert.Contains(row + "LQ [lvanniu]", s.Do("show"));
-            Assert.Contains(row + "Items/103/Name \"[ff00ff]祝福油[-]\"", s.Do("show"));
+            Assert.Contains(row + "Items/103/Name \"[fffa00]祝福油[-]\"", s.Do("show"));
             s.Do("click " + row + "LQ");
             Assert.True(s.ServerGot("recv 13376 s:dblq s: s:th1"));
             Assert.True(s.Until(() => !s.Do("show").Contains(row + "LQ")));
