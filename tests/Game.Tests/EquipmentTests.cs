@@ -93,7 +93,7 @@ public class EquipmentTests
             Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
             s.Do("open activityfbplane");
             Assert.True(s.ServerGot("recv 13376 s:jinjie s: s:sel1"));
-            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[00b4ff]精钢剑[-]\""));
+            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
             string shown = s.Do("show");
             Assert.Contains(Jinjie + "Left/Stuff/RewardItem(Clone)/Num \"[00ff00]8/5[-]\"", shown);
             Assert.Contains(Jinjie + "Left/NextAtt/7 \"20\"", shown);
@@ -101,7 +101,7 @@ public class EquipmentTests
             s.Do("click " + Jinjie + "JinjieButton");
             Assert.True(s.ServerGot("recv 13376 s:jinjie s: s:up1"));
             Assert.True(s.Shows(Jinjie + "Texiao [jinjie_chenggong]"));
-            Assert.True(s.Shows(Jinjie + "Left/Cur/Name \"[00b4ff]精钢剑[-]\""));
+            Assert.True(s.Shows(Jinjie + "Left/Cur/Name \"[f100ff]精钢剑[-]\""));
             s.Do("click " + Jinjie + "CloseButton");
             Assert.True(s.Until(() => !s.Do("show").Contains(Jinjie)));
         }
@@ -158,11 +158,11 @@ public class EquipmentTests
         {
             Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
             s.Do("open activityfbplane");
-            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[00b4ff]精钢剑[-]\""));
+            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
             s.Server.Send("13314 u:0 i:202 i:1 s:30001#10300_0#none?");
             Assert.True(s.Until(() => !s.Do("show").Contains(Jinjie + "Left/Next\n")));
             s.Server.Send("13314 u:0 i:202 i:1 s:20001_20011#10300_5#up1?");
-            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[00b4ff]精钢剑[-]\""));
+            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
         }
     }
 }
