@@ -25,6 +25,8 @@ namespace InterMsg
         public Dictionary<string, object> mEnable_Window = new Dictionary<string, object> { { "windownid", new List<int>() } };
         /// <summary>1 while a war is on (16211).</summary>
         public int mWarState;
+        /// <summary>Bar id to the gem holes of that equipment bar (16403).</summary>
+        public Dictionary<int, EquipBarGemInfo> mEquipBarGemDefDic = new Dictionary<int, EquipBarGemInfo>();
         public List<Dictionary<object, object>> mChatHistroy = new List<Dictionary<object, object>>();
         public List<object> mDelayMsg = new List<object>();
         public Dictionary<int, InterSkillDef> mSkillDesp = new Dictionary<int, InterSkillDef>();
@@ -153,6 +155,11 @@ namespace InterMsg
         public void ChangeAttackMode(int mode) { ByteArray b = BuildBA(13056); b.writeInt(mode); SendMsg(b); }
         public void FreshVcoin() { SendMsg(BuildBA(15152)); }
         public void FreshGift() { SendMsg(BuildBA(15168)); }
+        /// <summary>Inlays the gems (type ids, 0 for none) into the four holes of an equipment bar.</summary>
+        public void GemStoneInlay(int barId, int gem1, int gem2, int gem3, int gem4)
+        {
+            ByteArray b = BuildBA(14868); b.writeInt(barId); b.writeInt(gem1); b.writeInt(gem2); b.writeInt(gem3); b.writeInt(gem4); SendMsg(b);
+        }
         public void PrivateChat(string target, string text, int showItemPos) { ByteArray b = BuildBA(12560); b.writeUTF(target); b.writeUTF(text); b.writeInt(showItemPos); SendMsg(b); }
         public void GuildChat(string text, int showItemPos) { Chat(12576, text, showItemPos); }
         public void GroupChat(string text, int showItemPos) { Chat(12592, text, showItemPos); }
@@ -275,10 +282,24 @@ namespace InterMsg
         // Messages nothing in the game reads: handed on undecoded under their id.
         void netNotifyMapMeet(ByteArray msg) { dispatchMsg(16129, msg); }
         void netNotifyConsignItemChange(ByteArray msg) { dispatchMsg(16139, msg); }
-        void netNotifyPlayerChange(ByteArray msg) { dispatchMsg(16135, msg); }
+        /// <summary>The main character's gem star level and whole-gear strengthen level.</summary>
+        void netNotifyPlayerChange(ByteArray msg)
+        {
+            mMainCharacter.mGemStone = msg.readInt();
+            mMainCharacter.mUpgradeCount = msg.readInt();
+            dispatchMsg(16135, mMainCharacter);
+        }
         void netNotyfyInfoAvatarChange(ByteArray msg) { dispatchMsg(16398, msg); }
         void netNotifyItemChangePackage(ByteArray msg) { dispatchMsg(16402, msg); }
-        void notifyGemStonePosDefData(ByteArray msg) { dispatchMsg(16403, msg); }
+        void notifyGemStonePosDefData(ByteArray msg)
+        {
+            EquipBarGemInfo g = new EquipBarGemInfo();
+            g.mPosID = msg.readInt();
+            g.mHoldType1 = msg.readInt(); g.mHoldType2 = msg.readInt(); g.mHoldType3 = msg.readInt(); g.mHoldType4 = msg.readInt();
+            g.mHoldLevel1 = msg.readInt(); g.mHoldLevel2 = msg.readInt(); g.mHoldLevel3 = msg.readInt(); g.mHoldLevel4 = msg.readInt();
+            lock (mEquipBarGemDefDic) { mEquipBarGemDefDic[g.mPosID] = g; }
+            dispatchMsg(16403, g.mPosID);
+        }
         void netNotifyGuildShop_Update(ByteArray msg) { dispatchMsg(16340, msg); }
         void netResInfoPlayer(ByteArray msg) { dispatchMsg(12945, msg); }
         void netNotifyTradeInfo(ByteArray msg) { dispatchMsg(16183, msg); }

@@ -1,4 +1,3 @@
-using AF.Sound;
 using ZalvaNo;
 using InterMsg;
 using System.Collections.Generic;

@@ -40,4 +40,14 @@ public class UIMsgReceive : MonoBehaviour
         GameObject cell = Instantiate(Resources.Load("ItemPrefab/PubItem", typeof(GameObject))) as GameObject;
         cell.GetComponent<PubItemInit>().Creat(param);
     }
+
+    /// <summary>
+    /// Hides the loading overlay ("JiaZai" under the UI root) a page raised while it waited.
+    /// </summary>
+    public void HideLoadingTip()
+    {
+        Transform overlay = transform.FindChild("JiaZai");
+        if (overlay != null)
+            overlay.gameObject.SetActive(false);
+    }
 }

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using LitJson;
+using UnityEngine;
+
+/// <summary>
+/// The game's texts by id, from the text table (Resources Data/Language: {"id": "text"}); a text may
+/// hold {0}-style places for its arguments.
+/// </summary>
+public class StringUtil
+{
+    private static Dictionary<int, string> texts;
+
+    public static string GetLanguage(int id, object[] args)
+    {
+        if (texts == null)
+        {
+            texts = new Dictionary<int, string>();
+            TextAsset ta = Resources.Load("Data/Language", typeof(TextAsset)) as TextAsset;
+            JsonData table = JsonMapper.ToObject(ta.text);
+            foreach (string key in table.Keys)
+                texts[int.Parse(key)] = table[key].ToString();
+        }
+        string text;
+        if (!texts.TryGetValue(id, out text))
+            return string.Empty;
+        return args == null || args.Length == 0 ? text : string.Format(text, args);
+    }
+}
