@@ -99,6 +99,7 @@ public class Zhuanshengshizhe : MonoBehaviour
 					','
 				});
 				int num3 = 0;
+				this.mItemTextures.Clear();
 				for (int i = 0; i < array.Length; i++)
 				{
 					string[] array2 = array[i].Split(new char[]
