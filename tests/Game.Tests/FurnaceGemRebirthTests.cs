@@ -25,7 +25,7 @@ public class FurnaceGemRebirthTests
     {
         using (GameScene s = Scene())
         {
-            s.Do("open 血符");
+            s.Do("click UI/DownController/buttons/ShenLu");
             Assert.True(s.ServerGot("recv 13376 s:xuefu s: s:100"));
             Assert.True(s.Shows(Medal + "upgradeShow/consumeMaterialLable \"[FFD800FF]消耗血符碎片 : [-][00ff00]30[-]/20\""));
             Assert.Contains(Medal + "nowName \"[f100ff]血符·一阶[-]\"", s.Do("show"));
@@ -121,6 +121,8 @@ public class FurnaceGemRebirthTests
             Assert.Contains(Reborn + "firstHasLbl \"[ff0000]3[-]\"", shown);
             Assert.Contains(Reborn + "secondHasLbl \"2\"", shown);
             Assert.Contains(Reborn + "Dialog/GoldLabel \"[ffff00]2500W[-]\"", shown);
+            Assert.Contains(Reborn + "rebornLevel \"[ffff00][1转]\"", shown);
+            Assert.Contains(Reborn + "toLbl \"2\"", shown);
             // Badges: spirit level, gold, gem stars 6, ring effects 1 and 2, strengthen 7.
             foreach (string badge in new[] { "yuanshenb", "yuanbao2", "6", "50103", "50104", "qianghua" })
                 Assert.Contains("/PropertyStatItem(Clone)/ItemBg [" + badge + "]", shown);
