@@ -16,7 +16,11 @@ public class FurnaceGemRebirthTests
         string script = File.ReadAllText(Path.Combine(d.FullName, "stubs/GameServer/equip2.script"));
         GameScene s = new GameScene(edit == null ? script : edit(script));
         // The envoy's dialog on connect opens the rebirth page first.
-        Assert.True(s.Shows("UI/afmenu/Title \"转生使者\""));
+        if (!s.Shows("UI/afmenu/Title \"转生使者\""))
+        {
+            s.Dispose();
+            Assert.Fail("the envoy's dialog opened no rebirth page");
+        }
         return s;
     }
 
