@@ -46,7 +46,7 @@ public class FurnaceGemRebirthTests
     }
 
     [Fact]
-    public void P15_LockedSlotWithTooFewShardsOffersNoUnlock()
+    public void P15_LockedSlotUnlocksOnlyWithEnoughShards()
     {
         using (GameScene s = Scene())
         {
@@ -58,6 +58,11 @@ public class FurnaceGemRebirthTests
             Assert.DoesNotContain(page + "upgradeShow/kaiTongBut", shown);
             Assert.Contains(page + "goumaitujing \"[u]购买暗器碎片[/u]\"", shown);
             Assert.Contains(page + "suo", shown);
+            s.Do("open 护盾");
+            page = "UI/afmenu/Content/护盾/";
+            Assert.True(s.Shows(page + "upgradeShow/kaiTongBut"));
+            s.Do("click " + page + "upgradeShow/kaiTongBut");
+            Assert.True(s.ServerGot("recv 13376 s:hudun s: s:1000"));
         }
     }
 
