@@ -22,6 +22,7 @@ public class UIMsgReceive : MonoBehaviour
         AFUIManager.GetInstance().SetFullShiledOpenImpl(shell.Open);
         AFUIManager.GetInstance().SetFullShiledCloseImpl(shell.Close);
         ZalvaNo.MsgDispatch.AddListener(eMsgOperate.eOP_CreatItem, CreatItem);
+        ZalvaNo.MsgDispatch.AddListener(LocalMsgType.PUBCONFIRMWINDOWS, PubConfirmWindow.Open);
         ZalvaNo.MsgDispatch.AddListener(LocalMsgType.OPENMAINBULLENTIN, OnOpenMainBullentin);
     }
 
@@ -80,6 +81,14 @@ public class UIMsgReceive : MonoBehaviour
     {
         GameObject cell = Instantiate(Resources.Load("ItemPrefab/PubItem", typeof(GameObject))) as GameObject;
         cell.GetComponent<PubItemInit>().Creat(param);
+    }
+
+    /// <summary>The link parser on "Game".</summary>
+    public XmlDataParse _xmlDataParse;
+
+    void Start()
+    {
+        _xmlDataParse = GameObject.Find("Game").GetComponent<XmlDataParse>();
     }
 
     /// <summary>
