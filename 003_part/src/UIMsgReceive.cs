@@ -90,4 +90,12 @@ public class UIMsgReceive : MonoBehaviour
     {
         _xmlDataParse = GameObject.Find("Game").GetComponent<XmlDataParse>();
     }
+
+    /// <summary>
+    /// Hides the loading overlay a page raised while it waited.
+    /// </summary>
+    public void HideLoadingTip()
+    {
+        JiaZai.SetActive(false);
+    }
 }

@@ -5,4 +5,14 @@ public class DisplayMapLayer
     {
         System.Console.WriteLine("world: show at most " + DisplayMap.mShowPlayerNum + " other players");
     }
+
+    /// <summary>
+    /// The object of a ghost the client knows on this map (players and NPCs alike), or null.
+    /// </summary>
+    public DisplayObject find_object(uint id)
+    {
+        InterMsg.InterMap map = Global.mInterClient.mMap;
+        lock (map.mGhosts)
+            return map.mGhosts.ContainsKey(id.ToString()) ? new DisplayObjectPlayer { mID = id } : null;
+    }
 }
