@@ -25,6 +25,8 @@ namespace InterMsg
         public Dictionary<string, object> mEnable_Window = new Dictionary<string, object> { { "windownid", new List<int>() } };
         /// <summary>1 while a war is on (16211).</summary>
         public int mWarState;
+        /// <summary>Bar id to the gem holes of that equipment bar (16403).</summary>
+        public Dictionary<int, EquipBarGemInfo> mEquipBarGemDefDic = new Dictionary<int, EquipBarGemInfo>();
         public List<Dictionary<object, object>> mChatHistroy = new List<Dictionary<object, object>>();
         public List<object> mDelayMsg = new List<object>();
         public Dictionary<int, InterSkillDef> mSkillDesp = new Dictionary<int, InterSkillDef>();
@@ -153,6 +155,11 @@ namespace InterMsg
         public void ChangeAttackMode(int mode) { ByteArray b = BuildBA(13056); b.writeInt(mode); SendMsg(b); }
         public void FreshVcoin() { SendMsg(BuildBA(15152)); }
         public void FreshGift() { SendMsg(BuildBA(15168)); }
+        /// <summary>Inlays the gems (type ids, 0 for none) into the four holes of an equipment bar.</summary>
+        public void GemStoneInlay(int barId, int gem1, int gem2, int gem3, int gem4)
+        {
+            ByteArray b = BuildBA(14868); b.writeInt(barId); b.writeInt(gem1); b.writeInt(gem2); b.writeInt(gem3); b.writeInt(gem4); SendMsg(b);
+        }
         public void PrivateChat(string target, string text, int showItemPos) { ByteArray b = BuildBA(12560); b.writeUTF(target); b.writeUTF(text); b.writeInt(showItemPos); SendMsg(b); }
         public void GuildChat(string text, int showItemPos) { Chat(12576, text, showItemPos); }
         public void GroupChat(string text, int showItemPos) { Chat(12592, text, showItemPos); }
@@ -193,20 +200,24 @@ namespace InterMsg
         void netNotifyItemChange(ByteArray msg)
         {
             int pos = msg.readInt();
-            InterItem it = new InterItem();
-            it.mPosition = pos;
-            it.mTypeID = msg.readInt();
-            if (it.mTypeID != 0)
-            {
-                it.mZipNum = msg.readInt(); it.mUpgradeCount = msg.readInt(); it.mQuality = msg.readInt(); it.mSubType = msg.readInt();
-                it.mItemFlags = msg.readInt(); it.mComat_effectiveness = msg.readInt();
-                it.mWashPrayAdd1 = msg.readInt(); it.mWashPrayAdd2 = msg.readInt(); it.mWashPrayAdd3 = msg.readInt(); it.mWashPrayAdd4 = msg.readInt();
-                it.mWashPrayflags1 = msg.readInt(); it.mWashPrayflags2 = msg.readInt(); it.mWashPrayflags3 = msg.readInt(); it.mWashPrayflags4 = msg.readInt();
-            }
+            int typeId = msg.readInt();
             lock (mMainCharacter.mItems)
             {
-                if (it.mTypeID == 0) mMainCharacter.mItems.Remove(pos);
-                else mMainCharacter.mItems[pos] = it;
+                if (typeId == 0) mMainCharacter.mItems.Remove(pos);
+                else
+                {
+                    // The item already at the position is changed in place: a page that keeps it
+                    // (the refining page its selected item) reads it again on this message.
+                    object old;
+                    InterItem it = mMainCharacter.mItems.TryGetValue(pos, out old) ? (InterItem)old : new InterItem();
+                    it.mPosition = pos;
+                    it.mTypeID = typeId;
+                    it.mZipNum = msg.readInt(); it.mUpgradeCount = msg.readInt(); it.mQuality = msg.readInt(); it.mSubType = msg.readInt();
+                    it.mItemFlags = msg.readInt(); it.mComat_effectiveness = msg.readInt();
+                    it.mWashPrayAdd1 = msg.readInt(); it.mWashPrayAdd2 = msg.readInt(); it.mWashPrayAdd3 = msg.readInt(); it.mWashPrayAdd4 = msg.readInt();
+                    it.mWashPrayflags1 = msg.readInt(); it.mWashPrayflags2 = msg.readInt(); it.mWashPrayflags3 = msg.readInt(); it.mWashPrayflags4 = msg.readInt();
+                    mMainCharacter.mItems[pos] = it;
+                }
             }
             dispatchMsg(16134, pos);
         }
@@ -275,10 +286,24 @@ namespace InterMsg
         // Messages nothing in the game reads: handed on undecoded under their id.
         void netNotifyMapMeet(ByteArray msg) { dispatchMsg(16129, msg); }
         void netNotifyConsignItemChange(ByteArray msg) { dispatchMsg(16139, msg); }
-        void netNotifyPlayerChange(ByteArray msg) { dispatchMsg(16135, msg); }
+        /// <summary>The main character's gem star level and whole-gear strengthen level.</summary>
+        void netNotifyPlayerChange(ByteArray msg)
+        {
+            mMainCharacter.mGemStone = msg.readInt();
+            mMainCharacter.mUpgradeCount = msg.readInt();
+            dispatchMsg(16135, mMainCharacter);
+        }
         void netNotyfyInfoAvatarChange(ByteArray msg) { dispatchMsg(16398, msg); }
         void netNotifyItemChangePackage(ByteArray msg) { dispatchMsg(16402, msg); }
-        void notifyGemStonePosDefData(ByteArray msg) { dispatchMsg(16403, msg); }
+        void notifyGemStonePosDefData(ByteArray msg)
+        {
+            EquipBarGemInfo g = new EquipBarGemInfo();
+            g.mPosID = msg.readInt();
+            g.mHoldType1 = msg.readInt(); g.mHoldType2 = msg.readInt(); g.mHoldType3 = msg.readInt(); g.mHoldType4 = msg.readInt();
+            g.mHoldLevel1 = msg.readInt(); g.mHoldLevel2 = msg.readInt(); g.mHoldLevel3 = msg.readInt(); g.mHoldLevel4 = msg.readInt();
+            lock (mEquipBarGemDefDic) { mEquipBarGemDefDic[g.mPosID] = g; }
+            dispatchMsg(16403, g.mPosID);
+        }
         void netNotifyGuildShop_Update(ByteArray msg) { dispatchMsg(16340, msg); }
         void netResInfoPlayer(ByteArray msg) { dispatchMsg(12945, msg); }
         void netNotifyTradeInfo(ByteArray msg) { dispatchMsg(16183, msg); }

@@ -22,6 +22,7 @@ public class UIMsgReceive : MonoBehaviour
         AFUIManager.GetInstance().SetFullShiledOpenImpl(shell.Open);
         AFUIManager.GetInstance().SetFullShiledCloseImpl(shell.Close);
         ZalvaNo.MsgDispatch.AddListener(eMsgOperate.eOP_CreatItem, CreatItem);
+        ZalvaNo.MsgDispatch.AddListener(LocalMsgType.PUBCONFIRMWINDOWS, PubConfirmWindow.Open);
         ZalvaNo.MsgDispatch.AddListener(LocalMsgType.OPENMAINBULLENTIN, OnOpenMainBullentin);
     }
 
@@ -88,5 +89,13 @@ public class UIMsgReceive : MonoBehaviour
     void Start()
     {
         _xmlDataParse = GameObject.Find("Game").GetComponent<XmlDataParse>();
+    }
+
+    /// <summary>
+    /// Hides the loading overlay a page raised while it waited.
+    /// </summary>
+    public void HideLoadingTip()
+    {
+        JiaZai.SetActive(false);
     }
 }

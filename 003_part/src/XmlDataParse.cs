@@ -19,6 +19,15 @@ public class XmlDataParse : MonoBehaviour
         mInstance = this;
         MsgDispatch.AddListener(16146, OnTask);
         MsgDispatch.AddListener(13137, OnTaskDesp);
+        MsgDispatch.AddListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
+    }
+
+    /// <summary>An NPC's decomposition window opens the decomposition page with the window's talk.</summary>
+    void OnNpcTalkWindow(object param)
+    {
+        Dictionary<object, object> talk = (Dictionary<object, object>)param;
+        if ((int)talk["windowid"] == (int)NPC_WINDOW_ID.NPC_WINDOW_DECOMPOSITION && (int)talk["talkid"] == 0)
+            AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg("分解", null, talk));
     }
 
     /// <summary>
@@ -42,6 +51,7 @@ public class XmlDataParse : MonoBehaviour
     {
         MsgDispatch.RemoveListener(16146, OnTask);
         MsgDispatch.RemoveListener(13137, OnTaskDesp);
+        MsgDispatch.RemoveListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
     }
 
     private void OnTask(object param)
@@ -150,5 +160,51 @@ public class XmlDataParse : MonoBehaviour
             string[] pos = link.Substring("event:local_GPS_".Length).Split('_');
             DisplayMap.CrossAutoFindRoad(pos[0], int.Parse(pos[1]), int.Parse(pos[2]), string.Empty, 0, false, false);
         }
+    }
+
+    /// <summary>
+    /// The NPC dialog: the text of the last NPC talk kept (13314) and the NPC who said it.
+    /// </summary>
+    public string mDialogHtml = string.Empty;
+    public int mCurNpcID;
+
+    void OnEnable()
+    {
+        ZalvaNo.MsgDispatch.AddListener(13314, OnNpcTalk);
+    }
+
+    void OnDisable()
+    {
+        ZalvaNo.MsgDispatch.RemoveListener(13314, OnNpcTalk);
+    }
+
+    /// <summary>
+    /// The rebirth envoy's dialog (its costs in a &lt;value&gt; block) opens the rebirth page with
+    /// this; while the page is open, the envoy's next dialog refreshes it (32909), and one without
+    /// costs (the rebirth done) shows the success effect. The dialog part of the page gets it too.
+    /// </summary>
+    void OnNpcTalk(object param)
+    {
+        Dictionary<object, object> talk = (Dictionary<object, object>)param;
+        string html = (string)talk["msg"];
+        int npc = (int)(uint)talk["srcid"];
+        bool open = AfWindowMgr.Instance.isOpen("转生使者");
+        if (!html.Contains("<value>") && !(open && npc == mCurNpcID))
+            return;
+        mCurNpcID = npc;
+        mDialogHtml = html;
+        if (open)
+        {
+            ZalvaNo.MsgDispatch.SendMsg(LocalMsgType.ZHUANSHENG_UPDATE_SHOW, this, true);
+            if (ZhuanshengPanel.IsSuccessInfo(html))
+                AFUIManager.GetInstance().Open("zhuanshengsuccessprefab", null);
+        }
+        else
+        {
+            AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg("转生使者", null, this));
+        }
+        Zhuanshengshizhe dialog = FindObjectOfType(typeof(Zhuanshengshizhe)) as Zhuanshengshizhe;
+        if (dialog != null)
+            dialog.setMessage(this);
     }
 }
