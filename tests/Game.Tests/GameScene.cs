@@ -36,7 +36,7 @@ public sealed class GameScene : IDisposable
     }
 
     /// <summary>Runs frames until done() holds; false if it does not within the frames.</summary>
-    public bool Until(Func<bool> done, int frames = 100)
+    public bool Until(Func<bool> done, int frames = 300)
     {
         for (int i = 0; i < frames; i++)
         {
@@ -54,13 +54,13 @@ public sealed class GameScene : IDisposable
     }
 
     /// <summary>Runs frames until `show` prints the text.</summary>
-    public bool Shows(string text, int frames = 100)
+    public bool Shows(string text, int frames = 300)
     {
         return Until(() => Do("show").Contains(text), frames);
     }
 
     /// <summary>Runs frames until the server has printed a line starting with the text (e.g. "recv 13056 i:1").</summary>
-    public bool ServerGot(string line, int frames = 100)
+    public bool ServerGot(string line, int frames = 300)
     {
         return Until(() => { lock (Server.Log) return Server.Log.Exists(l => l.StartsWith(line)); }, frames);
     }

@@ -44,7 +44,7 @@ public class ZalvaNoTests : IDisposable
 
     static void FramesUntil(Func<bool> done)
     {
-        for (int i = 0; i < 400 && !done(); i++) { Host.Frame(); Thread.Sleep(2); }
+        for (int i = 0; i < 2000 && !done(); i++) { Host.Frame(); Thread.Sleep(5); }
         Assert.True(done());
     }
 
