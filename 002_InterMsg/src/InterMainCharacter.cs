@@ -20,8 +20,6 @@ namespace InterMsg
             mHuntLifeMAC, mHuntLifeMACMAX, mHuntLifeHP, mHuntLifeMP, mHuntLifeAccuracy, mHuntLifeDodge, mHuntLifeLuck, mHuntLifeCritRate, mHuntLifeAntiMagic;
         public int GuildDonation, MemberDonation, mGhostMode, mGroupPickMode, mAttackMode;
         public int mGemStone, mUpgradeCount;
-        /// <summary>The bound game money; the same value that 16144 stores in mGameMoneyBind.</summary>
-        public int mBindGameMoney { get { return mGameMoneyBind; } }
         /// <summary>Skill number to InterSkill.</summary>
         public Dictionary<object, object> mSkills = new Dictionary<object, object>();
         /// <summary>Position (boxed int) to InterItem; negative positions are equipped slots.</summary>

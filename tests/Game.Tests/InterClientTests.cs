@@ -82,7 +82,7 @@ public class InterClientTests : IDisposable
         Assert.Equal(100, me.mMaxHp);
         Assert.Same(me, client.mMap.mGhosts["1001"]);
         Assert.Equal(1000, me.mGameMoney);
-        Assert.Equal(20, me.mBindGameMoney);
+        Assert.Equal(20, me.mGameMoneyBind);
         Assert.Equal(50, me.mVCoin);
     }
 
