@@ -18,20 +18,7 @@ public class DBTHObj : MonoBehaviour
     public void SetData(string row)
     {
         string[] s = row.Split('#');
-        string[] items = s[0].Split('_');
-        for (int i = 0; i < items.Length; i++)
-        {
-            if (string.IsNullOrEmpty(items[i]))
-                continue;
-            GameObject go = (GameObject)Instantiate(ItemPrefab);
-            go.transform.parent = ItemTran;
-            go.transform.localScale = Vector3.one;
-            go.transform.localPosition = new Vector3(i * 110, 0);
-            int type;
-            int.TryParse(items[i].Split('x')[0], out type);
-            go.name = type.ToString();
-            go.GetComponent<RewardItem>().AutoSetData(type, items[i].Split('x')[1]);
-        }
+        KaiFuDragObj.AddItems(s[0], ItemPrefab, ItemTran);
         string[] b = s[1].Split('_');
         DescLabel.text = b[0];
         ButtonEvent = b[1];

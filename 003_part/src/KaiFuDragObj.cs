@@ -23,20 +23,7 @@ public class KaiFuDragObj : MonoBehaviour
     public void SetData(string row, string param)
     {
         string[] s = row.Split('#');
-        string[] items = s[0].Split('_');
-        for (int i = 0; i < items.Length; i++)
-        {
-            if (string.IsNullOrEmpty(items[i]))
-                continue;
-            GameObject go = (GameObject)Instantiate(ItemPrefab);
-            go.transform.parent = ItemTran;
-            go.transform.localScale = Vector3.one;
-            go.transform.localPosition = new Vector3(i * 110, 0);
-            int type;
-            int.TryParse(items[i].Split('x')[0], out type);
-            go.name = type.ToString();
-            go.GetComponent<RewardItem>().AutoSetData(type, items[i].Split('x')[1]);
-        }
+        AddItems(s[0], ItemPrefab, ItemTran);
 
         string[] b = s[1].Split('_');
         DescLabel.text = b[0];
@@ -49,6 +36,25 @@ public class KaiFuDragObj : MonoBehaviour
         LQButtonBG.spriteName = b[3] == "E" ? "lvanniu" : "huianniu";
         LQButtonFont.color = b[3] == "E" ? Color.white : Color.gray;
         mEffect.SetActive(b[3] == "E");
+    }
+
+    /// <summary>One reward cell of prefab under parent for each "typeidxcount" of items ("_" between them).</summary>
+    public static void AddItems(string items, GameObject prefab, Transform parent)
+    {
+        string[] list = items.Split('_');
+        for (int i = 0; i < list.Length; i++)
+        {
+            if (string.IsNullOrEmpty(list[i]))
+                continue;
+            GameObject go = (GameObject)Instantiate(prefab);
+            go.transform.parent = parent;
+            go.transform.localScale = Vector3.one;
+            go.transform.localPosition = new Vector3(i * 110, 0);
+            int type;
+            int.TryParse(list[i].Split('x')[0], out type);
+            go.name = type.ToString();
+            go.GetComponent<RewardItem>().AutoSetData(type, list[i].Split('x')[1]);
+        }
     }
 
     public void LingQu()
