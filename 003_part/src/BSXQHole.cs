@@ -29,9 +29,7 @@ public class BSXQHole : MonoBehaviour
         }
         else
         {
-            InterItemDef def;
-            lock (Global.mInterClient.mItemDesp2)
-                Global.mInterClient.mItemDesp2.TryGetValue(gemID, out def);
+            InterItemDef def = EquipUtil.FindDesp(gemID);
             label.text = def != null ? def.mName : gemID.ToString();
         }
     }

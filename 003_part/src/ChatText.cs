@@ -9,16 +9,12 @@ using UnityEngine;
 public class ChatText : MonoBehaviour
 {
     public UILabel label;
-    public int type;
-    public bool showFace;
     private Chat mChat;
     private static readonly Regex UrlTag = new Regex(@"\[url=([^\]]+)\]");
 
     public void init(Chat chat, int fontSize, int width, int type, string text, bool showFace)
     {
         this.mChat = chat;
-        this.type = type;
-        this.showFace = showFace;
         if (this.label == null) this.label = this.GetComponent<UILabel>();
         this.label.fontSize = fontSize;
         this.label.width = width;

@@ -32,8 +32,7 @@ public class EquipGemBar : MonoBehaviour
             gem.mainTexture = null;
             gem.gameObject.SetActive(ids[i] != 0);
             if (ids[i] != 0)
-                EquipUtil.GetDesp(ids[i], (def, p) => Global.netload.LoadData("data/i/" + ToolsID2String.tran(def.mIconID) + ".png",
-                    (bytes, q) => { if (bytes != null) gem.mainTexture = Global.byte2texture((byte[])bytes); }, null), null);
+                EquipUtil.GetDesp(ids[i], (def, p) => EquipUtil.LoadIcon(gem, def), null);
         }
     }
 }

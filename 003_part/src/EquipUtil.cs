@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Item helpers shared by the item widgets: descriptions (cached in mItemDesp2 or asked from the
-/// server), quality colours and glows, the broken mark and the bag check.
+/// server), icons, quality colours and glows, the broken mark and the bag check.
 /// </summary>
 public static class EquipUtil
 {
@@ -85,6 +85,24 @@ public static class EquipUtil
         bool broken = item != null && item.mDuraMax > 0 && item.mDuration <= 0;
         if (spriteX.activeSelf != broken)
             spriteX.SetActive(broken);
+    }
+
+    /// <summary>Loads the icon of an item (data/i/ICON.png) into tex.</summary>
+    public static void LoadIcon(UITexture tex, InterItemDef def)
+    {
+        LoadTexture(tex, "data/i/" + ToolsID2String.tran(def.mIconID) + ".png");
+    }
+
+    /// <summary>Loads the picture at path (relative to the resource address) into tex, unless tex is gone by then.</summary>
+    public static void LoadTexture(UITexture tex, string path)
+    {
+        Global.netload.LoadData(path, SetTexture, tex);
+    }
+
+    static void SetTexture(object bytes, object tex)
+    {
+        if (bytes != null)
+            ((UITexture)tex).mainTexture = Global.byte2texture((byte[])bytes);
     }
 
     public static bool IsItemInBag(InterItem item)

@@ -1,12 +1,11 @@
 /// <summary>
 /// The parameter of AFUIManager.Open("afmenu", ...): the menu page to show, and what the page gets.
+/// The sender and the frame style change nothing in this menu shell.
 /// </summary>
 public class FullShieldWindowMsg
 {
     public string menu;
-    public object sender;
     public object param;
-    public string style;
 
     public FullShieldWindowMsg(string menu)
     {
@@ -16,8 +15,6 @@ public class FullShieldWindowMsg
     public FullShieldWindowMsg(string menu, object sender, object param, string style = null)
     {
         this.menu = menu;
-        this.sender = sender;
         this.param = param;
-        this.style = style;
     }
 }

@@ -19,19 +19,12 @@ public class GuideTip
         }
     }
 
-    /// <summary>
-    /// The widget the hint shown points at; null when none shows.
-    /// </summary>
-    public Transform mPointAt;
-
     public void ShowGuide(Transform pointAt, string sprite, int width, int height, int dir, GameObject target, string method, GameObject arg, string text, int depth, int textDir, bool shield)
     {
-        mPointAt = pointAt;
         Debug.Log("guide: " + text + " at " + pointAt.name);
     }
 
     public void CloseGuide(bool done)
     {
-        mPointAt = null;
     }
 }

@@ -154,13 +154,7 @@ public class ItemTipPanel : MonoBehaviour
             if (wornDef != null)
                 mWorn.text = "已装备: " + wornDef.mName + "\n" + Attributes(wornDef, worn);
         }
-        Global.netload.LoadData("data/i/" + ToolsID2String.tran(def.mIconID) + ".png", LoadDone, def.mTypeID);
-    }
-
-    void LoadDone(object bytes, object param)
-    {
-        if (bytes != null)
-            mIcon.mainTexture = Global.byte2texture((byte[])bytes);
+        EquipUtil.LoadIcon(mIcon, def);
     }
 
     static string Attributes(InterItemDef def, InterItem item)

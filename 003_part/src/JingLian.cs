@@ -41,9 +41,7 @@ public class JingLian : CustomBehavior
             int n = ((index + i - buttons.Count / 2) % ids.Count + ids.Count) % ids.Count;
             button.TypeID = ids[n];
             button.mTarget = gameObject;
-            InterItemDef def;
-            lock (Global.mInterClient.mItemDesp2)
-                Global.mInterClient.mItemDesp2.TryGetValue(button.TypeID, out def);
+            InterItemDef def = EquipUtil.FindDesp(button.TypeID);
             button.mName.text = def != null ? def.mName : button.TypeID.ToString();
             button.SetTexture();
             if (i == buttons.Count / 2)

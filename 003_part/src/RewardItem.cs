@@ -35,7 +35,7 @@ public class RewardItem : MonoBehaviour
         Name.text = name;
         SetNum(num);
         EquipUtil.AddItemEffect(Effect, string.Empty);
-        Global.netload.LoadData(path, LoadDone, path);
+        EquipUtil.LoadTexture(Img, path);
     }
 
     /// <summary>
@@ -75,13 +75,7 @@ public class RewardItem : MonoBehaviour
             return;
         Name.text = EquipUtil.GetEffectColorCode(def.mQuality) + def.mName + "[-]";
         EquipUtil.AddItemEffect(Effect, def.mQuality);
-        Global.netload.LoadData("data/i/" + ToolsID2String.tran(def.mIconID) + ".png", LoadDone, def.mTypeID);
-    }
-
-    void LoadDone(object bytes, object param)
-    {
-        if (bytes != null)
-            Img.mainTexture = Global.byte2texture((byte[])bytes);
+        EquipUtil.LoadIcon(Img, def);
     }
 
     void OnClick()

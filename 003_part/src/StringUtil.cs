@@ -8,20 +8,17 @@ using UnityEngine;
 /// </summary>
 public class StringUtil
 {
-    private static Dictionary<int, string> texts;
+    private static Dictionary<string, string> texts;
 
     public static string GetLanguage(int id, object[] args)
     {
         if (texts == null)
         {
-            texts = new Dictionary<int, string>();
             TextAsset ta = Resources.Load("Data/Language", typeof(TextAsset)) as TextAsset;
-            JsonData table = JsonMapper.ToObject(ta.text);
-            foreach (string key in table.Keys)
-                texts[int.Parse(key)] = table[key].ToString();
+            texts = JsonMapper.ToObject<Dictionary<string, string>>(ta.text);
         }
         string text;
-        if (!texts.TryGetValue(id, out text))
+        if (!texts.TryGetValue(id.ToString(), out text))
             return string.Empty;
         return args == null || args.Length == 0 ? text : string.Format(text, args);
     }
