@@ -19,15 +19,6 @@ public class XmlDataParse : MonoBehaviour
         mInstance = this;
         MsgDispatch.AddListener(16146, OnTask);
         MsgDispatch.AddListener(13137, OnTaskDesp);
-        MsgDispatch.AddListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
-    }
-
-    /// <summary>An NPC's decomposition window opens the decomposition page with the window's talk.</summary>
-    void OnNpcTalkWindow(object param)
-    {
-        Dictionary<object, object> talk = (Dictionary<object, object>)param;
-        if ((int)talk["windowid"] == (int)NPC_WINDOW_ID.NPC_WINDOW_DECOMPOSITION && (int)talk["talkid"] == 0)
-            AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg("分解", null, talk));
     }
 
     /// <summary>
@@ -51,7 +42,6 @@ public class XmlDataParse : MonoBehaviour
     {
         MsgDispatch.RemoveListener(16146, OnTask);
         MsgDispatch.RemoveListener(13137, OnTaskDesp);
-        MsgDispatch.RemoveListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
     }
 
     private void OnTask(object param)
@@ -179,6 +169,7 @@ public class XmlDataParse : MonoBehaviour
     }
 
     /// <summary>
+    /// An NPC's decomposition window opens the decomposition page with the window's talk.
     /// The rebirth envoy's dialog (its costs in a &lt;value&gt; block) opens the rebirth page with
     /// this; while the page is open, the envoy's next dialog refreshes it (32909), and one without
     /// costs (the rebirth done) shows the success effect. The dialog part of the page gets it too.
@@ -186,6 +177,8 @@ public class XmlDataParse : MonoBehaviour
     void OnNpcTalk(object param)
     {
         Dictionary<object, object> talk = (Dictionary<object, object>)param;
+        if ((int)talk["windowid"] == (int)NPC_WINDOW_ID.NPC_WINDOW_DECOMPOSITION && (int)talk["talkid"] == 0)
+            AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg("分解", null, talk));
         string html = (string)talk["msg"];
         int npc = (int)(uint)talk["srcid"];
         bool open = AfWindowMgr.Instance.isOpen("转生使者");
