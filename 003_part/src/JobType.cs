@@ -1,3 +1,6 @@
+/// <summary>
+/// A character's job as the top-left HUD reads it.
+/// </summary>
 public enum JobType
 {
     JobSoldier = Job.ZHANSHI_INDEX,

@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Sets one part of a transform's local position, rotation or scale.
+/// </summary>
 public class TransformUtil
 {
     public static void SetEulerAnglesZ(Transform t, float z)

@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Checks on a finished WWW request.
+/// </summary>
 public static class WWWExtension
 {
     /// <summary>
