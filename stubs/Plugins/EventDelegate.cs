@@ -12,14 +12,6 @@ public class EventDelegate
     // Arguments in the method's order; a GameObject given for a component parameter passes that component.
     public UnityEngine.Object[] parameters;
 
-    public EventDelegate() { }
-
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        this.target = target;
-        this.methodName = methodName;
-    }
-
     public bool isValid { get { return target != null && !string.IsNullOrEmpty(methodName); } }
 
     public bool Execute()

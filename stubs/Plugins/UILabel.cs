@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-    public enum Effect { None, Shadow, Outline }
-    public enum Crispness { Never, OnDesktop, Always }
+    public enum Effect { None, Outline }
+    public enum Crispness { Never, OnDesktop }
 
     public string text = "";
     public int fontSize = 16;

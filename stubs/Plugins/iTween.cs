@@ -7,8 +7,8 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
     // Every curve runs linearly here; the names are kept for the callers.
-    public enum EaseType { linear, easeOutCubic, easeInBack, easeOutBack, easeInOutBack, easeOutElastic }
-    public enum LoopType { none, pingPong }
+    public enum EaseType { linear, easeInBack, easeOutBack, easeInOutBack, easeOutElastic }
+    public enum LoopType { pingPong }
 
     private enum Kind { Move, Scale, Rotate }
 

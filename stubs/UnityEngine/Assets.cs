@@ -63,7 +63,7 @@ namespace UnityEngine
 
     public enum TextureFormat { RGB24, ATC_RGBA8 }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Clamp }
 
     public class Texture : Object
     {

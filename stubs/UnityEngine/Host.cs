@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         /// <summary>Folder Resources.Load reads from.</summary>
         public static string ResourcesFolder;
-        /// <summary>File PlayerPrefs persist to (written on every Set and on Save).</summary>
+        /// <summary>File PlayerPrefs persist to (written on every Set).</summary>
         public static string PlayerPrefsFile;
         /// <summary>Seconds of game time per frame.</summary>
         public static float DeltaTime = 0.05f;
@@ -166,7 +166,6 @@ namespace UnityEngine
             object w = c.waitFor;
             if (w is WaitForSeconds) return time >= c.resumeAt;
             if (w is WWW) return ((WWW)w).isDone;
-            if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
             if (w is Coroutine) return ((Coroutine)w).done;
             return true;
         }

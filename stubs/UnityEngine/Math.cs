@@ -44,7 +44,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static int Abs(int v) { return System.Math.Abs(v); }
-        public static float Abs(float v) { return System.Math.Abs(v); }
         internal static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
     }
 

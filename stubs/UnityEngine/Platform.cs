@@ -11,7 +11,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public Vector2 position { get; set; }
+        public Vector2 position { get; }
     }
 
     /// <summary>No pointer device: no button is ever down.</summary>
@@ -25,7 +25,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { throw new IndexOutOfRangeException("Index out of bounds."); }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -36,7 +36,7 @@ namespace UnityEngine
     /// <summary>There is no Java side: each call is printed and returns the default value.</summary>
     public class AndroidJavaObject : IDisposable
     {
-        protected readonly string className;
+        readonly string className;
         internal AndroidJavaObject(string className) { this.className = className; }
         public void CallStatic(string methodName, params object[] args) { Debug.Log("Android " + className + "." + methodName + "(" + string.Join(", ", args) + ")"); }
         public T CallStatic<T>(string methodName, params object[] args) { CallStatic(methodName, args); return default(T); }

@@ -46,7 +46,7 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { string v; return Values.strings.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Store s = Values; s.ints.Remove(key); s.floats.Remove(key); s.strings[key] = value; Save(); }
 
-        public static void Save()
+        static void Save()
         {
             if (Host.PlayerPrefsFile != null) File.WriteAllText(Host.PlayerPrefsFile, JsonSerializer.Serialize(Values));
         }
