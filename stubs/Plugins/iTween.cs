@@ -130,7 +130,7 @@ public class iTween : MonoBehaviour
         {
             GameObject receiver = args.Contains("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
             if (receiver != null)
-                receiver.SendMessage((string)args["oncomplete"], SendMessageOptions.DontRequireReceiver);
+                receiver.SendMessage((string)args["oncomplete"], null, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
