@@ -39,12 +39,7 @@ namespace UnityEngine
             if (any || typeof(Texture).IsAssignableFrom(type))
             {
                 foreach (string ext in new[] { ".png", ".jpg" })
-                    if (File.Exists(basePath + ext))
-                    {
-                        Texture2D tex = new Texture2D(0, 0, TextureFormat.RGB24, false) { name = leaf };
-                        tex.LoadImage(File.ReadAllBytes(basePath + ext));
-                        return tex;
-                    }
+                    if (File.Exists(basePath + ext)) return new Texture2D(0, 0, TextureFormat.RGB24, false) { name = leaf };
                 return null;
             }
             Object art = type == typeof(Material) ? new Material(null) : (Object)Activator.CreateInstance(type, true);

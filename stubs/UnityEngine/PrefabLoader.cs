@@ -132,7 +132,7 @@ namespace UnityEngine
             if (v.ValueKind == JsonValueKind.String && typeof(Object).IsAssignableFrom(t))
             {
                 string s = v.GetString();
-                if (s.StartsWith("prefab:")) return Resources.Load(s.Substring(7), t == typeof(Transform) ? typeof(GameObject) : t);
+                if (s.StartsWith("prefab:")) return Resources.Load(s.Substring(7), t);
                 if (!s.StartsWith("@")) return null;
                 GameObject go = root;
                 foreach (string part in s.Substring(1).Split('/', StringSplitOptions.RemoveEmptyEntries))
@@ -144,9 +144,9 @@ namespace UnityEngine
                 if (t == typeof(GameObject) || t == typeof(Object)) return go;
                 return go.components.Find(x => t.IsInstanceOfType(x));
             }
-            if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+            Type et = ElementType(t);
+            if (et != null)
             {
-                Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
                 IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
                 foreach (JsonElement x in v.EnumerateArray()) list.Add(Convert(x, et, root));
                 if (!t.IsArray) return list;
@@ -182,6 +182,13 @@ namespace UnityEngine
             return JsonSerializer.Deserialize(v.GetRawText(), t, new JsonSerializerOptions { IncludeFields = true });
         }
 
+        /// <summary>The element type of an array or List&lt;T&gt;; null for any other type.</summary>
+        static Type ElementType(Type t)
+        {
+            if (t.IsArray) return t.GetElementType();
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+        }
+
         static void FillTree(GameObject go)
         {
             Transform[] children = go.transform.children.ToArray();
@@ -213,7 +220,7 @@ namespace UnityEngine
             {
                 Type ft = f.FieldType;
                 if (f.GetValue(c) != null || givenNull.Contains(new KeyValuePair<Component, string>(c, f.Name))) continue;
-                if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+                if (ElementType(ft) != null)
                 {
                     f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
                     continue;
@@ -291,8 +298,8 @@ namespace UnityEngine
         {
             if (typeof(Delegate).IsAssignableFrom(t)) return false;
             if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
-            if (t.IsArray) return Copyable(t.GetElementType(), game);
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Copyable(t.GetGenericArguments()[0], game);
+            Type et = ElementType(t);
+            if (et != null) return Copyable(et, game);
             // Other collections (a Dictionary) are not serialized: the copy keeps the one its constructor made.
             if (typeof(IEnumerable).IsAssignableFrom(t)) return false;
             return !game || t.IsDefined(typeof(SerializableAttribute), false);

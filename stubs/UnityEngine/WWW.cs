@@ -60,15 +60,8 @@ namespace UnityEngine
 
         public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
 
-        public Texture2D texture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(0, 0, TextureFormat.RGB24, false);
-                t.LoadImage(bytes);
-                return t;
-            }
-        }
+        /// <summary>A blank placeholder, once the download is done.</summary>
+        public Texture2D texture { get { task.Wait(); return new Texture2D(0, 0, TextureFormat.RGB24, false); } }
 
         /// <summary>Null when the body is not a bundle (a prefab file).</summary>
         public AssetBundle assetBundle { get { return AssetBundle.FromBytes(bytes); } }
