@@ -1,4 +1,4 @@
-// Stands in for the device: screen, input (no pointer or touch), application info, the Android bridge (calls are printed).
+// Stands in for the device: screen, input (no pointer or touch), application info, the Android bridge (calls are printed), editor attributes.
 using System;
 
 namespace UnityEngine
