@@ -7,8 +7,8 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
     // Every curve runs linearly here; the names are kept for the callers.
-    public enum EaseType { linear, easeOutCubic, easeInBack, easeOutBack, easeInOutBack, easeOutElastic }
-    public enum LoopType { none, pingPong }
+    public enum EaseType { linear, easeInBack, easeOutBack, easeInOutBack, easeOutElastic }
+    public enum LoopType { pingPong }
 
     private enum Kind { Move, Scale, Rotate }
 
@@ -130,7 +130,7 @@ public class iTween : MonoBehaviour
         {
             GameObject receiver = args.Contains("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
             if (receiver != null)
-                receiver.SendMessage((string)args["oncomplete"], SendMessageOptions.DontRequireReceiver);
+                receiver.SendMessage((string)args["oncomplete"], null, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -39,12 +39,7 @@ namespace UnityEngine
             if (any || typeof(Texture).IsAssignableFrom(type))
             {
                 foreach (string ext in new[] { ".png", ".jpg" })
-                    if (File.Exists(basePath + ext))
-                    {
-                        Texture2D tex = new Texture2D(0, 0, TextureFormat.RGB24, false) { name = leaf };
-                        tex.LoadImage(File.ReadAllBytes(basePath + ext));
-                        return tex;
-                    }
+                    if (File.Exists(basePath + ext)) return new Texture2D(0, 0, TextureFormat.RGB24, false) { name = leaf };
                 return null;
             }
             Object art = type == typeof(Material) ? new Material(null) : (Object)Activator.CreateInstance(type, true);
@@ -63,7 +58,7 @@ namespace UnityEngine
 
     public enum TextureFormat { RGB24, ATC_RGBA8 }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Clamp }
 
     public class Texture : Object
     {
