@@ -17,7 +17,7 @@ public class GameHost
         "UI/MiniTaskPanel",
     };
 
-    public GameObject Game, UI, SdkBridge;
+    public GameObject Game, UI;
 
     /// <summary>
     /// Points the game at the server (host:port, its HTTP files at httpPort), keeps downloads and
@@ -51,8 +51,7 @@ public class GameHost
         h.UI = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/UI"));
         h.UI.name = "UI";
         Global.mRTAnchor = Find("UI/RTAnchor").GetComponent<UIAnchor>();
-        h.SdkBridge = new GameObject("AF_Recieve");
-        h.SdkBridge.AddComponent<Recieve>();
+        new GameObject("AF_Recieve").AddComponent<Recieve>();
         foreach (string path in Hud)
         {
             GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path));
