@@ -1,31 +1,7 @@
 // Stands in for the game's server: a TCP server on 127.0.0.1 that plays a script of typed
 // messages, and a small HTTP file server. It holds no game rule.
-//
-// Usage: dotnet run --project stubs/GameServer -- --port 7868 --http-port 8080 --root DIR --script FILE
-//
-// Wire format (shared with InterMsg.InterClient): each message is a 4-byte big-endian length,
-// then the body: a 16-bit message id and its fields, big-endian; a string is a 16-bit length
-// and UTF-8 bytes.
-//
-// Script: one entry per line; '#' starts a comment line. Tokens are separated by spaces; a
-// token may be put in double quotes to hold spaces ("s:hello world" or s:"hello world").
-//   connect ID FIELD...                    sent to each client as soon as it connects
-//   reply REQ [when TEXT] ID FIELD...      sent each time request REQ arrives (with "when",
-//                                          only if the request's bytes or its printed fields,
-//                                          e.g. "i:-4 i:0", contain TEXT); several
-//                                          replies to one request are sent in script order
-//   request REQ TYPE...                    the field types of request REQ, for printing it
-//                                          (and for $N below)
-// FIELD is TYPE:VALUE with TYPE i (int32), u (uint32), h (int16) or s (string), e.g.
-//   reply 13376 when foundation 13314 u:1 i:33 i:0 s:E|D_1_2_3#D_4_5_6#D_7_8_9?
-// A VALUE of $N is the request's field N (1-based, decoded by its "request" line), e.g.
-//   request 12608 s i
-//   reply 12608 12609 s:$1
-// Every request received is printed as "recv ID FIELD..." (or "recv ID hex:.." when the script
-// gives no types).
-//
-// HTTP (--http-port, files under --root): GET serves the file at the path; POST serves the file
-// at the path too and prints the form fields it was sent ("post PATH name=value ...").
+// Usage, the wire format (shared with InterMsg.InterClient) and the script format: README.md,
+// "Stand-in game server".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -177,10 +153,10 @@ public class GameServer
                 if (body.Length < 2 || !ReadFull(s, body)) break;
                 int id = (body[0] << 8) | body[1];
                 List<string> fields = Decode(id, body);
-                Print(("recv " + id + " " + string.Join(" ", fields)).TrimEnd());
-                string text = Encoding.UTF8.GetString(body, 2, body.Length - 2);
+                string printed = string.Join(" ", fields);
+                Print(("recv " + id + " " + printed).TrimEnd());
                 foreach (Reply r in Replies)
-                    if (r.Request == id && (r.When == null || text.Contains(r.When) || string.Join(" ", fields).Contains(r.When))) Write(c, r.Message, fields);
+                    if (r.Request == id && (r.When == null || printed.Contains(r.When))) Write(c, r.Message, fields);
             }
         }
         catch (IOException) { }
@@ -283,29 +259,14 @@ public class GameServer
         }
     }
 
-    /// <summary>The posted form as "name=value" pairs, url-encoded or multipart.</summary>
+    /// <summary>The posted form (url-encoded, as WWW sends it) as "name=value" pairs.</summary>
     static string FormFields(HttpListenerRequest req)
     {
-        byte[] body;
-        using (MemoryStream ms = new MemoryStream()) { req.InputStream.CopyTo(ms); body = ms.ToArray(); }
-        string text = Encoding.UTF8.GetString(body);
-        string type = req.ContentType ?? "";
+        string text;
+        using (StreamReader r = new StreamReader(req.InputStream, Encoding.UTF8)) text = r.ReadToEnd();
         List<string> pairs = new List<string>();
-        int bi = type.IndexOf("boundary=");
-        if (bi >= 0)
-        {
-            string boundary = "--" + type.Substring(bi + 9).Trim('"');
-            foreach (string part in text.Split(new[] { boundary }, StringSplitOptions.None))
-            {
-                int ni = part.IndexOf("name=\""), end = part.IndexOf("\r\n\r\n");
-                if (ni < 0 || end < 0) continue;
-                string name = part.Substring(ni + 6, part.IndexOf('"', ni + 6) - ni - 6);
-                pairs.Add(name + "=" + part.Substring(end + 4).TrimEnd('\r', '\n', '-'));
-            }
-        }
-        else
-            foreach (string kv in text.Split('&'))
-                if (kv.Length > 0) pairs.Add(Uri.UnescapeDataString(kv.Replace('+', ' ')));
+        foreach (string kv in text.Split('&'))
+            if (kv.Length > 0) pairs.Add(Uri.UnescapeDataString(kv.Replace('+', ' ')));
         return string.Join(" ", pairs);
     }
 }
