@@ -9,9 +9,7 @@ public class BossAndItemTests
 
     static GameScene Scene()
     {
-        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
-        return new GameScene(File.ReadAllText(Path.Combine(d.FullName, "stubs/GameServer/boss.script")));
+        return new GameScene(File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/boss.script")));
     }
 
     [Fact]

@@ -18,9 +18,7 @@ public class ChatTests
 
     static GameScene Open()
     {
-        string dir = System.AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-        GameScene s = new GameScene(File.ReadAllText(Path.Combine(dir, "stubs/GameServer/chat.script")));
+        GameScene s = new GameScene(File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/chat.script")));
         Assert.True(s.Shows("UI/LeftTopController/Name \"勇士\""));
         s.Do("open 聊天");
         Assert.True(s.Shows(P + "input"));

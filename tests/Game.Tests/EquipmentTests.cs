@@ -14,9 +14,7 @@ public class EquipmentTests
 
     static GameScene Scene()
     {
-        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
-        return new GameScene(File.ReadAllText(Path.Combine(d.FullName, "stubs/GameServer/equipment.script")));
+        return new GameScene(File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/equipment.script")));
     }
 
     static string Bitmap(params int[] positions)

@@ -11,9 +11,7 @@ public class FurnaceGemRebirthTests
 
     static GameScene Scene(Func<string, string> edit = null)
     {
-        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
-        string script = File.ReadAllText(Path.Combine(d.FullName, "stubs/GameServer/equip2.script"));
+        string script = File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/equip2.script"));
         GameScene s = new GameScene(edit == null ? script : edit(script));
         // The envoy's dialog on connect opens the rebirth page first.
         if (!s.Shows("UI/afmenu/Title \"转生使者\""))

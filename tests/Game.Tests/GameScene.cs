@@ -79,7 +79,7 @@ public sealed class GameScene : IDisposable
         return d.FullName;
     }
 
-    static int FreePort()
+    public static int FreePort()
     {
         TcpListener l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();

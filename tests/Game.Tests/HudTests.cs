@@ -10,11 +10,9 @@ public class HudTests
 {
     static string Script()
     {
-        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
         // The reminder reads the server time in the machine's zone: keep it 20:15 there.
         int offset = (int)TimeZone.CurrentTimeZone.GetUtcOffset(new DateTime(1970, 1, 1)).TotalSeconds;
-        return File.ReadAllText(Path.Combine(d.FullName, "stubs/GameServer/hud.script")).Replace("i:1699992900", "i:" + (1699992900 - offset));
+        return File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/hud.script")).Replace("i:1699992900", "i:" + (1699992900 - offset));
     }
 
     [Fact]

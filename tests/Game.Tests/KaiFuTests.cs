@@ -9,9 +9,7 @@ public class KaiFuTests
 
     static GameScene Scene()
     {
-        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
-        return new GameScene(File.ReadAllText(Path.Combine(d.FullName, "stubs/GameServer/kaifu.script")));
+        return new GameScene(File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/kaifu.script")));
     }
 
     [Fact]

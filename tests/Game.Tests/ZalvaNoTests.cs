@@ -195,9 +195,7 @@ public class ZalvaNoTests : IDisposable
     [Fact]
     public void LoaderFetchesOnceCachesHttpFilesKeepsClearStillCallbackAndUnpacks()
     {
-        int port;
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start(); port = ((IPEndPoint)probe.LocalEndpoint).Port; probe.Stop();
+        int port = GameScene.FreePort();
         HttpListener server = new HttpListener();
         server.Prefixes.Add("http://127.0.0.1:" + port + "/");
         server.Start();
