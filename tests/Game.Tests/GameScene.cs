@@ -28,9 +28,8 @@ public sealed class GameScene : IDisposable
             f.Item1.GetField(f.Item2, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         string repo = Repo();
         Server = GameServer.FromScript(script ?? File.ReadAllText(Path.Combine(repo, "stubs/GameServer/sample.script")));
-        Server.HttpPort = FreePort();
         Server.Root = Path.Combine(repo, "stubs/GameServer/root");
-        Server.Start();
+        OnFreePort(port => { Server.Stop(); Server.HttpPort = port; Server.Start(); });
         Game = GameHost.Build("127.0.0.1", Server.Port, Server.HttpPort, saveDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
         ZalvaNo.MsgDispatch.AddListener(32834, msg => Alerts.Add((string)msg));
     }
@@ -79,12 +78,22 @@ public sealed class GameScene : IDisposable
         return d.FullName;
     }
 
-    public static int FreePort()
+    static int FreePort()
     {
         TcpListener l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
         int port = ((IPEndPoint)l.LocalEndpoint).Port;
         l.Stop();
         return port;
+    }
+
+    /// <summary>Runs start with a free port, and again with another while the port was taken before start bound it.</summary>
+    public static void OnFreePort(Action<int> start)
+    {
+        for (int tries = 1; ; tries++)
+        {
+            try { start(FreePort()); return; }
+            catch (HttpListenerException) when (tries < 5) { }
+        }
     }
 }

@@ -195,10 +195,15 @@ public class ZalvaNoTests : IDisposable
     [Fact]
     public void LoaderFetchesOnceCachesHttpFilesKeepsClearStillCallbackAndUnpacks()
     {
-        int port = GameScene.FreePort();
-        HttpListener server = new HttpListener();
-        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        server.Start();
+        int port = 0;
+        HttpListener server = null;
+        GameScene.OnFreePort(p =>
+        {
+            port = p;
+            server = new HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+        });
         int hits = 0;
         new Thread(() =>
         {
