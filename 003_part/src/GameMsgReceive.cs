@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using InterMsg;
 using UnityEngine;
 using ZalvaNo;
@@ -19,6 +20,7 @@ public class GameMsgReceive : MonoBehaviour
         MsgDispatch.AddListener(12291, OnMainCharacter);
         MsgDispatch.AddListener(16137, OnAbility);
         MsgDispatch.AddListener(16144, OnMoney);
+        MsgDispatch.AddListener(16145, OnHpMp);
         MsgDispatch.AddListener(16148, OnLevelUp);
         MsgDispatch.AddListener(16301, OnEnableWindow);
         Global.mInterClient.Connect(Global.serverIP, Global.serverPort);
@@ -29,6 +31,7 @@ public class GameMsgReceive : MonoBehaviour
         MsgDispatch.RemoveListener(12291, OnMainCharacter);
         MsgDispatch.RemoveListener(16137, OnAbility);
         MsgDispatch.RemoveListener(16144, OnMoney);
+        MsgDispatch.RemoveListener(16145, OnHpMp);
         MsgDispatch.RemoveListener(16148, OnLevelUp);
         MsgDispatch.RemoveListener(16301, OnEnableWindow);
     }
@@ -57,6 +60,12 @@ public class GameMsgReceive : MonoBehaviour
             DownController.Instance.UpdateHpMp();
         if (LeftTopController.Instance != null)
             LeftTopController.Instance.UpdatePower();
+    }
+
+    void OnHpMp(object param)
+    {
+        if (DownController.Instance != null && (uint)((Dictionary<object, object>)param)["id"] == Global.mInterClient.mMainCharacter.mID)
+            DownController.Instance.UpdateHpMp();
     }
 
     void OnMoney(object param)

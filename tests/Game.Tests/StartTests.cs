@@ -45,6 +45,9 @@ public class StartTests
         {
             Assert.True(s.Shows("UI/DownController/Hp/Label \"83%\""));
             Assert.Contains("UI/DownController/Mp/Label \"100%\"", s.Do("show"));
+            s.Server.Send("16145 u:1001 i:30 i:10 i:0");
+            Assert.True(s.Shows("UI/DownController/Hp/Label \"25%\""));
+            Assert.Contains("UI/DownController/Mp/Label \"20%\"", s.Do("show"));
             s.Do("click UI/DownController/buttons/ChiBang");
             Assert.True(s.Until(() => s.Alerts.Contains("翅膀功能40级开启，赶快去升级吧!")));
             Assert.DoesNotContain("UI/afmenu", s.Do("show"));
