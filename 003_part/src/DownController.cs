@@ -287,6 +287,9 @@ public class DownController : MonoBehaviour {
         RedPointTipsData.DownRedPoint2To1("设置Module");
         AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg("设置"));
     }
+    public void OpenChat() {
+        AFUIManager.GetInstance().Open("afmenu", new FullShieldWindowMsg("聊天"));
+    }
 
     /// <summary>
     /// 检查等级是否满足

@@ -20,7 +20,7 @@ public class ChatTests
     {
         GameScene s = new GameScene(File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/chat.script")));
         Assert.True(s.Shows("UI/LeftTopController/Name \"勇士\""));
-        s.Do("open 聊天");
+        s.Do("click UI/DownController/LittleChat");
         Assert.True(s.Shows(P + "input"));
         return s;
     }
