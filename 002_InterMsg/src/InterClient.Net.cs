@@ -155,6 +155,8 @@ namespace InterMsg
         public void ChangeAttackMode(int mode) { ByteArray b = BuildBA(13056); b.writeInt(mode); SendMsg(b); }
         public void FreshVcoin() { SendMsg(BuildBA(15152)); }
         public void FreshGift() { SendMsg(BuildBA(15168)); }
+        public void AddFriend(string name) { ByteArray b = BuildBA(14592); b.writeUTF(name); SendMsg(b); }
+        public void InviteJoinTeam(string name) { ByteArray b = BuildBA(14336); b.writeUTF(name); SendMsg(b); }
         /// <summary>Inlays the gems (type ids, 0 for none) into the four holes of an equipment bar.</summary>
         public void GemStoneInlay(int barId, int gem1, int gem2, int gem3, int gem4)
         {

@@ -23,6 +23,8 @@ public class GameMsgReceive : MonoBehaviour
         MsgDispatch.AddListener(16145, OnHpMp);
         MsgDispatch.AddListener(16148, OnLevelUp);
         MsgDispatch.AddListener(16301, OnEnableWindow);
+        MsgDispatch.AddListener(LocalMsgType.ADDFRIEND, OnAddFriend);
+        MsgDispatch.AddListener(LocalMsgType.INVITEJOINTEAM, OnInviteJoinTeam);
         Global.mInterClient.Connect(Global.serverIP, Global.serverPort);
     }
 
@@ -34,6 +36,8 @@ public class GameMsgReceive : MonoBehaviour
         MsgDispatch.RemoveListener(16145, OnHpMp);
         MsgDispatch.RemoveListener(16148, OnLevelUp);
         MsgDispatch.RemoveListener(16301, OnEnableWindow);
+        MsgDispatch.RemoveListener(LocalMsgType.ADDFRIEND, OnAddFriend);
+        MsgDispatch.RemoveListener(LocalMsgType.INVITEJOINTEAM, OnInviteJoinTeam);
     }
 
     void OnMainCharacter(object param)
@@ -66,6 +70,16 @@ public class GameMsgReceive : MonoBehaviour
     {
         if (DownController.Instance != null && (uint)((Dictionary<object, object>)param)["id"] == Global.mInterClient.mMainCharacter.mID)
             DownController.Instance.UpdateHpMp();
+    }
+
+    void OnAddFriend(object name)
+    {
+        Global.mInterClient.AddFriend((string)name);
+    }
+
+    void OnInviteJoinTeam(object name)
+    {
+        Global.mInterClient.InviteJoinTeam((string)name);
     }
 
     void OnMoney(object param)

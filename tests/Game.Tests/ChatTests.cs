@@ -59,6 +59,18 @@ public class ChatTests
             Assert.True(s.Until(() => !s.Do("show").Contains("UI/afmenu")));
             s.Do("open 聊天");
             Assert.True(s.Shows(P + "messages/line3"));
+
+            // The name menu's friend and team buttons send their requests; its equipment button opens the character page.
+            foreach (string b in new[] { "jwhy", "yqzd", "ckzb" })
+            {
+                s.Do("click " + P + "messages/line1");
+                Assert.True(s.Shows(P + "buttonPanel(Clone)/" + b));
+                s.Do("click " + P + "buttonPanel(Clone)/" + b);
+                s.Do("wait 2");
+            }
+            Assert.True(s.ServerGot("recv 14592 s:路人甲"));
+            Assert.True(s.ServerGot("recv 14336 s:路人甲"));
+            Assert.True(s.Shows("UI/afmenu/Title \"角色信息\""));
         }
     }
 
