@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +12,9 @@ public class UIMsgReceive : MonoBehaviour
     public MiniTaskController _MiniTaskController;
     /// <summary>The loading overlay, raised over a page while it waits for the web server.</summary>
     public GameObject JiaZai;
+    /// <summary>The alerts (Global.Alert), one a line, each for three seconds.</summary>
+    public UILabel Tips;
+    private List<string> tips = new List<string>();
     /// <summary>The platform SDK bridge on "AF_Recieve".</summary>
     public Recieve m_Recieve { get { return GameObject.Find("AF_Recieve").GetComponent<Recieve>(); } }
 
@@ -24,11 +29,33 @@ public class UIMsgReceive : MonoBehaviour
         ZalvaNo.MsgDispatch.AddListener(eMsgOperate.eOP_CreatItem, CreatItem);
         ZalvaNo.MsgDispatch.AddListener(LocalMsgType.PUBCONFIRMWINDOWS, PubConfirmWindow.Open);
         ZalvaNo.MsgDispatch.AddListener(LocalMsgType.OPENMAINBULLENTIN, OnOpenMainBullentin);
+        ZalvaNo.MsgDispatch.AddListener(LocalMsgType.ADDTASKTIPS, OnAlert);
     }
 
     void OnDestroy()
     {
         ZalvaNo.MsgDispatch.RemoveListener(LocalMsgType.OPENMAINBULLENTIN, OnOpenMainBullentin);
+        ZalvaNo.MsgDispatch.RemoveListener(LocalMsgType.ADDTASKTIPS, OnAlert);
+    }
+
+    void OnAlert(object msg)
+    {
+        StartCoroutine(ShowTip((string)msg));
+    }
+
+    IEnumerator ShowTip(string msg)
+    {
+        tips.Add(msg);
+        ShowTips();
+        yield return new WaitForSeconds(3f);
+        tips.Remove(msg);
+        ShowTips();
+    }
+
+    void ShowTips()
+    {
+        Tips.text = string.Join("\n", tips.ToArray());
+        Tips.gameObject.SetActive(tips.Count > 0);
     }
 
     /// <summary>

@@ -49,7 +49,7 @@ public class StartTests
             Assert.True(s.Shows("UI/DownController/Hp/Label \"25%\""));
             Assert.Contains("UI/DownController/Mp/Label \"20%\"", s.Do("show"));
             s.Do("click UI/DownController/buttons/ChiBang");
-            Assert.True(s.Until(() => s.Alerts.Contains("翅膀功能40级开启，赶快去升级吧!")));
+            Assert.True(s.Shows("UI/Tips \"翅膀功能40级开启，赶快去升级吧!\""));
             Assert.DoesNotContain("UI/afmenu", s.Do("show"));
             s.Do("click UI/DownController/buttons/JiNeng");
             Assert.True(s.Shows("UI/afmenu/Title \"技能\""));
