@@ -192,6 +192,7 @@ public class AFUIManager
         {
             return;
         }
+        Close("afmenu");
 
         foreach (KeyValuePair<string, GameObject> pair in displayDic)
         {

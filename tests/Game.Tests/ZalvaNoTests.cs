@@ -106,7 +106,9 @@ public class ZalvaNoTests : IDisposable
         Assert.Equal(new object[] { "menu", "closed" }, shield);
         m.Close("afmenu");
         Assert.Equal(2, shield.Count);
+        m.Open("afmenu", "menu2");
         m.CloseAll();
+        Assert.Equal(new object[] { "menu", "closed", "menu2", "closed" }, shield);
         Host.Frame();
         Assert.True(main == null);
     }
