@@ -58,6 +58,8 @@ public class DownController : MonoBehaviour {
     //返回选角
     private void OnBackSelectChar(object param) {
         ShowButtons(false);
+        AFUIManager.GetInstance().CloseAll();
+        AFUIManager.GetInstance().Open("newcharacter", null);
     }
     /// <summary>
     /// 初始化按钮上方的小文字

@@ -115,8 +115,11 @@ public class SettingsTests
         using (GameScene s = new GameScene(Script))
         {
             Assert.True(s.Until(() => Global.mInterClient.mCharList.Count == 2));
-            s.Do("open newcharacter");
+            // 设置's 换角色 leaves the menu for the character select.
+            s.Do("open 设置");
+            s.Do("click " + Page + "Buttons/ChangeRole");
             Assert.True(s.Shows(C + "Char0/CharName \"勇士\""));
+            Assert.DoesNotContain("UI/afmenu", s.Do("show"));
             string show = s.Do("show");
             Assert.Contains(C + "Char0/CharBG [hanniu]", show);
             Assert.Contains(C + "Char1/CharLevel \"Lv . 60 [2转]\"", show);
