@@ -2,8 +2,9 @@ using System.IO;
 using ZalvaNo;
 
 /// <summary>
-/// Loads a game file by its relative path: from Global.ASSERT_PATH when it is there, else from the
-/// server's resource address (Global.serverRes). The callback gets the bytes, or null on failure.
+/// Loads a game file by its relative path: from the Loader's save folder, where downloads are kept,
+/// when it is there, else from the server's resource address (Global.serverRes). The callback gets
+/// the bytes, or null on failure.
 /// </summary>
 public class NetLoadData
 {
@@ -11,7 +12,7 @@ public class NetLoadData
     {
         if (Loader.Instance.SavePath == null)
             Loader.Instance.Init(InterSource.StaticData.SavePath);
-        string local = Global.ASSERT_PATH + path;
+        string local = Loader.Instance.SavePath + path;
         LoadInfo info;
         if (File.Exists(local))
         {

@@ -26,8 +26,8 @@ public class StartTests
     {
         using (GameScene s = new GameScene())
         {
-            Directory.CreateDirectory(Global.ASSERT_PATH + "data");
-            File.WriteAllText(Global.ASSERT_PATH + "data/local.txt", "local");
+            Directory.CreateDirectory(InterSource.StaticData.SavePath + "data");
+            File.WriteAllText(InterSource.StaticData.SavePath + "data/local.txt", "local");
             var got = new System.Collections.Generic.Dictionary<object, object>();
             foreach (string path in new[] { "data/local.txt", "asset/csby/data/json/Detect/openlevel.txt", "data/none.txt" })
                 Global.netload.LoadData(path, (bytes, param) => got[param] = bytes, path);
