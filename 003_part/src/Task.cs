@@ -34,12 +34,4 @@ public class Task : MonoBehaviour
     {
         toggle.value = true;
     }
-
-    /// <summary>
-    /// Clicks the row as a player does.
-    /// </summary>
-    public void TaskClick()
-    {
-        gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-    }
 }

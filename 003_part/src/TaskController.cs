@@ -329,8 +329,8 @@ public class TaskController : AFUI
             i++;
         }
 
-        // Sort puts main quest 150 first and material quests last. The comparison is not a strict
-        // total order, so the ties it returns give no fixed order.
+        // Sort puts main quest 150 first and material quests last; List.Sort is not stable, so
+        // quests of one kind keep no fixed order.
         AllTask.Sort(SortLeftId);
 
         for (int j = 0; j < AllTask.Count; j++)
@@ -381,7 +381,7 @@ public class TaskController : AFUI
             // Whatever was selected above, the first entry in sorted order ends up toggled and
             // clicked.
             AllTask[0].toggle.value = true;
-            AllTask[0].TaskClick();
+            this.onBtnDemoClicked(AllTask[0].gameObject);
         }
     }
 
@@ -441,6 +441,10 @@ public class TaskController : AFUI
         if (left.mTaskID == 150 && right.mTaskID != 150)
         {
             return -1;
+        }
+        else if (right.mTaskID == 150 && left.mTaskID != 150)
+        {
+            return 1;
         }
         else if (!IsMaterialId(left.mTaskID) && IsMaterialId(right.mTaskID))
         {

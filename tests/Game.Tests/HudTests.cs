@@ -51,9 +51,12 @@ public class HudTests
     [Fact]
     public void P5_PanelListsTheQuestsWithTheSelectedOnesDescriptionAndGoDoesIt()
     {
-        using (GameScene s = new GameScene(Script()))
+        // Quest 101 arrives before the main quest 150, which the panel still lists and selects first.
+        string script = Script();
+        int a = script.IndexOf("connect 16146 i:150"), b = script.IndexOf("connect 16146 i:101"), e = script.IndexOf("connect 12353");
+        using (GameScene s = new GameScene(script.Substring(0, a) + script.Substring(b, e - b) + script.Substring(a, b - a) + script.Substring(e)))
         {
-            Assert.True(s.Until(() => XmlDataParse.mInstance.mTaskCount == 2 && XmlDataParse.mInstance.mTaskMap[101].mDesp != ""));
+            Assert.True(s.Until(() => XmlDataParse.mInstance.mTaskCount == 2 && XmlDataParse.mInstance.mTaskMap[150].mDesp != ""));
             s.Do("open taskpanel");
             string panel = "UI/taskpanel(Clone)/";
             Assert.True(s.Shows(panel + "TaskList/01/Name \"[ff0000][主线][-] 拜见盟主\""));
