@@ -72,7 +72,6 @@ public class TaskLabelData : MonoBehaviour
         if (label != null)
         {
             InsertData(label, taskDesc, id);
-            SetAnotherLabel(label, taskDesc, id);
         }
         
 
@@ -80,13 +79,17 @@ public class TaskLabelData : MonoBehaviour
         {
             DoTask();
         }
+        if (label != null)
+        {
+            SetAnotherLabel(label, taskDesc, id);
+        }
     }
 
     private void DoTask()
     {
 
-        // Auto-runs the first listed task only when the last parsed description had "doing":"true"
-        // and this is not the first open.
+        // Auto-runs the first listed task only when the description just inserted had
+        // "doing":"true" and this is not the first open.
         if (isDoAfterRecieve && !XmlDataParse.mIsFirstOpenTask)
         {
             StartToGetTask(_xmlDataParse.TaskLabels[0].gameObject);
@@ -137,8 +140,8 @@ public class TaskLabelData : MonoBehaviour
     /// </summary>
     private void SetAnotherLabel(UILabel clickedlabel, string taskdesp, int taskid)
     {
-        // Only the first label other than the clicked one is examined, because of the outer break.
-        // The inner loop fills at most one task.
+        // The first label other than the clicked one that is empty or shows the same task is
+        // refilled; the inner loop fills at most one task.
         foreach (UILabel label in tasklabels)
         {
             if (label != clickedlabel)
@@ -190,9 +193,8 @@ public class TaskLabelData : MonoBehaviour
                         }
 
                     }
-
+                    break;
                 }
-                break;
             }
         }
     }
@@ -223,10 +225,12 @@ public class TaskLabelData : MonoBehaviour
       
     /// <summary>
     /// Returns taskdesp.label.text, taking the first element if label is an array. On a parse error
-    /// or a missing key, it returns the input unchanged. As a side effect it sets isDoAfterRecieve.
+    /// or a missing key, it returns the input unchanged. As a side effect it sets isDoAfterRecieve
+    /// to whether this description has "doing":"true".
     /// </summary>
     public string ParseXML(string xml)
     {
+        isDoAfterRecieve = false;
         if (!string.IsNullOrEmpty(xml))
         {
             try

@@ -88,10 +88,28 @@ public class HudTests
             Assert.Contains("UI/MiniTaskPanel/Task2 \"\"", s.Do("show"));
             s.Do("click UI/MiniTaskPanel/Task0");
             Assert.True(s.ServerGot("recv 13312 i:0 s:task150"));
+            Func<int> runs = () => { lock (s.Server.Log) return s.Server.Log.FindAll(l => l == "recv 13312 i:0 s:task150").Count; };
 
+            // A description that asks to be done runs its quest once, and not again on news of another quest.
+            s.Server.Send("13137 i:150 h:0 \"s:{'taskdesp':{'doing':'true','label':{'text':'[url=event:task150]拜见武林盟主[/url]'}}}\"");
+            Assert.True(s.Until(() => runs() == 2));
             // A new description of a shown quest replaces its line.
             s.Server.Send("13137 i:101 h:0 \"s:{'taskdesp':{'label':{'text':'击杀半兽人 10/10'}}}\"");
             Assert.True(s.Shows("UI/MiniTaskPanel/Task1 \"击杀半兽人 10/10\""));
+            s.Do("wait 5");
+            Assert.Equal(2, runs());
+
+            // A material quest goes to the third line; chosen in the panel, it leaves the other lines as they are.
+            s.Server.Send("16146 i:100 i:0 h:1 h:0 h:0 h:0 i:0 s:采集(进行中) s:采集");
+            s.Server.Send("13137 i:100 h:0 \"s:{'taskdesp':{'label':{'text':'采集草药 0/5'}}}\"");
+            Assert.True(s.Shows("UI/MiniTaskPanel/Task2 \"采集草药 0/5\""));
+            s.Do("open taskpanel");
+            Assert.True(s.Shows("UI/taskpanel(Clone)/TaskList/03"));
+            s.Do("click UI/taskpanel(Clone)/TaskList/03");
+            Assert.True(s.Shows("UI/taskpanel(Clone)/Describe/Name \"采集(进行中)\""));
+            s.Do("wait 5");
+            Assert.Contains("UI/MiniTaskPanel/Task0 \"[url=event:task150]拜见武林盟主[/url]\"", s.Do("show"));
+            Assert.Contains("UI/MiniTaskPanel/Task2 \"采集草药 0/5\"", s.Do("show"));
         }
     }
 
