@@ -299,8 +299,8 @@ public class HDTSController : MonoBehaviour
     }
 
     /// <summary>
-    /// Both times are "HHMM". CountMin is set only when the current time is strictly inside the
-    /// window; otherwise it is left unchanged. A window whose end is not after its start, including
+    /// Both times are "HHMM". CountMin is set only when the current time is inside the window, from
+    /// its start minute up to, not including, its end minute; otherwise it is left unchanged. A window whose end is not after its start, including
     /// one crossing midnight, is ignored. Example: "1930-2100" at 20:15 gives (21-20)*60 - 15 + 0 =
     /// 45.
     /// </summary>
@@ -330,14 +330,12 @@ public class HDTSController : MonoBehaviour
         {
             if (endHour == startHour)
             {
-                // The comparisons are strict, so during the exact start minute no countdown
-                // appears.
-                if (SystemNow.Hour == startHour && SystemNow.Minute > startMin && SystemNow.Minute < endMin)
+                if (SystemNow.Hour == startHour && SystemNow.Minute >= startMin && SystemNow.Minute < endMin)
                     CountMin = endMin - SystemNow.Minute;
             }
             else if (SystemNow.Hour == startHour)
             {
-                if (SystemNow.Minute > startMin)
+                if (SystemNow.Minute >= startMin)
                     CountMin = (endHour - SystemNow.Hour) * 60 - SystemNow.Minute + endMin;
             }
             else if (SystemNow.Hour == endHour)

@@ -8,23 +8,22 @@ using Xunit;
 // stubs/GameServer/hud.script (a level-45 soldier whose server time is 20:15 UTC, two quests).
 public class HudTests
 {
-    static string Script()
+    static string Script(int time = 1699992900)
     {
-        // The reminder reads the server time in the machine's zone: keep it 20:15 there.
+        // The reminder reads the server time in the machine's zone: keep it 20:15 (or the time given) there.
         int offset = (int)TimeZone.CurrentTimeZone.GetUtcOffset(new DateTime(1970, 1, 1)).TotalSeconds;
-        return File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/hud.script")).Replace("i:1699992900", "i:" + (1699992900 - offset));
+        return File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/hud.script")).Replace("i:1699992900", "i:" + (time - offset));
     }
 
     [Fact]
     public void P4_CountdownOfTheOpenActivityAndItsClickPostsTheActivity()
     {
-        using (GameScene s = new GameScene(Script()))
+        // 19:30, the first minute of 19:30-21:00: 90 minutes left.
+        using (GameScene s = new GameScene(Script(1699992900 - 45 * 60)))
         {
             List<string> posted = new List<string>();
             ZalvaNo.MsgDispatch.AddListener((int)NetMsgType.NMT_HDTSACTIVITY, m => posted.Add((string)m));
-            Assert.True(s.Shows("UI/HDTSController/HDTSButton/Time \"4", 200));
-            // 20:15 inside 19:30-21:00: 45 minutes left.
-            Assert.Matches("HDTSButton/Time \"(45:00|44:[0-5][0-9])\"", s.Do("show"));
+            Assert.True(s.Until(() => System.Text.RegularExpressions.Regex.IsMatch(s.Do("show"), "HDTSButton/Time \"(90:00|89:[0-5][0-9])\""), 200));
             Assert.Equal(5, PlayerPrefs.GetInt("ActivityVersion"));
             Assert.True(File.Exists(InterSource.StaticData.SavePath + "cache/data/xml/TesewanfaXml/rchd.xml"));
             Assert.True(s.Until(() => posted.Count > 0));
