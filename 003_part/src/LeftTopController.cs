@@ -252,7 +252,19 @@ public class LeftTopController : MonoBehaviour
     {
         string level = Global.mInterClient.mMainCharacter.mLevel.ToString();
         labelLevel.text = level;
-        labelName.text = Global.mInterClient.mMainCharacter.mName;
+        //中文名去掉服务器名
+        string name = Global.mInterClient.mMainCharacter.mName;
+        if (!string.IsNullOrEmpty(name))
+        {
+            // Matches a bracketed "…区】" server tag in the name; the label shows the name without it.
+            Regex regex = new Regex("【(.*?)区】");
+            Match match = regex.Match(name);
+            if (regex != null && !string.IsNullOrEmpty(match.Value))
+            {
+                name = name.Replace(match.Value, string.Empty);
+            }
+        }
+        labelName.text = name;
         int rebornLevel = Global.mInterClient.mMainCharacter.mRebornLevel;
         spriteLevelBg.gameObject.SetActive((rebornLevel > 0) ? true : false);
 
@@ -301,20 +313,6 @@ public class LeftTopController : MonoBehaviour
         Global.mInterClient.ChangeAttackMode((int)global::AttackMode.Attack);
         UpdatePower();
         UpdateLevelAndName();
-
-        //中文名去掉服务器名
-        string name = Global.mInterClient.mMainCharacter.mName;
-        if (!string.IsNullOrEmpty(name))
-        {
-            // Matches a bracketed "…区】" server tag in the name. The result is only kept in the
-            // local variable and is never assigned to a label.
-            Regex regex = new Regex("【(.*?)区】");
-            Match match = regex.Match(name);
-            if (regex != null && !string.IsNullOrEmpty(match.Value))
-            {
-                name = name.Replace(match.Value, string.Empty);
-            }
-        }
     }
 
     /// <summary>

@@ -59,10 +59,14 @@ public class StartTests
     [Fact]
     public void P2_TopLeftShowsTheCharacterAndThePickerSendsTheAttackMode()
     {
-        using (GameScene s = new GameScene())
+        // The name's server tag 【1区】 is left out, also when a level-up redraws it.
+        using (GameScene s = new GameScene(File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/sample.script")).Replace("s:勇士", "s:【1区】勇士")))
         {
             Assert.True(s.Shows("UI/LeftTopController/Name \"勇士\""));
             Assert.True(s.Shows("UI/LeftTopController/Level \"10\""));
+            s.Server.Send("16148 i:11 u:0");
+            Assert.True(s.Shows("UI/LeftTopController/Level \"11\""));
+            Assert.Contains("UI/LeftTopController/Name \"勇士\"", s.Do("show"));
             Assert.Contains("UI/LeftTopController/Jinbi \"1000\"", s.Do("show"));
             Assert.Contains("UI/LeftTopController/Portrait [MaleSoldiers]", s.Do("show"));
             s.Do("click UI/LeftTopController/AttackMode");
