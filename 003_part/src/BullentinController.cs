@@ -48,6 +48,8 @@ public class BullentinController : CustomBehavior
     private float mPosY;
     private float BackLabelChangeTime;
     private float FreshTime = 0.1f;
+    // Counts the layouts DestroyLabels has ended; a page of an ended layout is not added.
+    private int labelRun;
     private bool ShowDetail;
     #endregion
     #region Life
@@ -502,9 +504,10 @@ public class BullentinController : CustomBehavior
     /// </summary>
     IEnumerator CreatLabel(int page = 1, float waittime = 0f)
     {
+        int run = labelRun;
         yield return new WaitForSeconds(waittime);
         {
-            if (AllmContent.ContainsKey(page))
+            if (run == labelRun && AllmContent.ContainsKey(page))
             {
                 GameObject go = GameObject.Instantiate(LabelPrefab) as GameObject;
                 BullentinLabel mLabel = go.GetComponent<BullentinLabel>();
@@ -659,10 +662,7 @@ public class BullentinController : CustomBehavior
         {
             GameObject.Destroy(transform.gameObject);
         }
-        // These names stop only coroutines started by string; CreatLabel and SetContentScroll are
-        // started as IEnumerators.
-        StopCoroutine("CreatLabel");
-        StopCoroutine("SetContentScroll");
+        labelRun++;
     }
 
     private void DestroyPrefabs()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -100,11 +101,18 @@ public class SettingsTests
             s.Do("click " + Board + "Tabs/FAQ");
             Assert.True(s.Shows(Board + "Detail/Title \"常见问题\""));
             Assert.True(s.Until(() => File.Exists(Global.APP_Path + "/cache/data/notice/faq/3.txt")));
+            // FAQ and About of two pages each: the FAQ's layout cut short by the About tab adds no page.
+            File.WriteAllText(Global.APP_Path + "/cache/data/notice/faq/3.txt", new string('问', 3900 * 2));
+            Directory.CreateDirectory(Global.APP_Path + "/cache/data/notice/aboutgame");
+            File.WriteAllText(Global.APP_Path + "/cache/data/notice/aboutgame/1.txt", new string('关', 3900 * 2));
             s.Do("click " + Board + "Tabs/GongGao");
             Assert.True(s.Shows(Board + "List/Common"));
             s.Do("click " + Board + "Tabs/FAQ");
             Assert.True(s.Shows(Board + "Detail/Content/BullentinLabel(Clone)/mContent"));
             lock (s.Server.Log) Assert.Single(s.Server.Log, l => l.Contains("ggid=901"));
+            s.Do("click " + Board + "Tabs/About");
+            s.Do("wait 10");
+            Assert.Equal(2, Regex.Matches(s.Do("show"), "Detail/Content/BullentinLabel\\(Clone\\)\n").Count);
         }
     }
 
