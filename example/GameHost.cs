@@ -92,10 +92,22 @@ public class GameHost
                 return "";
             case "click":
             {
-                if (w.Length < 2) return "usage: click PATH [METHOD]";
+                if (w.Length < 2) return "usage: click PATH [METHOD | at TEXT]";
                 GameObject go = Find(w[1]);
                 if (go == null) return "no object " + w[1];
-                go.SendMessage(w.Length > 2 ? w[2] : "OnClick", SendMessageOptions.DontRequireReceiver);
+                // The pointer taps the object (or the label's text) on screen, as a finger would.
+                Vector3 point = go.transform.position;
+                bool at = w.Length > 2 && w[2].StartsWith("at ");
+                if (at)
+                {
+                    UILabel label = go.GetComponent<UILabel>();
+                    Vector3? p = label != null ? label.PointOf(w[2].Substring(3)) : null;
+                    if (p == null) return "no text " + w[2].Substring(3) + " in " + w[1];
+                    point = p.Value;
+                }
+                UICamera.lastWorldPosition = point;
+                Input.Tap(UICamera.mainCamera.WorldToScreenPoint(point));
+                go.SendMessage(w.Length > 2 && !at ? w[2] : "OnClick", SendMessageOptions.DontRequireReceiver);
                 return "";
             }
             case "type":
@@ -126,10 +138,12 @@ public class GameHost
                 for (int i = 0; i < n; i++) { Host.Frame(); System.Threading.Thread.Sleep(50); }
                 return "";
         }
-        return "commands: open NAME [PARAM], click PATH [METHOD], type PATH TEXT, notice FILE, show, wait N, quit";
+        return "commands: open NAME [PARAM], click PATH [METHOD | at TEXT], type PATH TEXT, notice FILE, show, wait N, quit";
     }
 
-    /// <summary>The object at a path such as "UI/LeftTopController/AttackMode".</summary>
+    /// <summary>
+    /// The object at a path such as "UI/LeftTopController/AttackMode"; "Name#2" is the second child of that name.
+    /// </summary>
     public static GameObject Find(string path)
     {
         string[] names = path.Split('/');
@@ -138,9 +152,13 @@ public class GameHost
         Transform t = root.transform;
         for (int i = 1; i < names.Length && t != null; i++)
         {
+            string name = names[i];
+            int nth = 1, mark = name.LastIndexOf('#');
+            if (mark > 0 && int.TryParse(name.Substring(mark + 1), out nth)) name = name.Substring(0, mark);
+            else nth = 1;
             Transform next = null;
             foreach (Transform child in t)
-                if (child.name == names[i]) { next = child; break; }
+                if (child.name == name && --nth == 0) { next = child; break; }
             t = next;
         }
         return t != null ? t.gameObject : null;
@@ -156,7 +174,12 @@ public class GameHost
         UISprite sprite = t.GetComponent<UISprite>();
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" [" + sprite.spriteName + "]");
         sb.Append('\n');
+        Dictionary<string, int> seen = new Dictionary<string, int>();
         foreach (Transform child in t)
-            Show(child, path + "/" + child.name, sb);
+        {
+            int n;
+            seen[child.name] = n = seen.TryGetValue(child.name, out n) ? n + 1 : 1;
+            Show(child, path + "/" + child.name + (n > 1 ? "#" + n : ""), sb);
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
@@ -10,7 +9,6 @@ public class ChatText : MonoBehaviour
 {
     public UILabel label;
     private Chat mChat;
-    private static readonly Regex UrlTag = new Regex(@"\[url=([^\]]+)\]");
 
     public void init(Chat chat, int fontSize, int width, int type, string text, bool showFace)
     {
@@ -54,16 +52,11 @@ public class ChatText : MonoBehaviour
     }
 
     /// <summary>
-    /// The link under the touch; the stand-in label finds none, so the first link of the line.
+    /// Runs the link under the touch.
     /// </summary>
     void OnClick()
     {
         string link = this.label.GetUrlAtPosition(UICamera.lastWorldPosition);
-        if (link == null)
-        {
-            Match m = UrlTag.Match(this.label.text);
-            if (m.Success) link = m.Groups[1].Value;
-        }
         if (link != null && this.mChat != null)
         {
             this.mChat.HadleLink(link, this);

@@ -45,5 +45,12 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3(c.x + (p.x - Screen.width / 2f) * unit, c.y + (p.y - Screen.height / 2f) * unit, p.z);
         }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            float unit = 2f * orthographicSize / Screen.height;
+            Vector3 c = transform.position;
+            return new Vector3(Screen.width / 2f + (p.x - c.x) / unit, Screen.height / 2f + (p.y - c.y) / unit, p.z);
+        }
     }
 }

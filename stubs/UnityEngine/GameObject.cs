@@ -108,7 +108,12 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
-        /// <summary>Calls the named method (any access, zero or one parameter) on every component; inactive objects get nothing.</summary>
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+
+        /// <summary>
+        /// Calls the named method (any access, zero or one parameter) on every component; inactive objects get nothing.
+        /// A method that needs a value it was not given is reported and not called.
+        /// </summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;
@@ -119,7 +124,12 @@ namespace UnityEngine
                 if (m == null) continue;
                 received = true;
                 ParameterInfo[] ps = m.GetParameters();
-                object[] args = ps.Length == 0 ? null : new object[] { value ?? (ps[0].HasDefaultValue ? ps[0].DefaultValue : null) };
+                if (ps.Length == 1 && value == null && !ps[0].HasDefaultValue)
+                {
+                    Debug.LogError("SendMessage " + methodName + " of " + c.GetType().Name + " needs a value it was not given");
+                    continue;
+                }
+                object[] args = ps.Length == 0 ? null : new object[] { value ?? ps[0].DefaultValue };
                 Host.Call(c, m, args);
             }
             if (!received && options == SendMessageOptions.RequireReceiver)

@@ -38,6 +38,7 @@ namespace UnityEngine
         {
             frameCount++;
             time += DeltaTime;
+            Input.BeginFrame();
             foreach (MonoBehaviour mb in LiveBehaviours())
             {
                 if (mb.started || !mb.awoken || mb.destroyed || !mb.enabledFlag || !mb.gameObject.activeInHierarchy) continue;
@@ -59,6 +60,7 @@ namespace UnityEngine
                 pendingDestroy.RemoveAt(0);
                 DestroyNow(o);
             }
+            Input.EndFrame();
         }
 
         /// <summary>Drops every object, timer, coroutine, loaded prefab and the in-memory PlayerPrefs (a new session).</summary>

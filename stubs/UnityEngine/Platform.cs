@@ -1,4 +1,4 @@
-// Stands in for the device: screen, input (no pointer or touch), application info, the Android bridge (calls are printed), editor attributes.
+// Stands in for the device: screen, input (a pointer the host taps; no touch), application info, the Android bridge (calls are printed), editor attributes.
 using System;
 
 namespace UnityEngine
@@ -14,13 +14,23 @@ namespace UnityEngine
         public Vector2 position { get; }
     }
 
-    /// <summary>No pointer device: no button is ever down.</summary>
+    /// <summary>The pointer: the host taps it at a screen point, and within the next frame the left button goes down and up.</summary>
     public static class Input
     {
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        static Vector3 position;
+        static bool tapPending, tapping;
+
+        /// <summary>Host: taps the left button at a screen point during the next frame.</summary>
+        public static void Tap(Vector3 screenPoint) { position = screenPoint; tapPending = true; }
+
+        internal static void BeginFrame() { tapping = tapPending; tapPending = false; }
+
+        internal static void EndFrame() { tapping = false; }
+
+        public static bool GetMouseButtonDown(int button) { return button == 0 && tapping; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && tapping; }
+        public static bool GetMouseButton(int button) { return button == 0 && tapping; }
+        public static Vector3 mousePosition { get { return position; } }
         /// <summary>There are no touches, so any index is out of range.</summary>
         public static Touch GetTouch(int index) { throw new IndexOutOfRangeException("Index out of bounds."); }
     }

@@ -21,7 +21,7 @@ public class BossAndItemTests
             Assert.True(s.Shows(Boss + "BossPanel/BossList/0/BossTime \"01:02:04\"", 300));
             string show = s.Do("show");
             Assert.Contains("BossButton(Clone)/Name \"精英BOSS\"", show);
-            Assert.Contains("BossButton(Clone)/Name \"挑战BOSS\"", show);
+            Assert.Contains("BossButton(Clone)#2/Name \"挑战BOSS\"", show);
             Assert.Contains("BossButton(Clone)/RedPoint/Num \"3\"", show);
             Assert.Contains(Boss + "BossPanel/BossList/1/BossName \"沃玛教主\"", show);
             Assert.Contains(Boss + "mBossName \"赤月恶魔\"", show);
@@ -69,7 +69,7 @@ public class BossAndItemTests
             Assert.True(s.Shows(page + "RowPanel/RowGrid/EquipObtainWayRow(Clone)/labelLeft \"赤月峡谷\"", 300));
             string show = s.Do("show");
             Assert.Contains("UI/afmenu/Title \"装备获取\"", show);
-            Assert.Contains(page + "ItemPanel/EquipObtainWayItem(Clone)/labelUp \"幽灵项链\"", show);
+            Assert.Contains(page + "ItemPanel/EquipObtainWayItem(Clone)#2/labelUp \"幽灵项链\"", show);
             Assert.Contains(page + "DownTitle \"装备获取途径\"", show);
             Assert.True(s.Shows(page + "ItemPanel/EquipObtainWayItem(Clone)/Name \"[fffa00]裁决之杖[-]\""));
             s.Do("click " + page + "RowPanel/RowGrid/EquipObtainWayRow(Clone)");

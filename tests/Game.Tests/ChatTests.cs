@@ -44,14 +44,18 @@ public class ChatTests
             Assert.True(s.ServerGot("post /chat/chat.php uid= uname=勇士 type=1 zoneid=0 content=大家好 is_demo=0 r="));
 
             // The other player's name opens the name menu; its private chat button sets the target.
-            s.Do("click " + P + "messages/line1");
+            s.Do("click " + P + "messages/line1 at 路人甲");
             Assert.True(s.Shows(P + "buttonPanel(Clone)/siliao"));
             s.Do("click " + P + "buttonPanel(Clone)/siliao");
             Assert.True(s.Shows(P + "input/Label \"/路人甲 \""));
             Send(s, null, "/路人甲 你好");
             Assert.True(s.ServerGot("recv 12560 s:路人甲 s:你好 i:2147483647"));
             Assert.True(s.Shows(P + "messages/line2 \"[8144fc][私聊] 你对[url=event:local_name_路人甲][00FF00][ 路人甲 ][-][/url] 说: 你好[-]\""));
-            Assert.True(s.Shows("[url=event:local_name_路人甲][00FF00][ 路人甲 ][-][/url] 对你说: 收到了[-]"));
+            Assert.True(s.Shows(P + "messages/line3 \"[8144fc][私聊] [url=event:local_name_路人甲][00FF00][ 路人甲 ][-][/url] 对你说: 看我的[url=event:local_item_裁决之杖,20001][ffff00][裁决之杖][-][/url][-]\""));
+            // His item's link, not his name's, opens the item's tip.
+            s.Do("click " + P + "messages/line3 at 裁决之杖");
+            Assert.True(s.ServerGot("recv 13440 i:20001 s:裁决之杖"));
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[fffa00]裁决之杖[-]\""));
             Assert.True(s.ServerGot("post /chat/chat.php uid= uname=勇士 type=5 zoneid=0 content=你好 is_demo=0 to_uid=demo to_uname=路人甲 r="));
 
             // The history outlives the window.

@@ -60,7 +60,7 @@ public class EquipmentTests
             Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
             s.Do("open 洗炼");
             Assert.True(s.ServerGot("recv 14880 i:-4 i:5"));
-            Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 50\""));
+            Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)#2/Point \"+ 50\""));
             s.Do("click " + XiLian + "Left/Params/XiLianParam(Clone)/Lock");
             Assert.True(s.ServerGot("recv 14880 i:-4 i:1"));
             s.Do("click " + XiLian + "XiLianButton");
@@ -68,7 +68,7 @@ public class EquipmentTests
             Assert.True(s.Shows("UI/PubConfirmWindow/Title \"小提示\""));
             s.Do("click UI/PubConfirmWindow/EnterButton");
             Assert.True(s.ServerGot("recv 14880 i:-4 i:0"));
-            Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 30\""));
+            Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)#2/Point \"+ 30\""));
             string shown = s.Do("show");
             Assert.Contains(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 10\"", shown);
             Assert.Contains(XiLian + "Left/Params/XiLianParam(Clone)/Lock/Gou [suo]", shown);
@@ -134,14 +134,14 @@ public class EquipmentTests
         {
             Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
             s.Do("open 洗炼");
-            Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 50\""));
+            Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)#2/Point \"+ 50\""));
             s.Do("click " + XiLian + "XiLianButton");
             Assert.True(s.Shows("UI/PubConfirmWindow/Title \"小提示\""));
             s.Do("click UI/PubConfirmWindow/CloseButton");
             s.Do("wait 5");
             lock (s.Server.Log) Assert.DoesNotContain("recv 14880 i:-4 i:0", s.Server.Log);
             // Locking the 8-star attribute (second row) lets the reroll go without asking.
-            NewXiLian.Instance.mParams[1].gameObject.SendMessage("Lock_Click");
+            s.Do("click " + XiLian + "Left/Params/XiLianParam(Clone)#2/Lock");
             Assert.True(s.ServerGot("recv 14880 i:-4 i:2"));
             s.Do("click " + XiLian + "XiLianButton");
             Assert.True(s.ServerGot("recv 14880 i:-4 i:0"));

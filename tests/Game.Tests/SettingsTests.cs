@@ -87,7 +87,7 @@ public class SettingsTests
         using (GameScene s = new GameScene(Script))
         {
             s.Do("notice " + Path.Combine(GameScene.Repo(), "stubs/GameServer/notices.json"));
-            Assert.True(s.Shows(Board + "List/Common/BullebtinPrefab(Clone)/Text/Name \"停机维护公告\""));
+            Assert.True(s.Shows(Board + "List/Common/BullebtinPrefab(Clone)#2/Text/Name \"停机维护公告\""));
             string list = s.Do("show");
             Assert.True(list.IndexOf("双倍经验活动\n周末开启") < list.IndexOf("停机维护公告"));
             s.Do("click " + Board + "List/Common/BullebtinPrefab(Clone)/Text/Check");
