@@ -16,15 +16,17 @@ public class JingLian : CustomBehavior
         Show(0f);
     }
 
+    /// <summary>A tap right of centre: the right-hand artifact comes forward.</summary>
     public void Left_Click()
     {
-        index--;
+        index++;
         Show(0.3f);
     }
 
+    /// <summary>A tap left of centre: the left-hand artifact comes forward.</summary>
     public void Right_Click()
     {
-        index++;
+        index--;
         Show(0.3f);
     }
 

@@ -111,7 +111,8 @@ public class FurnaceGemRebirthTests
             string page = "UI/afmenu/Content/神器升阶/";
             Assert.True(s.Shows(page + "B1/mName \"轩辕剑\""));
             Assert.Contains(page + "B0/mName \"定海枪\"", s.Do("show"));
-            s.Do("click UI/afmenu/Content/神器升阶 Right_Click");
+            // A tap on the right-hand artifact brings it forward.
+            s.Do("click " + page + "B2");
             Assert.True(s.Shows(page + "B1/mName \"屠龙刀\""));
             Assert.Contains(page + "B2/mName \"定海枪\"", s.Do("show"));
         }
