@@ -704,7 +704,8 @@ public class KaiFuHuoDong : CustomBehavior
     /// <summary>
     /// Parses three guild-siege reward groups split by ';'. Each group is "id x num[_id x
     /// num]#title_event_id_state", and the first group's title part holds "guildName@title".
-    /// Missing fields throw, except the second item of groups 2 and 3, which falls back to -1.
+    /// Missing fields throw, except the second item of groups 2 and 3, which falls back to -1 and
+    /// leaves its slot hidden.
     /// </summary>
     void SetHczbData()
     {
@@ -723,9 +724,6 @@ public class KaiFuHuoDong : CustomBehavior
         {
             id2 = Convert.ToInt32(strs1[1].Split('x')[0]);
             num2 = Convert.ToInt32(strs1[1].Split('x')[1]);
-            // num4 is the count of the first group's second item, but it is shown in slot 6 beside
-            // the third group's item.
-            num4 = Convert.ToInt32(RightParam.Split(';')[0].Split('#')[0].Split('_')[1].Split('x')[1]);
 
             hczb_equpItem2.gameObject.SetActive(true);
             hczb_equpItem1.transform.localPosition = new Vector3(120, -432);
@@ -756,8 +754,9 @@ public class KaiFuHuoDong : CustomBehavior
         try
         {
             // Despite its name, num6 is the item id of the second item in the second group, shown
-            // in slot 4.
+            // in slot 4 with its count num4.
             num6 = Convert.ToInt32(RightParam.Split(';')[1].Split('#')[0].Split('_')[1].Split('x')[0]);
+            num4 = Convert.ToInt32(RightParam.Split(';')[1].Split('#')[0].Split('_')[1].Split('x')[1]);
         }
         catch
         {
@@ -765,9 +764,11 @@ public class KaiFuHuoDong : CustomBehavior
         }
 
         int id6 = 0;
+        int num7 = 0;
         try
         {
             id6 = Convert.ToInt32(RightParam.Split(';')[2].Split('#')[0].Split('_')[1].Split('x')[0]);
+            num7 = Convert.ToInt32(RightParam.Split(';')[2].Split('#')[0].Split('_')[1].Split('x')[1]);
         }
         catch
         {
@@ -795,7 +796,6 @@ public class KaiFuHuoDong : CustomBehavior
             hczb_num3.transform.localPosition = new Vector3(453, -460);
             hczb_num4.transform.localPosition = new Vector3(573, -460);
 
-            StartCoroutine(Hczb_LoadIcon(hczb_equpItem6, id6));
             hczb_equpItem6.gameObject.SetActive(true);
             hczb_equpItem5.transform.localPosition = new Vector3(810, -432);
             hczb_equpItem6.transform.localPosition = new Vector3(930, -432);
@@ -813,6 +813,10 @@ public class KaiFuHuoDong : CustomBehavior
         if (num6 > 0)
         {
             StartCoroutine(Hczb_LoadIcon(hczb_equpItem4, num6));
+        }
+        if (id6 > 0)
+        {
+            StartCoroutine(Hczb_LoadIcon(hczb_equpItem6, id6));
         }
         // A count of 1 is left blank, so only stacks of 2 or more show a number.
         if (num1 > 1)
@@ -838,9 +842,7 @@ public class KaiFuHuoDong : CustomBehavior
         {
             hczb_num2.text = string.Empty;
         }
-        // These two checks test the item id, not the count, so a count shows whenever the id is
-        // above 1.
-        if (id3 > 1)
+        if (num3 > 1)
         {
             hczb_num3.text = num3.ToString();
         }
@@ -848,7 +850,7 @@ public class KaiFuHuoDong : CustomBehavior
         {
             hczb_num3.text = string.Empty;
         }
-        if (id4 > 1)
+        if (num5 > 1)
         {
             hczb_num5.text = num5.ToString();
         }
@@ -858,9 +860,9 @@ public class KaiFuHuoDong : CustomBehavior
         }
         if (id6 > 0)
         {
-            if (num4 > 1)
+            if (num7 > 1)
             {
-                hczb_num6.text = num4.ToString();
+                hczb_num6.text = num7.ToString();
             }
             else
             {
@@ -869,6 +871,7 @@ public class KaiFuHuoDong : CustomBehavior
         }
         else
         {
+            hczb_equpItem6.gameObject.SetActive(false);
             hczb_num6.text = string.Empty;
         }
 
@@ -876,6 +879,10 @@ public class KaiFuHuoDong : CustomBehavior
         {
             hczb_equpItem4.gameObject.SetActive(false);
             hczb_num4.text = string.Empty;
+        }
+        else
+        {
+            hczb_num4.text = num4 > 1 ? num4.ToString() : string.Empty;
         }
 
         // Claim state: "E" claimable with a lit button and effect, "D" a grey button, "O" already
