@@ -1343,8 +1343,8 @@ public class KaiFuHuoDong : CustomBehavior
     }
 
     /// <summary>
-    /// Resets the online slots and destroys all reward rows. The online item icons created in
-    /// SetOnLineDate are not destroyed here.
+    /// Resets the online slots and destroys all reward rows and the online item icons created in
+    /// SetOnLineDate.
     /// </summary>
     private void ClearParam()
     {
@@ -1357,6 +1357,14 @@ public class KaiFuHuoDong : CustomBehavior
         OnLineButtonBG1.transform.parent.gameObject.SetActive(false);
         OnLineButtonBG2.transform.parent.gameObject.SetActive(false);
         OnLineButtonMSG1 = OnLineButton1 = OnLineButton2 = OnLineButtonMSG2 = string.Empty;
+        foreach (Transform slot in new[] { OnLineYLQ1.transform.parent, OnLineYLQ2.transform.parent })
+        {
+            foreach (Transform t in slot)
+            {
+                if (t.GetComponent<SevenDayItem>() != null)
+                    Destroy(t.gameObject);
+            }
+        }
 
         int length = AllDrags.Count;
         for (int i = 0; i < length; i++)
