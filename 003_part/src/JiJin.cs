@@ -75,8 +75,8 @@ public class JiJin : MonoBehaviour
                 int a,b;
                 int.TryParse(ss[1],out a);
                 int.TryParse(ss[2],out b);
-                // The multiple is integer b/a, so 100 and 550 show "5倍".
-                mLab[2].text = b/a +"倍";
+                // The multiple is b/a to one decimal, so 100 and 550 show "5.5倍" and 100 and 600 "6倍".
+                mLab[2].text = (b / (float)a).ToString("0.#") +"倍";
                 // This id is sent back when buying and is matched in BuyDown.
                 BTMsg[0] = ss[3];
             }
@@ -101,7 +101,7 @@ public class JiJin : MonoBehaviour
                 int a, b;
                 int.TryParse(ss1[1], out a);
                 int.TryParse(ss1[2], out b);
-                mLab[5].text = b / a + "倍";
+                mLab[5].text = (b / (float)a).ToString("0.#") + "倍";
                 BTMsg[1] = ss1[3];
             }
 
@@ -125,7 +125,7 @@ public class JiJin : MonoBehaviour
                 int a, b;
                 int.TryParse(ss2[1], out a);
                 int.TryParse(ss2[2], out b);
-                mLab[8].text = b / a + "倍";
+                mLab[8].text = (b / (float)a).ToString("0.#") + "倍";
                 BTMsg[2] = ss2[3];
             }
         }

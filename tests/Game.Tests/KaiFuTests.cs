@@ -32,6 +32,16 @@ public class KaiFuTests
             Assert.True(s.Until(() => !s.Do("show").Contains("单笔充值满68元")));
             Assert.Contains("单笔充值满328元", s.Do("show"));
             Assert.DoesNotContain("4_Button/Num", s.Do("show"));
+            s.Server.Send("13314 u:1 i:66 i:2 s:huangcheng_bj,101x2_102x7#神盟@会长奖励_hclq_2201_E;103x3_101x4#成员奖励_hclq_2202_D;103x1#全民奖励_hclq_2203_O?");
+            string hczb = Page + "RightPanel/Hczb/";
+            Assert.True(s.Shows(hczb + "Item3/quality [golden]"));
+            show = s.Do("show");
+            Assert.Contains(hczb + "Num4 \"4\"", show);
+            Assert.Contains(hczb + "Num5 \"\"", show);
+            Assert.DoesNotContain(hczb + "Item6", show);
+            Assert.False(s.ServerGot("recv 13440 hex:FFFFFFFF", 20));
+            s.Do("click " + hczb + "Item3");
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[fffa00]祝福油[-]\""));
         }
     }
 
@@ -47,6 +57,7 @@ public class KaiFuTests
             s.Server.Send("13314 u:1 i:66 i:2 s:zaixian_bj,?");
             Assert.True(s.Until(() => !s.Do("show").Contains("OnLine/Slot1/Button")));
             Assert.DoesNotContain("OnLine/Slot2/Button", s.Do("show"));
+            Assert.DoesNotContain("OnLine/Slot1/4_101", s.Do("show"));
         }
     }
 
@@ -65,7 +76,7 @@ public class KaiFuTests
             Assert.True(s.Until(() => s.Alerts.Contains("支付未完成")));
             Assert.False(Recieve.Paid);
             Assert.False(Global.uiMsgReceive.JiaZai.activeSelf);
-            Assert.Contains("UI/LeftTopController/Yuanbao \"50\"", s.Do("show"));
+            Assert.Contains("UI/LeftTopController/Yuanbao \"3000\"", s.Do("show"));
             s.Do("click " + zc + "AD");
             Assert.True(s.ServerGot("recv 13312 i:0 s:talk_chongzhi"));
             s.Do("click " + zc + "TiQu");
@@ -104,10 +115,12 @@ public class KaiFuTests
             s.Do("open 基金");
             string fund = "UI/afmenu/Content/基金/";
             Assert.True(s.Shows(fund + "Tier2/Multiple \"6倍\""));
+            Assert.Contains(fund + "Tier1/Multiple \"5.5倍\"", s.Do("show"));
             Assert.Contains(fund + "Tier3/D [yigoumai]", s.Do("show"));
             s.Do("click " + fund + "Tier2/E");
             Assert.True(s.ServerGot("recv 13376 s:foundation s: s:jj2"));
             Assert.True(s.Shows(fund + "Tier2/D [yigoumai]"));
+            Assert.True(s.Shows("UI/LeftTopController/Yuanbao \"1000\""));
             Assert.Contains(fund + "Tier1/E [goumai]", s.Do("show"));
         }
     }
