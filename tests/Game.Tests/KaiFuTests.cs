@@ -35,6 +35,8 @@ public class KaiFuTests
             s.Server.Send("13314 u:1 i:66 i:2 s:huangcheng_bj,101x2_102x7#神盟@会长奖励_hclq_2201_E;103x3_101x4#成员奖励_hclq_2202_D;103x1#全民奖励_hclq_2203_O?");
             string hczb = Page + "RightPanel/Hczb/";
             Assert.True(s.Shows(hczb + "Item3/quality [golden]"));
+            foreach (string tex in new[] { "TopTex", "DownTex" })
+                Assert.NotNull(UnityEngine.GameObject.Find(Page + "RightPanel/" + tex).GetComponent<UITexture>().mainTexture);
             show = s.Do("show");
             Assert.Contains(hczb + "Num4 \"4\"", show);
             Assert.Contains(hczb + "Num5 \"\"", show);
@@ -51,7 +53,7 @@ public class KaiFuTests
         using (GameScene s = Scene())
         {
             s.Do("click UI/LeftTopController/Recharge");
-            Assert.True(s.Shows(Page + "Buttons/4_Button"));
+            Assert.True(s.Shows(Local + "ChongZhi(Clone)/TiQu"));
             s.Server.Send("13314 u:1 i:66 i:2 s:zaixian_bj,101x1#10分钟_zxlq_1301_E;102x1#30分钟_zxlq_1302_E?");
             Assert.True(s.Shows("OnLine/Slot2/Button/BG [lvanniu]"));
             s.Server.Send("13314 u:1 i:66 i:2 s:zaixian_bj,?");
