@@ -67,7 +67,7 @@ public class ChatTests
             // The name menu's friend and team buttons send their requests; its equipment button opens the character page.
             foreach (string b in new[] { "jwhy", "yqzd", "ckzb" })
             {
-                s.Do("click " + P + "messages/line1");
+                s.Do("click " + P + "messages/line1 at 路人甲");
                 Assert.True(s.Shows(P + "buttonPanel(Clone)/" + b));
                 s.Do("click " + P + "buttonPanel(Clone)/" + b);
                 s.Do("wait 2");

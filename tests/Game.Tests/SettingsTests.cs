@@ -112,7 +112,7 @@ public class SettingsTests
             lock (s.Server.Log) Assert.Single(s.Server.Log, l => l.Contains("ggid=901"));
             s.Do("click " + Board + "Tabs/About");
             s.Do("wait 10");
-            Assert.Equal(2, Regex.Matches(s.Do("show"), "Detail/Content/BullentinLabel\\(Clone\\)\n").Count);
+            Assert.Equal(2, Regex.Matches(s.Do("show"), "Detail/Content/BullentinLabel\\(Clone\\)(#2)?\n").Count);
         }
     }
 
