@@ -127,11 +127,11 @@ public class Boss : CustomBehavior
 		
 
 		if(talkId!=0){
-			// Window 55 carries respawn data: more than two ':' fields means a list of entries,
-			// otherwise the first field is prefixed with the talk id.
+			// Window 55 carries respawn data: ':' separates the entries of a list; a single
+			// entry is prefixed with the talk id.
 			if(windowId==55){
 				string[] s = msg.Split(':');
-				if(s.Length>2){
+				if(s.Length>1){
 					for(int m=0;m<s.Length;m++){
 						SetBossParam(s[m]);
 					}
@@ -790,6 +790,7 @@ public class Boss : CustomBehavior
         if (CurPage >= (this.Page - 1))
             return;
         CurPage += 1;
+		BossTran.baseClipRegion = new Vector4 (389f, -24f, 910f, 178f);
         if (this.Page > 1)
         {
             if (CurPage == 0)
@@ -886,11 +887,11 @@ public class Boss : CustomBehavior
 		if (SelectedBoss == null) {
 			return;
 		}
+		foreach (Transform tran in ItemTran) {
+			Destroy(tran.gameObject);
+		}
         if (!string.IsNullOrEmpty(SelectedBoss.Drop))
         {
-			foreach (Transform tran in ItemTran) {
-				Destroy(tran.gameObject);
-			}
             string[] drops = SelectedBoss.Drop.Split('_');
             for (int i = 0; i < drops.Length; i++)
             {

@@ -32,6 +32,7 @@ public class BossDrag : MonoBehaviour {
 		// A left swipe advances a page and a right swipe goes back, clamped to 0..Page-1.
 		if (mBOSS.CurPage < mBOSS.Page - 1 && isLeft) {
 			mBOSS.CurPage += 1;
+			mBOSS.BossTran.baseClipRegion = new Vector4 (389f, -24f, 910f, 178f);
 		}
 		if (mBOSS.CurPage > 0 && isRight) {
 			mBOSS.CurPage -= 1;
@@ -42,8 +43,8 @@ public class BossDrag : MonoBehaviour {
 				mBOSS.LeftArrow.SetActive (true);
 				iTween.Stop (mBOSS.RightArrow);
 				mBOSS.LeftArrowAnim ();
-				// The first page gets a wider clip width (1020 vs 910), which also changes the
-				// page stride used in Update.
+				// The first page gets a wider clip width (1020 vs 910); every later page the
+				// narrower one, so the stride used in Update stays 912.
 				mBOSS.BossTran.baseClipRegion = new Vector4 (389f, -24f, 1020f, 178f);
 			}
 			else if (mBOSS.CurPage == (mBOSS.Page - 1)) {

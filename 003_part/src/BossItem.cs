@@ -56,10 +56,11 @@ public class BossItem : MonoBehaviour {
 	/// </summary>
 	public void SetTime (int mTime,bool isResh) {
 		
+		CancelInvoke("ShowBossTime");
 		if(isResh)
 		{
 			m_time = mTime;
-			ShowBossTime();
+			InvokeRepeating("ShowBossTime",0f,1f);
 		}
 		else
 		{
@@ -103,11 +104,14 @@ public class BossItem : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Decrements once per call, so the caller must call it once a second for the display to count
-	/// down.
+	/// Decrements once a second while SetTime repeats it; the repeat stops at zero.
 	/// </summary>
 	void ShowBossTime () {
 		m_time--;
+		if(m_time <= 0)
+		{
+			CancelInvoke("ShowBossTime");
+		}
 		if(m_time > 0)
 		{
 			// Splits seconds into hh:mm:ss, e.g. 3725 gives 01:02:05; hours are not capped at 24.

@@ -19,6 +19,11 @@ public class BossAndItemTests
         {
             s.Do("open BOSS 1");
             Assert.True(s.Shows(Boss + "BossPanel/BossList/0/BossTime \"01:02:04\"", 300));
+            // The countdown runs, with the respawning icon in place of the spinner; a reply may list two bosses.
+            Assert.True(s.Shows(Boss + "BossPanel/BossList/0/BossTime \"01:02:02\""));
+            Assert.True(s.Shows(Boss + "BossPanel/BossList/0/bossIcon\n"));
+            s.Server.Send("13314 u:1 i:55 i:1 s:1001_1_3725:1002_1_100");
+            Assert.True(s.Shows(Boss + "BossPanel/BossList/1/BossTime \"00:01:39\""));
             string show = s.Do("show");
             Assert.Contains("BossButton(Clone)/Name \"精英BOSS\"", show);
             Assert.Contains("BossButton(Clone)/Name \"挑战BOSS\"", show);
@@ -56,6 +61,10 @@ public class BossAndItemTests
             show = s.Do("show");
             Assert.DoesNotContain("UI/ItemTipPanel", show);
             Assert.DoesNotContain("SelectEffect", show);
+            // A boss without drops shows none.
+            s.Do("click " + Boss + "BossPanel/BossList/2");
+            Assert.True(s.Shows(Boss + "mBossName \"祖玛卫士\""));
+            Assert.True(s.Until(() => !s.Do("show").Contains(Cell)));
         }
     }
 
