@@ -133,6 +133,8 @@ public class FurnaceGemRebirthTests
             // Badges: spirit level, gold, gem stars 6, ring effects 1 and 2, strengthen 7.
             foreach (string badge in new[] { "yuanshenb", "yuanbao2", "6", "50103", "50104", "qianghua" })
                 Assert.Contains("/PropertyStatItem(Clone)/ItemBg [" + badge + "]", shown);
+            s.Do("click " + Reborn + "Equip/wuqi");
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[fffa00]裁决之杖[-] +7\""));
             s.Do("click " + Reborn + "Reborn");
             Assert.True(s.ServerGot("recv 13312 i:2001 s:reborn"));
             Assert.True(s.Until(() => s.Alerts.Contains("转生成功！")));
