@@ -61,6 +61,8 @@ public class EquipmentTests
             s.Do("open 洗炼");
             Assert.True(s.ServerGot("recv 14880 i:-4 i:5"));
             Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 50\""));
+            s.Do("click " + XiLian + "Left/Main");
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[00b1ff]青铜剑[-] +3\""));
             s.Do("click " + XiLian + "Left/Params/XiLianParam(Clone)/Lock");
             Assert.True(s.ServerGot("recv 14880 i:-4 i:1"));
             s.Do("click " + XiLian + "XiLianButton");
