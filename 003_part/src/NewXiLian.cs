@@ -779,9 +779,8 @@ public class NewXiLian : MonoBehaviour {
         //身下的装备进行排序
         for (int i = 0; i < mShenxia.Count; i++)
         {
-            // A swap happens whenever any one key is lower, and later keys are checked even when
-            // an earlier key is higher, so the result is not strictly ordered by upgrade count,
-            // then quality, then combat power.
+            // Ordered by upgrade count, then quality, then combat power: a later key counts only
+            // when the earlier ones are equal.
             for (int j = i; j < mShenxia.Count; j++)
             {
                 InterItem item1 = (InterItem)(Global.mInterClient.mMainCharacter.mItems[mShenxia[i]]);
@@ -793,14 +792,14 @@ public class NewXiLian : MonoBehaviour {
                     mShenxia[i] = mShenxia[j];
                     mShenxia[j] = temp;
                 }
-                else if (item1.mQuality < item2.mQuality)
+                else if (item1.mUpgradeCount == item2.mUpgradeCount && item1.mQuality < item2.mQuality)
                 {
                     
                     int temp = mShenxia[i];
                     mShenxia[i] = mShenxia[j];
                     mShenxia[j] = temp;
                 }
-                else if (item1.mComat_effectiveness < item2.mComat_effectiveness)
+                else if (item1.mUpgradeCount == item2.mUpgradeCount && item1.mQuality == item2.mQuality && item1.mComat_effectiveness < item2.mComat_effectiveness)
                 {
                     
                     int temp = mShenxia[i];
@@ -824,14 +823,14 @@ public class NewXiLian : MonoBehaviour {
                     mShenshang[i] = mShenshang[j];
                     mShenshang[j] = temp;
                 }
-                else if (item1.mQuality < item2.mQuality)
+                else if (item1.mUpgradeCount == item2.mUpgradeCount && item1.mQuality < item2.mQuality)
                 {
                     
                     int temp = mShenshang[i];
                     mShenshang[i] = mShenshang[j];
                     mShenshang[j] = temp;
                 }
-                else if (item1.mComat_effectiveness < item2.mComat_effectiveness)
+                else if (item1.mUpgradeCount == item2.mUpgradeCount && item1.mQuality == item2.mQuality && item1.mComat_effectiveness < item2.mComat_effectiveness)
                 {
                     
                     int temp = mShenshang[i];
