@@ -87,6 +87,10 @@ public class NewJinjie : MonoBehaviour {
         else//只有材料
         {
             param.curItemID = curAndNextPicId[0];
+            param.nextItemID = null;
+            param.nextItemDef = null;
+            foreach (UILabel att in ui.nextAtt) att.text = string.Empty;
+            foreach (GameObject arrow in ui.Arrows) arrow.SetActive(false);
             fn_SetLeftAndRightItem(curAndNextPicId[0],string.Empty);
         }
 
@@ -401,6 +405,7 @@ public class NewJinjie : MonoBehaviour {
     /// </summary>
     private void fn_CompareAtt()
     {
+        if (param.nextItemDef == null) return;
         // An arrow appears when either the lower or the upper bound of a stat rises.
         if (param.curItemDef.mMaxHp < param.nextItemDef.mMaxHp)
         {

@@ -161,6 +161,7 @@ public class EquipmentTests
             Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
             s.Server.Send("13314 u:0 i:202 i:1 s:30001#10300_0#none?");
             Assert.True(s.Until(() => !s.Do("show").Contains(Jinjie + "Left/Next\n")));
+            Assert.DoesNotContain(Jinjie + "Left/NextAtt/7 \"20\"", s.Do("show"));
             s.Server.Send("13314 u:0 i:202 i:1 s:20001_20011#10300_5#up1?");
             Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
         }
