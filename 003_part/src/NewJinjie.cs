@@ -112,7 +112,7 @@ public class NewJinjie : MonoBehaviour {
             // the bag count.
             int num = GetItemNum(int.Parse(allInfo[0]));
             string curNum = num.ToString();
-            if(pic == 19000 || pic == 19007 || pic == 19008 ||pic == 19009)
+            if(IsMoneyID(pic))
             {
                 item.SetCurNum(curNum, allInfo[1], UILabel.Effect.Outline, 20, false);
             }
@@ -306,9 +306,14 @@ public class NewJinjie : MonoBehaviour {
 
     }
 
+    /// <summary>The four ids 19000, 19007, 19008 and 19009 are the character's currencies.</summary>
+    static bool IsMoneyID(int id)
+    {
+        return id == 19000 || id == 19007 || id == 19008 || id == 19009;
+    }
+
     /// <summary>
-    /// The four ids 19000, 19007, 19008 and 19009 map to character currency fields. Any other id is
-    /// returned unchanged, which tells the caller it is not a currency.
+    /// The four currency ids map to character currency fields. Any other id is returned unchanged.
     /// </summary>
     int Fn_PrecesMoneyID(int id)
     {
@@ -532,12 +537,9 @@ public class NewJinjie : MonoBehaviour {
     /// <returns></returns>
     private int GetItemNum(int typeID)
     {
-        int id = Fn_PrecesMoneyID(typeID);
-        // A zero balance for a currency does not return here. It falls through to the bag count
-        // for that id.
-        if (id != 0 && typeID != id)
+        if (IsMoneyID(typeID))
         {
-            return id;
+            return Fn_PrecesMoneyID(typeID);
         }
 
         int i = 0;

@@ -96,6 +96,7 @@ public class EquipmentTests
             Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
             string shown = s.Do("show");
             Assert.Contains(Jinjie + "Left/Stuff/RewardItem(Clone)/Num \"[00ff00]8/5[-]\"", shown);
+            Assert.Contains(Jinjie + "Left/Stuff/RewardItem(Clone)/Num \"[00ff00]1000[-]\"", shown);
             Assert.Contains(Jinjie + "Left/NextAtt/7 \"20\"", shown);
             Assert.True(s.Shows(Jinjie + "Left/Arrows/3 [jiantou]"));
             s.Do("click " + Jinjie + "JinjieButton");
