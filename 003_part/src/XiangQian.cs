@@ -91,7 +91,7 @@ public class XiangQian : CustomBehavior
 
     private void RefreshHoles()
     {
-        gemsPopup.gameObject.SetActive(false);
+        gemsPopup.ClosePopup();
         for (int i = 0; i < holes.Count; i++)
         {
             if (selected == null)

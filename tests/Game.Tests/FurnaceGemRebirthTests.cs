@@ -99,6 +99,14 @@ public class FurnaceGemRebirthTests
             s.Do("click " + Gems + "Holes/Hole1");
             Assert.True(s.Until(() => s.Alerts.Contains("您没有合适的绿色魔防宝石！")));
             Assert.DoesNotContain(Gems + "Gems/", s.Do("show"));
+            // A popup left open on another bar is emptied: the clothes' Hole0 offers its one gem only.
+            s.Do("click " + Gems + "Bars/10004");
+            s.Do("click " + Gems + "Holes/Hole1");
+            s.Do("click " + Gems + "Bars/10006");
+            s.Do("click " + Gems + "Holes/Hole0");
+            Assert.True(s.Until(() => s.Do("show").Split("Gem(Clone)/mname").Length == 2));
+            s.Do("click " + Gems + "Gems/Scroll/Gem(Clone)");
+            Assert.True(s.ServerGot("recv 14868 i:10006 i:130101"));
         }
     }
 
