@@ -136,14 +136,14 @@ public class EquipmentRecycleUIPanel : CustomBehavior
     {
         for (int i = 0; i < tab_datas.Length; i++)
         {
-            // An entry without a '_' throws on index 1 and is skipped. Later tabs still take their
-            // loop index as ID, so IDs can have gaps.
+            // An entry without a '_' throws on index 1 and is skipped. A tab's ID is its place
+            // among the tabs made.
             try
             {
                 string name = tab_datas[i].Split('_')[0];
                 string msg = tab_datas[i].Split('_')[1];
                 SimpleTab st_tab = Instantiate(_prefab_tab).GetComponent<SimpleTab>();
-                st_tab.ID = i;
+                st_tab.ID = _tabButtons.Count;
                 st_tab.Name = name;
                 st_tab.Msg = msg;
                 st_tab.SetAction(OnTabClick);

@@ -12,9 +12,10 @@ public class EquipmentTests
     const string XiLian = "UI/afmenu/Content/洗炼/";
     const string Jinjie = "UI/NewJinjie(Clone)/";
 
-    static GameScene Scene()
+    static GameScene Scene(Func<string, string> edit = null)
     {
-        return new GameScene(File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/equipment.script")));
+        string script = File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/equipment.script"));
+        return new GameScene(edit == null ? script : edit(script));
     }
 
     static string Bitmap(params int[] positions)
@@ -33,9 +34,11 @@ public class EquipmentTests
     [Fact]
     public void P12_NpcWindowOpensThePageAndTwoPickedItemsAreDecomposed()
     {
-        using (GameScene s = Scene())
+        // An entry without '_' makes no tab; the tab after it is still the first.
+        using (GameScene s = Scene(t => t.Replace("s:全部_all#", "s:说明#全部_all#")))
         {
             Assert.True(s.Shows(Page + "Tabs/RecycleTab(Clone)/Label \"全部\""));
+            Assert.Contains(Page + "Tabs/RecycleTab(Clone) [zuoan_hong]\n" + Page + "Tabs/RecycleTab(Clone)/Label \"全部\"", s.Do("show"));
             Assert.True(s.ServerGot("recv 13312 i:77 s:all"));
             Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2/Title [better]"));
             s.Do("click " + Page + "IsSelfVocation");
