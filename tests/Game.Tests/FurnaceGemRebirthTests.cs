@@ -61,6 +61,7 @@ public class FurnaceGemRebirthTests
             Assert.True(s.Shows(page + "upgradeShow/kaiTongBut"));
             s.Do("click " + page + "upgradeShow/kaiTongBut");
             Assert.True(s.ServerGot("recv 13376 s:hudun s: s:1000"));
+            Assert.True(s.Shows(page + "upgradeShow/consumeMaterialLable \"[FFD800FF]消耗护盾碎片 : [-][ff0000]5[-]/20\""));
         }
     }
 
