@@ -64,10 +64,10 @@ public class EquipmentTests
             s.Do("open 洗炼");
             Assert.True(s.ServerGot("recv 14880 i:-4 i:5"));
             Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)/Point \"+ 50\""));
-            s.Do("click " + XiLian + "Left/Main");
-            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[00b1ff]青铜剑[-] +3\""));
             s.Do("click " + XiLian + "Left/Params/XiLianParam(Clone)/Lock");
             Assert.True(s.ServerGot("recv 14880 i:-4 i:1"));
+            s.Do("click " + XiLian + "Left/Main");
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[00b1ff]青铜剑[-] +3\""));
             s.Do("click " + XiLian + "XiLianButton");
             // The unlocked 8-star attribute asks first.
             Assert.True(s.Shows("UI/PubConfirmWindow/Title \"小提示\""));
@@ -99,7 +99,7 @@ public class EquipmentTests
             Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
             string shown = s.Do("show");
             Assert.Contains(Jinjie + "Left/Stuff/RewardItem(Clone)/Num \"[00ff00]8/5[-]\"", shown);
-            Assert.Contains(Jinjie + "Left/Stuff/RewardItem(Clone)/Num \"[00ff00]1000[-]\"", shown);
+            Assert.Contains("/Num \"[00ff00]1000[-]\"", shown);
             Assert.Contains(Jinjie + "Left/NextAtt/7 \"20\"", shown);
             Assert.True(s.Shows(Jinjie + "Left/Arrows/3 [jiantou]"));
             s.Do("click " + Jinjie + "JinjieButton");

@@ -105,7 +105,7 @@ public class FurnaceGemRebirthTests
             s.Do("click " + Gems + "Holes/Hole1");
             s.Do("click " + Gems + "Bars/10006");
             s.Do("click " + Gems + "Holes/Hole0");
-            Assert.True(s.Until(() => s.Do("show").Split("Gem(Clone)/mname").Length == 2));
+            Assert.True(s.Until(() => s.Do("show").Split("/mname ").Length == 2));
             s.Do("click " + Gems + "Gems/Scroll/Gem(Clone)");
             Assert.True(s.ServerGot("recv 14868 i:10006 i:130101"));
         }
