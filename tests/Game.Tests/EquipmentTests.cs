@@ -12,9 +12,10 @@ public class EquipmentTests
     const string XiLian = "UI/afmenu/Content/洗炼/";
     const string Jinjie = "UI/NewJinjie(Clone)/";
 
-    static GameScene Scene()
+    static GameScene Scene(Func<string, string> edit = null)
     {
-        return new GameScene(File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/equipment.script")));
+        string script = File.ReadAllText(Path.Combine(GameScene.Repo(), "stubs/GameServer/equipment.script"));
+        return new GameScene(edit == null ? script : edit(script));
     }
 
     static string Bitmap(params int[] positions)
@@ -33,9 +34,11 @@ public class EquipmentTests
     [Fact]
     public void P12_NpcWindowOpensThePageAndTwoPickedItemsAreDecomposed()
     {
-        using (GameScene s = Scene())
+        // An entry without '_' makes no tab; the tab after it is still the first.
+        using (GameScene s = Scene(t => t.Replace("s:全部_all#", "s:说明#全部_all#")))
         {
             Assert.True(s.Shows(Page + "Tabs/RecycleTab(Clone)/Label \"全部\""));
+            Assert.Contains(Page + "Tabs/RecycleTab(Clone) [zuoan_hong]\n" + Page + "Tabs/RecycleTab(Clone)/Label \"全部\"", s.Do("show"));
             Assert.True(s.ServerGot("recv 13312 i:77 s:all"));
             Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2/Title [better]"));
             s.Do("click " + Page + "IsSelfVocation");
@@ -63,6 +66,8 @@ public class EquipmentTests
             Assert.True(s.Shows(XiLian + "Left/Params/XiLianParam(Clone)#2/Point \"+ 50\""));
             s.Do("click " + XiLian + "Left/Params/XiLianParam(Clone)/Lock");
             Assert.True(s.ServerGot("recv 14880 i:-4 i:1"));
+            s.Do("click " + XiLian + "Left/Main");
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[00b1ff]青铜剑[-] +3\""));
             s.Do("click " + XiLian + "XiLianButton");
             // The unlocked 8-star attribute asks first.
             Assert.True(s.Shows("UI/PubConfirmWindow/Title \"小提示\""));
@@ -98,6 +103,7 @@ public class EquipmentTests
             Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
             string shown = s.Do("show");
             Assert.Contains(Jinjie + "Left/Stuff/RewardItem(Clone)/Num \"[00ff00]8/5[-]\"", shown);
+            Assert.Contains("/Num \"[00ff00]1000[-]\"", shown);
             Assert.Contains(Jinjie + "Left/NextAtt/7 \"20\"", shown);
             Assert.True(s.Shows(Jinjie + "Left/Arrows/3 [jiantou]"));
             s.Do("click " + Jinjie + "JinjieButton");
@@ -163,6 +169,7 @@ public class EquipmentTests
             Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
             s.Server.Send("13314 u:0 i:202 i:1 s:30001#10300_0#none?");
             Assert.True(s.Until(() => !s.Do("show").Contains(Jinjie + "Left/Next\n")));
+            Assert.DoesNotContain(Jinjie + "Left/NextAtt/7 \"20\"", s.Do("show"));
             s.Server.Send("13314 u:0 i:202 i:1 s:20001_20011#10300_5#up1?");
             Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
         }

@@ -61,6 +61,7 @@ public class FurnaceGemRebirthTests
             Assert.True(s.Shows(page + "upgradeShow/kaiTongBut"));
             s.Do("click " + page + "upgradeShow/kaiTongBut");
             Assert.True(s.ServerGot("recv 13376 s:hudun s: s:1000"));
+            Assert.True(s.Shows(page + "upgradeShow/consumeMaterialLable \"[FFD800FF]消耗护盾碎片 : [-][ff0000]5[-]/20\""));
         }
     }
 
@@ -99,6 +100,14 @@ public class FurnaceGemRebirthTests
             s.Do("click " + Gems + "Holes/Hole1");
             Assert.True(s.Until(() => s.Alerts.Contains("您没有合适的绿色魔防宝石！")));
             Assert.DoesNotContain(Gems + "Gems/", s.Do("show"));
+            // A popup left open on another bar is emptied: the clothes' Hole0 offers its one gem only.
+            s.Do("click " + Gems + "Bars/10004");
+            s.Do("click " + Gems + "Holes/Hole1");
+            s.Do("click " + Gems + "Bars/10006");
+            s.Do("click " + Gems + "Holes/Hole0");
+            Assert.True(s.Until(() => s.Do("show").Split("/mname ").Length == 2));
+            s.Do("click " + Gems + "Gems/Scroll/Gem(Clone)");
+            Assert.True(s.ServerGot("recv 14868 i:10006 i:130101"));
         }
     }
 
@@ -134,6 +143,8 @@ public class FurnaceGemRebirthTests
             // Badges: spirit level, gold, gem stars 6, ring effects 1 and 2, strengthen 7.
             foreach (string badge in new[] { "yuanshenb", "yuanbao2", "6", "50103", "50104", "qianghua" })
                 Assert.Contains("/PropertyStatItem(Clone)/ItemBg [" + badge + "]", shown);
+            s.Do("click " + Reborn + "Equip/wuqi");
+            Assert.True(s.Shows("UI/ItemTipPanel/mName \"[fffa00]裁决之杖[-] +7\""));
             s.Do("click " + Reborn + "Reborn");
             Assert.True(s.ServerGot("recv 13312 i:2001 s:reborn"));
             Assert.True(s.Until(() => s.Alerts.Contains("转生成功！")));
