@@ -96,14 +96,13 @@ public class TaskLabelData : MonoBehaviour
         }
     }
 
-    private void ClearNowTask(string temp)
+    private void ClearNowTask(UILabel label)
     {
         // Removal happens right before the break, so the enumerator is not advanced after the
         // dictionary changes.
         foreach (int i in CurShowTask.Keys)
         {
-            string tt = CurShowTask[i].text;
-            if (tt.Equals(temp))
+            if (CurShowTask[i] == label)
             {
                 CurShowTask.Remove(i);
                 break;
@@ -114,11 +113,11 @@ public class TaskLabelData : MonoBehaviour
 
     private void InsertData(UILabel label, string xml, int id)
     {
-        // Drops the mapping for the text this label showed before, so one label is never listed
+        // Drops the mapping of the task this label showed before, so one label is never listed
         // under two ids.
         if (!string.IsNullOrEmpty(label.text))
         {
-            ClearNowTask(label.text);
+            ClearNowTask(label);
         }
 
         string taskStr = ParseXML(xml);
@@ -141,7 +140,7 @@ public class TaskLabelData : MonoBehaviour
     private void SetAnotherLabel(UILabel clickedlabel, string taskdesp, int taskid)
     {
         // The first label other than the clicked one that is empty or shows the same task is
-        // refilled; the inner loop fills at most one task.
+        // refilled with one other task.
         foreach (UILabel label in tasklabels)
         {
             if (label != clickedlabel)
@@ -160,35 +159,10 @@ public class TaskLabelData : MonoBehaviour
                 {
                     foreach (TaskData data in _xmlDataParse.mTaskMap.Values)
                     {
-                        // The switch tests the task id against TaskType values. Dialog goes to
-                        // label 0, the listed kinds to label 2, and everything else to label 1.
-                        if (data.mTaskID != taskid)
+                        // The neighbour takes the first task that no line shows yet.
+                        if (data.mTaskID != taskid && !CurShowTask.ContainsKey(data.mTaskID))
                         {
-                            switch (data.mTaskID)
-                            {
-                                case (int)TaskType.TASK_DIALOG:
-                                    InsertData(MiniTaskController.Instance.GetTaskLabel0(), data.mDesp, data.mTaskID);
-                                    break;
-                                case (int)TaskType.TASK_COLLECT:
-                                case (int)TaskType.TASK_DELIVER:
-                                case (int)TaskType.TASK_CHAT:
-                                case (int)TaskType.TASK_KILL:
-                                case (int)TaskType.TASK_BONFIRE:
-                                case (int)TaskType.TASK_INTERTAIN:
-                                case (int)TaskType.TASK_PROTECT:
-                                case (int)TaskType.TASK_SENDMAIL:
-                                case (int)TaskType.TASK_SEEKEVIL:
-                                case (int)TaskType.TASK_JBJBXC:
-                                case (int)TaskType.TASK_XSXZSHX:
-                                case (int)TaskType.TASK_SLSCX:
-
-                                    InsertData(MiniTaskController.Instance.GetTaskLabel2(), data.mDesp, data.mTaskID);
-                                    break;
-                                default:
-                                    InsertData(MiniTaskController.Instance.GetTaskLabel1(), data.mDesp, data.mTaskID);
-                                    break;
-
-                            }
+                            InsertData(label, data.mDesp, data.mTaskID);
                             break;
                         }
 

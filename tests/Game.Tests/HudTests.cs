@@ -98,17 +98,21 @@ public class HudTests
             s.Do("wait 5");
             Assert.Equal(2, runs());
 
-            // A material quest goes to the third line; chosen in the panel, it leaves the other lines as they are.
+            // A material quest goes to the third line. Chosen in the panel, it takes the first line and the
+            // main quest its line, and its new progress shows there.
             s.Server.Send("16146 i:100 i:0 h:1 h:0 h:0 h:0 i:0 s:采集(进行中) s:采集");
             s.Server.Send("13137 i:100 h:0 \"s:{'taskdesp':{'label':{'text':'采集草药 0/5'}}}\"");
             Assert.True(s.Shows("UI/MiniTaskPanel/Task2 \"采集草药 0/5\""));
             s.Do("open taskpanel");
             Assert.True(s.Shows("UI/taskpanel(Clone)/TaskList/03"));
             s.Do("click UI/taskpanel(Clone)/TaskList/03");
-            Assert.True(s.Shows("UI/taskpanel(Clone)/Describe/Name \"采集(进行中)\""));
-            s.Do("wait 5");
-            Assert.Contains("UI/MiniTaskPanel/Task0 \"[url=event:task150]拜见武林盟主[/url]\"", s.Do("show"));
-            Assert.Contains("UI/MiniTaskPanel/Task2 \"采集草药 0/5\"", s.Do("show"));
+            Assert.True(s.Shows("UI/MiniTaskPanel/Task0 \"采集草药 0/5\""));
+            Assert.Contains("UI/MiniTaskPanel/Task2 \"[url=event:task150]拜见武林盟主[/url]\"", s.Do("show"));
+            s.Do("click UI/taskpanel(Clone)/CloseButton");
+            Assert.True(s.Until(() => !s.Do("show").Contains("UI/taskpanel(Clone)")));
+            s.Server.Send("13137 i:100 h:0 \"s:{'taskdesp':{'label':{'text':'采集草药 1/5'}}}\"");
+            Assert.True(s.Shows("UI/MiniTaskPanel/Task0 \"采集草药 1/5\""));
+            Assert.Contains("UI/MiniTaskPanel/Task2 \"[url=event:task150]拜见武林盟主[/url]\"", s.Do("show"));
         }
     }
 
