@@ -133,12 +133,16 @@ public class GameHost
                 StringBuilder sb = new StringBuilder();
                 Show(UI.transform, "UI", sb);
                 return sb.ToString();
+            case "pause": // the app goes to the background, or comes back: the engine tells the game's scripts
+            case "resume":
+                Game.SendMessage("OnApplicationPause", w[0] == "pause", SendMessageOptions.DontRequireReceiver);
+                return "";
             case "wait": // N frames at 20 per second
                 int n = w.Length > 1 ? int.Parse(w[1]) : 1;
                 for (int i = 0; i < n; i++) { Host.Frame(); System.Threading.Thread.Sleep(50); }
                 return "";
         }
-        return "commands: open NAME [PARAM], click PATH [METHOD | at TEXT], type PATH TEXT, notice FILE, show, wait N, quit";
+        return "commands: open NAME [PARAM], click PATH [METHOD | at TEXT], type PATH TEXT, notice FILE, show, pause, resume, wait N, quit";
     }
 
     /// <summary>

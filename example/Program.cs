@@ -40,7 +40,12 @@ static class Program
             string line;
             while (lines.TryTake(out line))
             {
-                if (line.Trim() == "quit") { Global.mInterClient.Close(); return; }
+                if (line.Trim() == "quit")
+                {
+                    host.Game.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+                    Global.mInterClient.Close();
+                    return;
+                }
                 Console.Write(host.Run(line));
             }
             Host.Frame();

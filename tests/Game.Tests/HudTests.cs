@@ -163,8 +163,10 @@ public class HudTests
                 Assert.Equal(2, text.Split("push at 20:5 Game:").Length - 1);
 
                 Global.eightDiagramsLeftMin = 30;
-                s.Game.Game.SendMessage("OnApplicationPause", true);
+                s.Do("pause");
                 Assert.Contains("push enabled: True\npush cleared\npush in 30 min Game: 八卦宝藏已聚满，请尽快领取！\n", output.ToString().Replace("\r", ""));
+                s.Do("resume");
+                Assert.EndsWith("push enabled: False\n", output.ToString().Replace("\r", ""));
             }
         }
         finally
