@@ -192,6 +192,14 @@ public class ZalvaNoTests : IDisposable
         MsgDispatch.SendMsg(7, "gone");
         Host.Frame();
         Assert.Equal(3, got.Count);
+
+        int replies = 0;
+        MsgDispatch.AddListener(8, o => { if (++replies < 50) MsgDispatch.SendMsg(8, null); });
+        MsgDispatch.SendMsg(8, null);
+        Host.Frame();
+        Assert.Equal(1, replies);
+        Host.Frame();
+        Assert.Equal(2, replies);
     }
 
     [Fact]

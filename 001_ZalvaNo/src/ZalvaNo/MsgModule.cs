@@ -93,9 +93,14 @@ namespace ZalvaNo
 		// private methods
 		void Update()
 		{
-			// Messages that listeners add during dispatch are handled in the same frame, so one
-			// listener that keeps re-sending a message would loop forever.
-			while(isMsgQueueEmpty() == false)
+			// Only as many messages as are queued when the frame starts are handled, so a message
+			// that a listener sends during dispatch waits for the next frame.
+			int count = 0;
+			lock(this.msgQueue)
+			{
+				count = this.msgQueue.Count;
+			}
+			while(count-- > 0 && isMsgQueueEmpty() == false)
 			{
 				this.ProcessOneMsg();
 			}
