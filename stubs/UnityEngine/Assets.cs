@@ -97,14 +97,20 @@ namespace UnityEngine
     /// <summary>A bundle holds one prefab: its bytes are a prefab file (see PrefabLoader).</summary>
     public class AssetBundle : Object
     {
+        internal static readonly HashSet<string> loaded = new HashSet<string>();
         readonly Object main;
-        AssetBundle(Object main) { this.main = main; }
+        readonly string key;
+        AssetBundle(Object main, string key) { this.main = main; this.key = key; }
 
-        /// <summary>Null when the bytes are not a prefab.</summary>
+        /// <summary>Null when the bytes are not a prefab, or when the same bundle is loaded and not yet unloaded.</summary>
         internal static AssetBundle FromBytes(byte[] data)
         {
+            string key = Convert.ToBase64String(data);
+            if (loaded.Contains(key)) { Debug.LogError("The AssetBundle can't be loaded because another AssetBundle with the same files is already loaded."); return null; }
             GameObject go = PrefabLoader.FromJson(data);
-            return go == null ? null : new AssetBundle(go);
+            if (go == null) return null;
+            loaded.Add(key);
+            return new AssetBundle(go, key);
         }
 
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] data) { return new AssetBundleCreateRequest(FromBytes(data)); }
@@ -114,7 +120,7 @@ namespace UnityEngine
         public Object mainAsset { get { return main; } }
 
         /// <summary>Loaded assets stay alive either way.</summary>
-        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
+        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; loaded.Remove(key); }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation

@@ -63,7 +63,7 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Drops every object, timer, coroutine, loaded prefab and the in-memory PlayerPrefs (a new session).</summary>
+        /// <summary>Drops every object, timer, coroutine, loaded prefab and asset bundle and the in-memory PlayerPrefs (a new session).</summary>
         public static void Reset()
         {
             foreach (GameObject go in scene)
@@ -79,6 +79,7 @@ namespace UnityEngine
             frameCount = 0;
             PlayerPrefs.Unload();
             PrefabLoader.ClearCache();
+            AssetBundle.loaded.Clear();
         }
 
         internal static void Register(GameObject go) { scene.Add(go); }

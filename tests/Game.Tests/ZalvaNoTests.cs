@@ -258,6 +258,15 @@ public class ZalvaNoTests : IDisposable
             Loader.Instance.Load(new LoadInfo("file://" + dir + "/packed.bin", WWWEnum.RAW, 5) { NeedDecode = true, Callback = (ret, p) => raw = (byte[])ret });
             FramesUntil(() => raw != null);
             Assert.Equal(new byte[] { 10, 20, 30 }, raw);
+
+            File.WriteAllText(Path.Combine(dir, "bundle.prefab"), "{\"name\":\"bundle\",\"children\":[]}");
+            List<object> assets = new List<object>();
+            for (int i = 1; i <= 2; i++)
+            {
+                Loader.Instance.Load(new LoadInfo("file://" + dir + "/bundle.prefab", WWWEnum.MAIN_ASSET, 5) { Callback = (ret, p) => assets.Add(ret) });
+                FramesUntil(() => assets.Count == i);
+            }
+            Assert.All(assets, a => Assert.IsType<GameObject>(a));
         }
         finally { server.Stop(); }
     }

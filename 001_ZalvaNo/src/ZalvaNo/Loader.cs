@@ -443,6 +443,8 @@ namespace ZalvaNo
 				{
 					AssetBundle bundle = www.assetBundle;
 					result = bundle != null ? bundle.mainAsset : null;
+					if (bundle != null)
+						bundle.Unload(false);
 				}
 			}
 		}
