@@ -253,6 +253,14 @@ public class ZalvaNoTests : IDisposable
             for (int i = 0; i < 10; i++) Host.Frame();
             Assert.Equal(new object[] { "kept:body of /data/a.txt" }, got.GetRange(3, got.Count - 3));
 
+            Loader.Instance.Load(new LoadInfo(url + "?z", WWWEnum.TEXT, 4) { Callback = cb, Param = "dropped" });
+            Loader.Instance.Load(new LoadInfo(url + "?z", WWWEnum.TEXT, 4) { Callback = cb, Param = "waiting", ClearStillCallback = true });
+            Host.Frame();
+            Loader.Instance.ClearQueue(4);
+            FramesUntil(() => got.Count == 5);
+            for (int i = 0; i < 10; i++) Host.Frame();
+            Assert.Equal(new object[] { "waiting:body of /data/a.txt" }, got.GetRange(4, got.Count - 4));
+
             File.WriteAllBytes(Path.Combine(dir, "packed.bin"), new byte[] { 11, 21, 31 });
             byte[] raw = null;
             Loader.Instance.Load(new LoadInfo("file://" + dir + "/packed.bin", WWWEnum.RAW, 5) { NeedDecode = true, Callback = (ret, p) => raw = (byte[])ret });

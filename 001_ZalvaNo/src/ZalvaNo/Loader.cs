@@ -281,9 +281,10 @@ namespace ZalvaNo
 						}
 						queue.CurrentWWWUrl = null;
 
-						// A Clear during the download drops the result unless the request asked to
-						// be called back anyway.
-						if (queue.IsCancelled && !info.ClearStillCallback) 
+						// A Clear during the download drops the result unless the request, or one
+						// waiting for the same url, asked to be called back anyway.
+						List<LoadInfo> restLoadInfo = null;
+						if (queue.IsCancelled && !info.ClearStillCallback && !(queue.RestLoadInfo.TryGetValue(url, out restLoadInfo) && restLoadInfo.Count > 0)) 
 						{
 							www.Dispose();
 							www = null;
@@ -385,7 +386,9 @@ namespace ZalvaNo
 		
 		private void InvokeAll(LoadInfoQueue queue, LoadInfo info, object result)
 		{
-			InvokeCallback (info.Callback, result, info.Param);
+			// A Clear during the download drops this request unless it asked to be called back anyway.
+			if (!queue.IsCancelled || info.ClearStillCallback)
+				InvokeCallback (info.Callback, result, info.Param);
 			
 			string url = info.Url;
 			List<LoadInfo> restLoadInfo = null;
