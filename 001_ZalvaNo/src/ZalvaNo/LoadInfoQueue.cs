@@ -57,8 +57,7 @@ namespace ZalvaNo
 			}
 			mQueue.Clear();
 			int count = ls.Count;
-			// Survivors are re-queued in reverse, so their original order is inverted.
-			for(int i = count - 1; i >= 0; i--)
+			for(int i = 0; i < count; i++)
 			{
 				mQueue.Enqueue(ls[i]); 
 			}
