@@ -118,9 +118,16 @@ public class AFUIManager
         }
 
         //如果之前这个菜单已经打开并且还没有关闭，就直接返回
-        if (displayDic.ContainsKey(name) && !name.Equals("afmenu"))
+        if ((displayDic.ContainsKey(name) || openTaskList.Contains(name)) && !name.Equals("afmenu"))
         {
             return;
+        }
+
+        // A hidden copy of a panel opened again is dropped, so only the new one is tracked.
+        if (hideDic.ContainsKey(name))
+        {
+            GameObject.Destroy(hideDic[name]);
+            hideDic.Remove(name);
         }
 
         ZalvaNo.AFUIData panelData = panelDataDic[name];
@@ -135,7 +142,7 @@ public class AFUIManager
             }
             // "afmenu" is recorded with a null GameObject. Other code tells it apart by name, not
             // by value.
-            displayDic.Add(name, null);
+            displayDic[name] = null;
             return;
         }
 
@@ -178,6 +185,7 @@ public class AFUIManager
                 fullShiledCloseImpl();
             }
             displayDic.Remove(name);
+            ShowHidePanel();
             return;
         }
         GameObject.Destroy(displayDic[name]);
@@ -350,6 +358,7 @@ public class AFUIManager
     /// <summary>
     /// Panels listed in selfData's parentList are deactivated and moved to hideDic. Panels that
     /// conflict with selfData are destroyed, or for "afmenu" closed through the shield callback.
+    /// A parent "afmenu" has no GameObject to deactivate, so it stays open.
     /// </summary>
     private void HandleOtherUI(ZalvaNo.AFUIData selfData)
     {
@@ -360,7 +369,7 @@ public class AFUIManager
         {
             ZalvaNo.AFUIData targetData = panelDataDic[pair.Key];
 
-            if (IsParentUI(selfData, targetData))
+            if (IsParentUI(selfData, targetData) && !pair.Key.Equals("afmenu"))
             {
                 pair.Value.SetActive(false);
                 hideDic.Add(pair.Key, pair.Value);
@@ -477,7 +486,6 @@ public class AFUIManager
     {
         foreach(KeyValuePair<string,GameObject> pair in hideDic)
         {
-            // Add throws if the same name was reopened while its hidden copy was waiting here.
             displayDic.Add(pair.Key,pair.Value);
             pair.Value.SetActive(true);
         }

@@ -113,6 +113,47 @@ public class ZalvaNoTests : IDisposable
         Assert.True(main == null);
     }
 
+    [Fact]
+    public void PanelManagerRestoresTheMenusParentsAndTracksEachPanelOnce()
+    {
+        AFUIManager m = InitManager(new GameObject("UI").transform, Panel("main", "", ""), Panel("sub", "", "\"main\""),
+            Panel("afmenu", "", "\"main\""), Panel("bag", "", "\"afmenu\""));
+        List<object> shield = new List<object>();
+        m.SetFullShiledOpenImpl(p => shield.Add(p));
+        m.SetFullShiledCloseImpl(() => shield.Add("closed"));
+
+        GameObject main = null;
+        m.Open("main", null, go => main = go);
+        FramesUntil(() => main != null);
+        m.Open("afmenu", "menu");
+        Assert.False(main.activeSelf);
+        m.Close("afmenu");
+        Assert.True(main.activeSelf);
+
+        List<GameObject> bags = new List<GameObject>();
+        m.Open("afmenu", "menu");
+        m.Open("afmenu", "menu2");
+        m.Open("bag", null, bags.Add);
+        m.Open("bag", null, bags.Add);
+        FramesUntil(() => bags.Count > 0);
+        m.Close("bag");
+        Host.Frame();
+        Assert.All(bags, b => Assert.True(b == null));
+        m.Close("afmenu");
+        Assert.Equal(new object[] { "menu", "closed", "menu", "menu2", "closed" }, shield);
+        Assert.True(main.activeSelf);
+
+        GameObject sub = null, main2 = null;
+        m.Open("sub", null, go => sub = go);
+        FramesUntil(() => sub != null);
+        m.Open("main", null, go => main2 = go);
+        FramesUntil(() => main2 != null);
+        m.Close("sub");
+        m.Close("main");
+        Host.Frame();
+        Assert.True(main == null && main2 == null);
+    }
+
     [Theory]
     [InlineData(">", 5, true)]
     [InlineData(">", 3, false)]
