@@ -284,10 +284,11 @@ namespace ZalvaNo
 						// A Clear during the download drops the result unless the request, or one
 						// waiting for the same url, asked to be called back anyway.
 						List<LoadInfo> restLoadInfo = null;
-						if (queue.IsCancelled && !info.ClearStillCallback && !(queue.RestLoadInfo.TryGetValue(url, out restLoadInfo) && restLoadInfo.Count > 0)) 
+						if (queue.IsCancelled && !info.ClearStillCallback && !(queue.RestLoadInfo.TryGetValue(url, out restLoadInfo) && restLoadInfo.Exists(r => r.ClearStillCallback))) 
 						{
 							www.Dispose();
 							www = null;
+							queue.RestLoadInfo.Remove(url);
 						}
 						else if (!string.IsNullOrEmpty (www.error) || Is3GLoadFail (www))
 						{
