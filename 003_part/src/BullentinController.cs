@@ -637,9 +637,8 @@ public class BullentinController : CustomBehavior
         yield return new WaitForSeconds(FreshTime);
         if (mLabel != null)
         {
-            // Only half the height is subtracted, yet the next label is placed at mPosY when it is
-            // created.
-            mPosY -= mLabel.mContent.height / 2;
+            // The next label is placed at mPosY, below the whole of this one.
+            mPosY -= mLabel.mContent.height;
             mLabel.mCollider.size = new Vector3(mLabel.mContent.width, mLabel.mContent.height, 0f);
             mLabel.mCollider.center = new Vector3(mLabel.mContent.width / 2f, -mLabel.mContent.height / 2f, 0f);
 

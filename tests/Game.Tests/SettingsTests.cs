@@ -113,6 +113,9 @@ public class SettingsTests
             s.Do("click " + Board + "Tabs/About");
             s.Do("wait 10");
             Assert.Equal(2, Regex.Matches(s.Do("show"), "Detail/Content/BullentinLabel\\(Clone\\)(#2)?\n").Count);
+            // The second page starts below the whole first page.
+            Transform first = GameHost.Find(Board + "Detail/Content/BullentinLabel(Clone)").transform;
+            Assert.Equal(first.localPosition.y - first.GetComponent<BullentinLabel>().mContent.height, GameHost.Find(Board + "Detail/Content/BullentinLabel(Clone)#2").transform.localPosition.y);
         }
     }
 
