@@ -210,8 +210,9 @@ public class BullentinController : CustomBehavior
             case 0:
                 ShowDetail = true;
                 DetailBack.gameObject.SetActive(true);
-                // These string-based Stop/Start pairs cancel a previous load of the same kind, so
+                // These string-based Stop/Start pairs cancel a previous load of either kind, so
                 // a fast second click does not stack results.
+                StopCoroutine("GetContent");
                 StopCoroutine("GetBullebtinContent");
                 StartCoroutine("GetBullebtinContent", mData);
                 break;
@@ -220,6 +221,7 @@ public class BullentinController : CustomBehavior
                 DetailBack.gameObject.SetActive(false);
                 if (mBullentinString.ContainsKey("FAQggID"))
                 {
+                    StopCoroutine("GetBullebtinContent");
                     StopCoroutine("GetContent");
                     StartCoroutine("GetContent", mBullentinString["FAQggID"]);
                 }
@@ -229,6 +231,7 @@ public class BullentinController : CustomBehavior
                 DetailBack.gameObject.SetActive(false);
                 if (mBullentinString.ContainsKey("AboutGameggID"))
                 {
+                    StopCoroutine("GetBullebtinContent");
                     StopCoroutine("GetContent");
                     StartCoroutine("GetContent", mBullentinString["AboutGameggID"]);
                 }

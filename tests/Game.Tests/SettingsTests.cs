@@ -116,6 +116,22 @@ public class SettingsTests
             // The second page starts below the whole first page.
             Transform first = GameHost.Find(Board + "Detail/Content/BullentinLabel(Clone)").transform;
             Assert.Equal(first.localPosition.y - first.GetComponent<BullentinLabel>().mContent.height, GameHost.Find(Board + "Detail/Content/BullentinLabel(Clone)#2").transform.localPosition.y);
+
+            // A notice opened and left for About before it loads, and FAQ left for a notice, show only the last choice.
+            Func<int> notices = () => { lock (s.Server.Log) return s.Server.Log.FindAll(l => l.Contains("ggid=102")).Count; };
+            s.Do("click " + Board + "Tabs/GongGao");
+            s.Do("click " + Board + "List/Common/BullebtinPrefab(Clone)/Text/Check");
+            s.Do("click " + Board + "Tabs/About");
+            Assert.True(s.Until(() => notices() == 2));
+            s.Do("wait 10");
+            Assert.Contains(Board + "Detail/Title \"关于游戏\"", s.Do("show"));
+            File.Delete(Global.APP_Path + "/cache/data/notice/faq/3.txt");
+            s.Do("click " + Board + "Tabs/FAQ");
+            s.Do("click " + Board + "Tabs/GongGao");
+            s.Do("click " + Board + "List/Common/BullebtinPrefab(Clone)/Text/Check");
+            Assert.True(s.Until(() => notices() == 3));
+            s.Do("wait 10");
+            Assert.Single(Regex.Matches(s.Do("show"), "Detail/Content/BullentinLabel\\(Clone\\)(#2)?\n"));
         }
     }
 
