@@ -201,7 +201,7 @@ public class BullentinController : CustomBehavior
         AllPrePanel.SetActive(false);
         DespPanel.SetActive(true);
         // The loading overlay is raised above the board while content loads and is lowered again
-        // once text arrives.
+        // once text arrives or the load fails.
         mUIMsgReceive.SetDepth(mUIMsgReceive.JiaZai, 550, 0);
         mUIMsgReceive.JiaZai.SetActive(true);
 
@@ -276,6 +276,8 @@ public class BullentinController : CustomBehavior
             if (getData.error != null)
             {
                 Debug.Log("getData.error = " + getData.error);
+                mUIMsgReceive.SetDepth(mUIMsgReceive.JiaZai, 5, 0);
+                mUIMsgReceive.JiaZai.SetActive(false);
             }
             else
             {
@@ -407,6 +409,8 @@ public class BullentinController : CustomBehavior
                 else
                 {
                     Debug.Log("www.error = " + www.error);
+                    mUIMsgReceive.SetDepth(mUIMsgReceive.JiaZai, 5, 0);
+                    mUIMsgReceive.JiaZai.SetActive(false);
                 }
             }
         }

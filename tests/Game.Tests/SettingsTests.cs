@@ -136,6 +136,25 @@ public class SettingsTests
     }
 
     [Fact]
+    public void P9_NoticeBoardLowersTheLoadingCoverWhenTheContentDoesNotLoad()
+    {
+        using (GameScene s = new GameScene(Script))
+        {
+            s.Do("notice " + Path.Combine(GameScene.Repo(), "stubs/GameServer/notices.json"));
+            Assert.True(s.Shows(Board + "List/Common/BullebtinPrefab(Clone)/Text/Check"));
+            // The notice server no longer has the content: each load fails.
+            s.Server.Root = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            s.Do("click " + Board + "List/Common/BullebtinPrefab(Clone)/Text/Check");
+            Assert.True(s.ServerGot("post /server/getjson.php func=getNoticeContent operating= platform= ggid=102"));
+            Assert.True(s.Until(() => !s.Do("show").Contains("UI/JiaZai")));
+            s.Do("click " + Board + "Tabs/FAQ");
+            Assert.Contains("UI/JiaZai", s.Do("show"));
+            Assert.True(s.ServerGot("post /server/getjson.php func=getNoticeContent operating= platform= ggid=901"));
+            Assert.True(s.Until(() => !s.Do("show").Contains("UI/JiaZai")));
+        }
+    }
+
+    [Fact]
     public void P19_CharacterSlotsFillFromTheServersListAndSelect()
     {
         const string C = "UI/NewCharacter(Clone)/Slots/";
