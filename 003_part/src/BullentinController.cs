@@ -83,7 +83,8 @@ public class BullentinController : CustomBehavior
     {
         if (ShowDetail == true)
         {
-            BackLabelChangeTime += Time.deltaTime / Time.timeScale;
+            if (Time.timeScale > 0)
+                BackLabelChangeTime += Time.deltaTime / Time.timeScale;
             if (BackLabelChangeTime >= 0.3f)
             {
                 BackLabelChangeTime = 0;

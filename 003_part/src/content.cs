@@ -49,8 +49,9 @@ public class BullebtinPrefab : MonoBehaviour
             }
 
             // Dividing by timeScale keeps the spinner and arrow speed independent of game
-            // slow-down; a timeScale of 0 makes this infinite or NaN.
-            LoadingTime += Time.deltaTime / Time.timeScale;
+            // slow-down; while the game is paused (timeScale 0) they wait.
+            if (Time.timeScale > 0)
+                LoadingTime += Time.deltaTime / Time.timeScale;
             if (LoadingTime >= 0.01f)
             {
                 LoadingTime = 0;
@@ -58,7 +59,8 @@ public class BullebtinPrefab : MonoBehaviour
             }
         }
 
-        CheckLabelChangeTime += Time.deltaTime / Time.timeScale;
+        if (Time.timeScale > 0)
+            CheckLabelChangeTime += Time.deltaTime / Time.timeScale;
         if (CheckLabelChangeTime >= ArrowCountTime)
         {
             CheckLabelChangeTime = 0;
@@ -112,10 +114,9 @@ public class BullebtinPrefab : MonoBehaviour
                 ShowLoading = true;
                 if (this.gameObject.activeInHierarchy == true)
                 {
-                    // StopCoroutine by name does not stop coroutines started from an IEnumerator,
-                    // so an earlier SetTexture may still finish after this one.
+                    // Started by name, so that StopCoroutine by name ends an earlier SetTexture.
                     StopCoroutine("SetTexture");
-                    StartCoroutine(SetTexture(data.textureUrl));
+                    StartCoroutine("SetTexture", data.textureUrl);
                 }
                 break;
         }
