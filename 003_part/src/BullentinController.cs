@@ -83,7 +83,8 @@ public class BullentinController : CustomBehavior
     {
         if (ShowDetail == true)
         {
-            BackLabelChangeTime += Time.deltaTime / Time.timeScale;
+            if (Time.timeScale > 0)
+                BackLabelChangeTime += Time.deltaTime / Time.timeScale;
             if (BackLabelChangeTime >= 0.3f)
             {
                 BackLabelChangeTime = 0;
@@ -201,7 +202,7 @@ public class BullentinController : CustomBehavior
         AllPrePanel.SetActive(false);
         DespPanel.SetActive(true);
         // The loading overlay is raised above the board while content loads and is lowered again
-        // once text arrives.
+        // once text arrives or the load fails.
         mUIMsgReceive.SetDepth(mUIMsgReceive.JiaZai, 550, 0);
         mUIMsgReceive.JiaZai.SetActive(true);
 
@@ -210,8 +211,9 @@ public class BullentinController : CustomBehavior
             case 0:
                 ShowDetail = true;
                 DetailBack.gameObject.SetActive(true);
-                // These string-based Stop/Start pairs cancel a previous load of the same kind, so
+                // These string-based Stop/Start pairs cancel a previous load of either kind, so
                 // a fast second click does not stack results.
+                StopCoroutine("GetContent");
                 StopCoroutine("GetBullebtinContent");
                 StartCoroutine("GetBullebtinContent", mData);
                 break;
@@ -220,6 +222,7 @@ public class BullentinController : CustomBehavior
                 DetailBack.gameObject.SetActive(false);
                 if (mBullentinString.ContainsKey("FAQggID"))
                 {
+                    StopCoroutine("GetBullebtinContent");
                     StopCoroutine("GetContent");
                     StartCoroutine("GetContent", mBullentinString["FAQggID"]);
                 }
@@ -229,6 +232,7 @@ public class BullentinController : CustomBehavior
                 DetailBack.gameObject.SetActive(false);
                 if (mBullentinString.ContainsKey("AboutGameggID"))
                 {
+                    StopCoroutine("GetBullebtinContent");
                     StopCoroutine("GetContent");
                     StartCoroutine("GetContent", mBullentinString["AboutGameggID"]);
                 }
@@ -273,6 +277,8 @@ public class BullentinController : CustomBehavior
             if (getData.error != null)
             {
                 Debug.Log("getData.error = " + getData.error);
+                mUIMsgReceive.SetDepth(mUIMsgReceive.JiaZai, 5, 0);
+                mUIMsgReceive.JiaZai.SetActive(false);
             }
             else
             {
@@ -404,6 +410,8 @@ public class BullentinController : CustomBehavior
                 else
                 {
                     Debug.Log("www.error = " + www.error);
+                    mUIMsgReceive.SetDepth(mUIMsgReceive.JiaZai, 5, 0);
+                    mUIMsgReceive.JiaZai.SetActive(false);
                 }
             }
         }
@@ -637,9 +645,8 @@ public class BullentinController : CustomBehavior
         yield return new WaitForSeconds(FreshTime);
         if (mLabel != null)
         {
-            // Only half the height is subtracted, yet the next label is placed at mPosY when it is
-            // created.
-            mPosY -= mLabel.mContent.height / 2;
+            // The next label is placed at mPosY, below the whole of this one.
+            mPosY -= mLabel.mContent.height;
             mLabel.mCollider.size = new Vector3(mLabel.mContent.width, mLabel.mContent.height, 0f);
             mLabel.mCollider.center = new Vector3(mLabel.mContent.width / 2f, -mLabel.mContent.height / 2f, 0f);
 

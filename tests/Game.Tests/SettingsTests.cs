@@ -113,6 +113,44 @@ public class SettingsTests
             s.Do("click " + Board + "Tabs/About");
             s.Do("wait 10");
             Assert.Equal(2, Regex.Matches(s.Do("show"), "Detail/Content/BullentinLabel\\(Clone\\)(#2)?\n").Count);
+            // The second page starts below the whole first page.
+            Transform first = GameHost.Find(Board + "Detail/Content/BullentinLabel(Clone)").transform;
+            Assert.Equal(first.localPosition.y - first.GetComponent<BullentinLabel>().mContent.height, GameHost.Find(Board + "Detail/Content/BullentinLabel(Clone)#2").transform.localPosition.y);
+
+            // A notice opened and left for About before it loads, and FAQ left for a notice, show only the last choice.
+            Func<int> notices = () => { lock (s.Server.Log) return s.Server.Log.FindAll(l => l.Contains("ggid=102")).Count; };
+            s.Do("click " + Board + "Tabs/GongGao");
+            s.Do("click " + Board + "List/Common/BullebtinPrefab(Clone)/Text/Check");
+            s.Do("click " + Board + "Tabs/About");
+            Assert.True(s.Until(() => notices() == 2));
+            s.Do("wait 10");
+            Assert.Contains(Board + "Detail/Title \"关于游戏\"", s.Do("show"));
+            File.Delete(Global.APP_Path + "/cache/data/notice/faq/3.txt");
+            s.Do("click " + Board + "Tabs/FAQ");
+            s.Do("click " + Board + "Tabs/GongGao");
+            s.Do("click " + Board + "List/Common/BullebtinPrefab(Clone)/Text/Check");
+            Assert.True(s.Until(() => notices() == 3));
+            s.Do("wait 10");
+            Assert.Single(Regex.Matches(s.Do("show"), "Detail/Content/BullentinLabel\\(Clone\\)(#2)?\n"));
+        }
+    }
+
+    [Fact]
+    public void P9_NoticeBoardLowersTheLoadingCoverWhenTheContentDoesNotLoad()
+    {
+        using (GameScene s = new GameScene(Script))
+        {
+            s.Do("notice " + Path.Combine(GameScene.Repo(), "stubs/GameServer/notices.json"));
+            Assert.True(s.Shows(Board + "List/Common/BullebtinPrefab(Clone)/Text/Check"));
+            // The notice server no longer has the content: each load fails.
+            s.Server.Root = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            s.Do("click " + Board + "List/Common/BullebtinPrefab(Clone)/Text/Check");
+            Assert.True(s.ServerGot("post /server/getjson.php func=getNoticeContent operating= platform= ggid=102"));
+            Assert.True(s.Until(() => !s.Do("show").Contains("UI/JiaZai")));
+            s.Do("click " + Board + "Tabs/FAQ");
+            Assert.Contains("UI/JiaZai", s.Do("show"));
+            Assert.True(s.ServerGot("post /server/getjson.php func=getNoticeContent operating= platform= ggid=901"));
+            Assert.True(s.Until(() => !s.Do("show").Contains("UI/JiaZai")));
         }
     }
 
