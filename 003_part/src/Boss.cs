@@ -151,11 +151,10 @@ public class Boss : CustomBehavior
                     Destroy(tran.gameObject);
                 }
                 bossBtnList.Clear();
+                leftBtnData.Clear();
                 for (int i = 0; i < retStr.Length; i++)
                 {
                     string[] tempData = retStr[i].Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
-                    // Add throws if a key repeats, so a second 550 reply with the same keys fails
-                    // here unless leftBtnData is cleared first.
                     leftBtnData.Add(tempData[0], tempData);
                     BossButton bossBtn = CreatLeftBtn();
                     bossBtn.SetItemName(tempData[1] + "BOSS", tempData[0], BtnClickevent);

@@ -33,6 +33,10 @@ public class BossAndItemTests
             Assert.Contains(Boss + "Time/BossTime \"每2小时刷新\"", show);
             Assert.True(s.ServerGot("recv 13376 s:BossReliveTime s: s:1001"));
             Assert.True(s.Shows(Boss + "Level/RecommendLevel \"55级\""));
+            // The server sends the categories again: the buttons are made anew and take the red dots that follow.
+            s.Server.Send("13314 u:1 i:550 i:1 s:1|精英|1000|10|-20|10|-50#2|挑战|3000|10|-20|10|-50?");
+            s.Server.Send("13314 u:1 i:550 i:0 s:1*2#2*0");
+            Assert.True(s.Shows("BossButton(Clone)/RedPoint/Num \"2\""));
 
             s.Do("click " + Boss + "GoButton");
             Assert.Equal("chiyue", DisplayMap.mLastFindMap);
