@@ -810,6 +810,13 @@ public class Boss : CustomBehavior
                 iTween.Stop(LeftArrow);
 				BossTran.baseClipRegion = new Vector4 (389f, -24f, 910f, 178f);;
             }
+            else
+            {
+                LeftArrow.SetActive(true);
+                RightArrow.SetActive(true);
+                LeftArrowAnim();
+                RightArrowAnim();
+            }
 
         }
         else
@@ -844,6 +851,13 @@ public class Boss : CustomBehavior
                 RightArrowAnim();
                 iTween.Stop(LeftArrow);
 				BossTran.baseClipRegion = new Vector4 (389f, -24f, 910f, 178f);;
+            }
+            else
+            {
+                LeftArrow.SetActive(true);
+                RightArrow.SetActive(true);
+                LeftArrowAnim();
+                RightArrowAnim();
             }
         }
         else

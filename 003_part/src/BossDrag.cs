@@ -54,6 +54,12 @@ public class BossDrag : MonoBehaviour {
 				iTween.Stop (mBOSS.LeftArrow);
 				mBOSS.BossTran.baseClipRegion = new Vector4 (389f, -24f, 910f, 178f);
 			}
+			else {
+				mBOSS.LeftArrow.SetActive (true);
+				mBOSS.RightArrow.SetActive (true);
+				mBOSS.LeftArrowAnim ();
+				mBOSS.RightArrowAnim ();
+			}
 		}
 		else {
 			mBOSS.LeftArrow.SetActive (false);

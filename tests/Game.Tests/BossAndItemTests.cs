@@ -47,6 +47,39 @@ public class BossAndItemTests
     }
 
     [Fact]
+    public void AMiddlePageOfBossesShowsBothArrowsWhetherReachedByButtonOrSwipe()
+    {
+        using (GameScene s = Scene())
+        {
+            // The 15 world bosses fill three pages; the first points forward only.
+            s.Do("open BOSS 3");
+            Assert.True(s.Shows(Boss + "BossPanel/BossList/14/BossName \"狐月妖\"", 300));
+            string show = s.Do("show");
+            Assert.Contains(Boss + "LeftArrow", show);
+            Assert.DoesNotContain(Boss + "RightArrow", show);
+            s.Do("click " + Boss + "LeftButton");
+            show = s.Do("show");
+            Assert.Contains(Boss + "LeftArrow", show);
+            Assert.Contains(Boss + "RightArrow", show);
+            s.Do("click " + Boss + "LeftButton");
+            Assert.DoesNotContain(Boss + "LeftArrow", s.Do("show"));
+            // A swipe on a boss turns the page as the buttons do: right goes back, left forward.
+            UnityEngine.GameObject row = UnityEngine.GameObject.Find(Boss + "BossPanel/BossList/0");
+            Action<float> swipe = dx => { row.SendMessage("OnPress", true); row.SendMessage("OnDrag", new UnityEngine.Vector2(dx, 0f)); row.SendMessage("OnPress", false); };
+            swipe(10f);
+            show = s.Do("show");
+            Assert.Contains(Boss + "LeftArrow", show);
+            Assert.Contains(Boss + "RightArrow", show);
+            s.Do("click " + Boss + "RightButton");
+            swipe(-10f);
+            show = s.Do("show");
+            Assert.Contains(Boss + "RightArrow", show);
+            // A middle page clips as narrow as the last, so each later page turns by the same stride.
+            Assert.Equal(910f, row.GetComponent<BossDrag>().mBOSS.BossTran.baseClipRegion.z);
+        }
+    }
+
+    [Fact]
     public void P18_DropCellAsksForItsDescriptionAndOpensTheTipAgainstTheWornItem()
     {
         using (GameScene s = Scene())
