@@ -83,7 +83,6 @@ public class BossItem : MonoBehaviour {
 		byte[] retVal = (byte[])retValue;
         if (retVal != null)
         {
-			// The spinner stops only on a non-null payload, so a failed load keeps it spinning.
 			Texture2D mPic = Global.byte2texture(retVal);
 			bossIcon.mainTexture = mPic;
 			bossIcon.MakePixelPerfect();
@@ -94,6 +93,13 @@ public class BossItem : MonoBehaviour {
 			{
 				Global.AFDebug("path" + retVal);
 			}
+		}
+		else
+		{
+			// A failed load stops the spinner and shows the icon as it was.
+			CancelInvoke("SetLoadPic");
+			bossIcon.gameObject.SetActive(true);
+			loading.gameObject.SetActive(false);
 		}
 	}
 	
