@@ -151,11 +151,10 @@ public class Boss : CustomBehavior
                     Destroy(tran.gameObject);
                 }
                 bossBtnList.Clear();
+                leftBtnData.Clear();
                 for (int i = 0; i < retStr.Length; i++)
                 {
                     string[] tempData = retStr[i].Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
-                    // Add throws if a key repeats, so a second 550 reply with the same keys fails
-                    // here unless leftBtnData is cleared first.
                     leftBtnData.Add(tempData[0], tempData);
                     BossButton bossBtn = CreatLeftBtn();
                     bossBtn.SetItemName(tempData[1] + "BOSS", tempData[0], BtnClickevent);
@@ -811,6 +810,13 @@ public class Boss : CustomBehavior
                 iTween.Stop(LeftArrow);
 				BossTran.baseClipRegion = new Vector4 (389f, -24f, 910f, 178f);;
             }
+            else
+            {
+                LeftArrow.SetActive(true);
+                RightArrow.SetActive(true);
+                LeftArrowAnim();
+                RightArrowAnim();
+            }
 
         }
         else
@@ -845,6 +851,13 @@ public class Boss : CustomBehavior
                 RightArrowAnim();
                 iTween.Stop(LeftArrow);
 				BossTran.baseClipRegion = new Vector4 (389f, -24f, 910f, 178f);;
+            }
+            else
+            {
+                LeftArrow.SetActive(true);
+                RightArrow.SetActive(true);
+                LeftArrowAnim();
+                RightArrowAnim();
             }
         }
         else

@@ -33,12 +33,49 @@ public class BossAndItemTests
             Assert.Contains(Boss + "Time/BossTime \"每2小时刷新\"", show);
             Assert.True(s.ServerGot("recv 13376 s:BossReliveTime s: s:1001"));
             Assert.True(s.Shows(Boss + "Level/RecommendLevel \"55级\""));
+            // The server sends the categories again: the buttons are made anew and take the red dots that follow.
+            s.Server.Send("13314 u:1 i:550 i:1 s:1|精英|1000|10|-20|10|-50#2|挑战|3000|10|-20|10|-50?");
+            s.Server.Send("13314 u:1 i:550 i:0 s:1*2#2*0");
+            Assert.True(s.Shows("BossButton(Clone)/RedPoint/Num \"2\""));
 
             s.Do("click " + Boss + "GoButton");
             Assert.Equal("chiyue", DisplayMap.mLastFindMap);
             Assert.Equal(120, DisplayMap.mLastFindMapX);
             Assert.Equal("赤月恶魔", DisplayMap.mLastFindTargetName);
             Assert.True(s.Until(() => !s.Do("show").Contains("UI/afmenu")));
+        }
+    }
+
+    [Fact]
+    public void AMiddlePageOfBossesShowsBothArrowsWhetherReachedByButtonOrSwipe()
+    {
+        using (GameScene s = Scene())
+        {
+            // The 15 world bosses fill three pages; the first points forward only.
+            s.Do("open BOSS 3");
+            Assert.True(s.Shows(Boss + "BossPanel/BossList/14/BossName \"狐月妖\"", 300));
+            string show = s.Do("show");
+            Assert.Contains(Boss + "LeftArrow", show);
+            Assert.DoesNotContain(Boss + "RightArrow", show);
+            s.Do("click " + Boss + "LeftButton");
+            show = s.Do("show");
+            Assert.Contains(Boss + "LeftArrow", show);
+            Assert.Contains(Boss + "RightArrow", show);
+            s.Do("click " + Boss + "LeftButton");
+            Assert.DoesNotContain(Boss + "LeftArrow", s.Do("show"));
+            // A swipe on a boss turns the page as the buttons do: right goes back, left forward.
+            UnityEngine.GameObject row = UnityEngine.GameObject.Find(Boss + "BossPanel/BossList/0");
+            Action<float> swipe = dx => { row.SendMessage("OnPress", true); row.SendMessage("OnDrag", new UnityEngine.Vector2(dx, 0f)); row.SendMessage("OnPress", false); };
+            swipe(10f);
+            show = s.Do("show");
+            Assert.Contains(Boss + "LeftArrow", show);
+            Assert.Contains(Boss + "RightArrow", show);
+            s.Do("click " + Boss + "RightButton");
+            swipe(-10f);
+            show = s.Do("show");
+            Assert.Contains(Boss + "RightArrow", show);
+            // A middle page clips as narrow as the last, so each later page turns by the same stride.
+            Assert.Equal(910f, row.GetComponent<BossDrag>().mBOSS.BossTran.baseClipRegion.z);
         }
     }
 
