@@ -402,7 +402,8 @@ public class EquipmentRecycleUIPanel : CustomBehavior
         if (InterItemDef.IsYuanShenEquip(it.mTypeID))
         {
             // Spirit equipment is judged by yuanshenlevel against mNeedParam. Other gear is judged
-            // by the job, level and reborn checks in the branch below.
+            // by the job, level and reborn checks in the branch below: a reborn level above the
+            // item's lifts its level requirement.
             if (((InterGhost)Global.mInterClient.mMainCharacter).yuanshenlevel < def.mNeedParam)
             {
                 equipSpr.EquipTitleInit(AuctionEquipmentState.NOFITCH_LOWERLEVEL_TAG);
@@ -412,7 +413,7 @@ public class EquipmentRecycleUIPanel : CustomBehavior
         else
         {
             if (def.mNeedType != Global.mInterClient.mMainCharacter.mJob && def.mNeedType != 0 || def.mNeedParam > ((InterGhost)Global.mInterClient.mMainCharacter).mLevel
-                && (((InterGhost)Global.mInterClient.mMainCharacter).mRebornLevel > def.mNeedParam2 || def.mNeedParam2 > ((InterGhost)Global.mInterClient.mMainCharacter).mRebornLevel))
+                && def.mNeedParam2 >= ((InterGhost)Global.mInterClient.mMainCharacter).mRebornLevel)
             {
                 equipSpr.EquipTitleInit(AuctionEquipmentState.NOFITCH_LOWERLEVEL_TAG);
                 return;

@@ -56,6 +56,20 @@ public class EquipmentTests
     }
 
     [Fact]
+    public void AHigherRebornLiftsTheLevelRequirementAndAnEqualOneDoesNot()
+    {
+        using (GameScene s = Scene(t => t.Replace("i:20002 s:铁剑 i:1 i:101 i:0 i:100 i:1 i:0", "i:20002 s:铁剑 i:1 i:101 i:0 i:100 i:50 i:0")
+            .Replace("i:40001 s:项链 i:2 i:103 i:0 i:0 i:1 i:0", "i:40001 s:项链 i:2 i:103 i:0 i:0 i:50 i:1")
+            .Replace("connect 12353 i:100", "connect 16290 i:100001 u:0\nconnect 12353 i:100")))
+        {
+            // A reborn-1 warrior of level 10. The staff sorts first, then the sword (level 50, no
+            // reborn), then the necklace (quality 2; level 50, reborn 1).
+            Assert.True(s.Shows(Page + "Package/RecycleItem1/Item1/Title [worse]"));
+            Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2/Title [unfit]"));
+        }
+    }
+
+    [Fact]
     public void P13_RerollKeepsTheLockedAttributeAndABuyBoxBringsTheStone()
     {
         using (GameScene s = Scene())
