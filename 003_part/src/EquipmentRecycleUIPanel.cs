@@ -610,10 +610,11 @@ public class EquipmentRecycleUIPanel : CustomBehavior
             if (tu != null)
             {
                 // Materials are cached per icon ID, so a repeated icon reuses the first material
-                // and the newly decoded texture goes unused.
+                // and the newly decoded texture is destroyed.
                 if (ItemMat.ContainsKey(para.IconID))
                 {
                     para.ItemTex.material = ItemMat[para.IconID];
+                    Destroy(tu);
                 }
                 else
                 {
