@@ -2,8 +2,8 @@ using UnityEngine;
 using InterMsg;
 
 /// <summary>
-/// Purchase quantity dialog; the quantity is kept in 1..99 only by the slider handler, while typed
-/// input and the +/- buttons pass through unclamped.
+/// Purchase quantity dialog; the quantity is kept in 1..99 by CurrentNum, which the slider, typed
+/// input and the +/- buttons all go through.
 /// </summary>
 public class BuyItemBox : MonoBehaviour {
     private const int MAX_NUM = 99;
@@ -32,7 +32,7 @@ public class BuyItemBox : MonoBehaviour {
             return m_currentNum;
         }
         set {
-            m_currentNum = value;
+            m_currentNum = value < 1 ? 1 : value > MAX_NUM ? MAX_NUM : value;
             m_input_num.label.text = m_currentNum.ToString();
             m_sld_num.value = (float)m_currentNum/(float)MAX_NUM;
             // Total cost is count times unit price, e.g. 5 at 20 shows 100; SetItem must run first

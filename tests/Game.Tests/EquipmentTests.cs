@@ -96,9 +96,14 @@ public class EquipmentTests
             s.Do("click " + XiLian + "XiLianButton");
             Assert.True(s.ServerGot("recv 13200 i:1 i:0"));
             Assert.True(s.Shows(XiLian + "BuyBox/Title \"洗炼石\""));
-            // The count stays at 1 or more; a typed count is bought.
+            // The count stays within 1 to 99, typed or stepped; a typed count is bought.
             s.Do("click " + XiLian + "BuyBox/Red");
             Assert.Contains(XiLian + "BuyBox/Money \"20\"", s.Do("show"));
+            s.Do("type " + XiLian + "BuyBox/Input 99");
+            s.Do("type " + XiLian + "BuyBox/Input 150");
+            Assert.Contains(XiLian + "BuyBox/Money \"1980\"", s.Do("show"));
+            s.Do("click " + XiLian + "BuyBox/Add");
+            Assert.Contains(XiLian + "BuyBox/Money \"1980\"", s.Do("show"));
             s.Do("type " + XiLian + "BuyBox/Input 5");
             s.Do("click " + XiLian + "BuyBox/Buy");
             Assert.True(s.ServerGot("recv 13360 u:500 i:0 i:3 i:9 i:10205 i:5"));
