@@ -410,7 +410,7 @@ public class NewJinjie : MonoBehaviour {
     /// </summary>
     private void fn_CompareAtt()
     {
-        if (param.nextItemDef == null) return;
+        if (param.curItemDef == null || param.nextItemDef == null) return;
         // An arrow appears when either the lower or the upper bound of a stat rises.
         if (param.curItemDef.mMaxHp < param.nextItemDef.mMaxHp)
         {

@@ -179,18 +179,36 @@ public class EquipmentTests
     }
 
     [Fact]
-    public void NextTierIconShowsAgainAfterATopTierItem()
+    public void NextTierIconShowsAgainAfterATopTierItemAndAnUndescribedItemComparesNothing()
     {
-        using (GameScene s = Scene())
+        TextWriter console = Console.Error;
+        StringWriter errors = new StringWriter();
+        Console.SetError(errors);
+        try
         {
-            Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
-            s.Do("open activityfbplane");
-            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
-            s.Server.Send("13314 u:0 i:202 i:1 s:30001#10300_0#none?");
-            Assert.True(s.Until(() => !s.Do("show").Contains(Jinjie + "Left/Next\n")));
-            Assert.DoesNotContain(Jinjie + "Left/NextAtt/7 \"20\"", s.Do("show"));
-            s.Server.Send("13314 u:0 i:202 i:1 s:20001_20011#10300_5#up1?");
-            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
+            using (GameScene s = Scene())
+            {
+                Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
+                s.Do("open activityfbplane");
+                Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
+                s.Server.Send("13314 u:0 i:202 i:1 s:30001#10300_0#none?");
+                Assert.True(s.Until(() => !s.Do("show").Contains(Jinjie + "Left/Next\n")));
+                Assert.DoesNotContain(Jinjie + "Left/NextAtt/7 \"20\"", s.Do("show"));
+                s.Server.Send("13314 u:0 i:202 i:1 s:20001_20011#10300_5#up1?");
+                Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
+                // A new list, whose first item the server never describes: a second later there is
+                // nothing to compare.
+                s.Server.Send("13314 u:0 i:202 i:0 s:20009_-4_sel9?");
+                Assert.True(s.ServerGot("recv 13376 s:jinjie s: s:sel9"));
+                s.Server.Send("13314 u:0 i:202 i:1 s:20009_20011#10300_5#up9?");
+                Assert.True(s.ServerGot("recv 13440 i:20009"));
+                s.Do("wait 30");
+                Assert.DoesNotContain("NullReferenceException", errors.ToString());
+            }
+        }
+        finally
+        {
+            Console.SetError(console);
         }
     }
 }
