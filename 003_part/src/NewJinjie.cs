@@ -137,6 +137,7 @@ public class NewJinjie : MonoBehaviour {
         // The "Selected" highlight is a child of the list, so it is kept while the rows are
         // destroyed.
         fn_HideObj(ui.RightItemsTran,"Selected");
+        ui.RightEquips.Clear();
         string[] items = CutMsgWithChar(msg,'#');
         // CutMsgWithChar returns null rather than an empty array when the message holds no
         // entries.
