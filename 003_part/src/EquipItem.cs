@@ -188,7 +188,7 @@ public class EquipItem : MonoBehaviour
 
 	public void SetEquipInfo(int mTypeId)
 	{
-		interItem = null;
+		ClearData();
 		this.mTypeId = mTypeId;
 		LoadIcon(mTypeId);
 	}

@@ -70,6 +70,27 @@ public class EquipmentTests
     }
 
     [Fact]
+    public void AnEquipSlotSetByTypeDropsTheUpgradeCountOfTheItemItShowedBefore()
+    {
+        using (GameScene s = Scene())
+        {
+            Assert.True(s.Until(() => Global.mInterClient.mMainCharacter.mItems.ContainsKey(-4)));
+            EquipItem slot = new GameObject("slot").AddComponent<EquipItem>();
+            slot.shine = new GameObject("shine");
+            slot.loading = new GameObject("loading");
+            slot.quality = new GameObject("quality");
+            slot.quality.AddComponent<UISprite>();
+            slot.icon = new GameObject("icon");
+            slot.icon.AddComponent<UITexture>();
+            slot.upgradeCount = new GameObject("upgrade").AddComponent<UILabel>();
+            slot.SetEquipInfo((InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[-4]);
+            Assert.Equal("+3", slot.upgradeCount.text);
+            slot.SetEquipInfo(20011);
+            Assert.Equal("", slot.upgradeCount.text);
+        }
+    }
+
+    [Fact]
     public void P13_RerollKeepsTheLockedAttributeAndABuyBoxBringsTheStone()
     {
         using (GameScene s = Scene())
