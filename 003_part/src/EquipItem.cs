@@ -63,9 +63,10 @@ public class EquipItem : MonoBehaviour
 		}
 		if (shine.activeSelf)
 		{
-			// Divides by timeScale so the shine keeps its pace while the game is slowed; a
-			// timeScale of 0 makes this division produce infinity.
-			shineTime+=Time.deltaTime / Time.timeScale;
+			// Divides by timeScale so the shine keeps its pace while the game is slowed; while
+			// the game stands at a timeScale of 0 the shine waits.
+			if (Time.timeScale > 0)
+				shineTime+=Time.deltaTime / Time.timeScale;
 			if(shineTime >= 0.2f)
 			{
 				shineTime = 0;
