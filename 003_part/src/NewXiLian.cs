@@ -270,10 +270,9 @@ public class NewXiLian : MonoBehaviour {
 		{
 			if (IsMatEnough(10205))
 			{
-				// Unlike the direct path, this one leaves CouldClick true, so the button can be
-				// pressed again before the result arrives.
+				// As on the direct path, CouldClick stays false until the result arrives.
 				Global.mInterClient.EquipPrayerUpgrade(MainItem.mPosition,0);
-				
+				CouldClick=false;
 			}
 			else
 			{
