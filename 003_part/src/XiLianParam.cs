@@ -32,6 +32,7 @@ public class XiLianParam : MonoBehaviour
 		if(mItem==null)
 		{
 			Debug.Log("InterItem = null");
+			ClearParam();
 			return;
 		}
 		
