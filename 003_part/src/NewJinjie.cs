@@ -137,6 +137,7 @@ public class NewJinjie : MonoBehaviour {
         // The "Selected" highlight is a child of the list, so it is kept while the rows are
         // destroyed.
         fn_HideObj(ui.RightItemsTran,"Selected");
+        ui.RightEquips.Clear();
         string[] items = CutMsgWithChar(msg,'#');
         // CutMsgWithChar returns null rather than an empty array when the message holds no
         // entries.
@@ -410,7 +411,7 @@ public class NewJinjie : MonoBehaviour {
     /// </summary>
     private void fn_CompareAtt()
     {
-        if (param.nextItemDef == null) return;
+        if (param.curItemDef == null || param.nextItemDef == null) return;
         // An arrow appears when either the lower or the upper bound of a stat rises.
         if (param.curItemDef.mMaxHp < param.nextItemDef.mMaxHp)
         {

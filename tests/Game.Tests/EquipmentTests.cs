@@ -56,6 +56,41 @@ public class EquipmentTests
     }
 
     [Fact]
+    public void AHigherRebornLiftsTheLevelRequirementAndAnEqualOneDoesNot()
+    {
+        using (GameScene s = Scene(t => t.Replace("i:20002 s:铁剑 i:1 i:101 i:0 i:100 i:1 i:0", "i:20002 s:铁剑 i:1 i:101 i:0 i:100 i:50 i:0")
+            .Replace("i:40001 s:项链 i:2 i:103 i:0 i:0 i:1 i:0", "i:40001 s:项链 i:2 i:103 i:0 i:0 i:50 i:1")
+            .Replace("connect 12353 i:100", "connect 16290 i:100001 u:0\nconnect 12353 i:100")))
+        {
+            // A reborn-1 warrior of level 10. The staff sorts first, then the sword (level 50, no
+            // reborn), then the necklace (quality 2; level 50, reborn 1).
+            Assert.True(s.Shows(Page + "Package/RecycleItem1/Item1/Title [worse]"));
+            Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2/Title [unfit]"));
+        }
+    }
+
+    [Fact]
+    public void AnEquipSlotSetByTypeDropsTheUpgradeCountOfTheItemItShowedBefore()
+    {
+        using (GameScene s = Scene())
+        {
+            Assert.True(s.Until(() => Global.mInterClient.mMainCharacter.mItems.ContainsKey(-4)));
+            EquipItem slot = new GameObject("slot").AddComponent<EquipItem>();
+            slot.shine = new GameObject("shine");
+            slot.loading = new GameObject("loading");
+            slot.quality = new GameObject("quality");
+            slot.quality.AddComponent<UISprite>();
+            slot.icon = new GameObject("icon");
+            slot.icon.AddComponent<UITexture>();
+            slot.upgradeCount = new GameObject("upgrade").AddComponent<UILabel>();
+            slot.SetEquipInfo((InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[-4]);
+            Assert.Equal("+3", slot.upgradeCount.text);
+            slot.SetEquipInfo(20011);
+            Assert.Equal("", slot.upgradeCount.text);
+        }
+    }
+
+    [Fact]
     public void P13_RerollKeepsTheLockedAttributeAndABuyBoxBringsTheStone()
     {
         using (GameScene s = Scene())
@@ -82,9 +117,14 @@ public class EquipmentTests
             s.Do("click " + XiLian + "XiLianButton");
             Assert.True(s.ServerGot("recv 13200 i:1 i:0"));
             Assert.True(s.Shows(XiLian + "BuyBox/Title \"洗炼石\""));
-            // The count stays at 1 or more; a typed count is bought.
+            // The count stays within 1 to 99, typed or stepped; a typed count is bought.
             s.Do("click " + XiLian + "BuyBox/Red");
             Assert.Contains(XiLian + "BuyBox/Money \"20\"", s.Do("show"));
+            s.Do("type " + XiLian + "BuyBox/Input 99");
+            s.Do("type " + XiLian + "BuyBox/Input 150");
+            Assert.Contains(XiLian + "BuyBox/Money \"1980\"", s.Do("show"));
+            s.Do("click " + XiLian + "BuyBox/Add");
+            Assert.Contains(XiLian + "BuyBox/Money \"1980\"", s.Do("show"));
             s.Do("type " + XiLian + "BuyBox/Input 5");
             s.Do("click " + XiLian + "BuyBox/Buy");
             Assert.True(s.ServerGot("recv 13360 u:500 i:0 i:3 i:9 i:10205 i:5"));
@@ -160,18 +200,36 @@ public class EquipmentTests
     }
 
     [Fact]
-    public void NextTierIconShowsAgainAfterATopTierItem()
+    public void NextTierIconShowsAgainAfterATopTierItemAndAnUndescribedItemComparesNothing()
     {
-        using (GameScene s = Scene())
+        TextWriter console = Console.Error;
+        StringWriter errors = new StringWriter();
+        Console.SetError(errors);
+        try
         {
-            Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
-            s.Do("open activityfbplane");
-            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
-            s.Server.Send("13314 u:0 i:202 i:1 s:30001#10300_0#none?");
-            Assert.True(s.Until(() => !s.Do("show").Contains(Jinjie + "Left/Next\n")));
-            Assert.DoesNotContain(Jinjie + "Left/NextAtt/7 \"20\"", s.Do("show"));
-            s.Server.Send("13314 u:0 i:202 i:1 s:20001_20011#10300_5#up1?");
-            Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
+            using (GameScene s = Scene())
+            {
+                Assert.True(s.Shows(Page + "Package/RecycleItem2/Item2"));
+                s.Do("open activityfbplane");
+                Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
+                s.Server.Send("13314 u:0 i:202 i:1 s:30001#10300_0#none?");
+                Assert.True(s.Until(() => !s.Do("show").Contains(Jinjie + "Left/Next\n")));
+                Assert.DoesNotContain(Jinjie + "Left/NextAtt/7 \"20\"", s.Do("show"));
+                s.Server.Send("13314 u:0 i:202 i:1 s:20001_20011#10300_5#up1?");
+                Assert.True(s.Shows(Jinjie + "Left/Next/Name \"[f100ff]精钢剑[-]\""));
+                // A new list, whose first item the server never describes: a second later there is
+                // nothing to compare.
+                s.Server.Send("13314 u:0 i:202 i:0 s:20009_-4_sel9?");
+                Assert.True(s.ServerGot("recv 13376 s:jinjie s: s:sel9"));
+                s.Server.Send("13314 u:0 i:202 i:1 s:20009_20011#10300_5#up9?");
+                Assert.True(s.ServerGot("recv 13440 i:20009"));
+                s.Do("wait 30");
+                Assert.DoesNotContain("NullReferenceException", errors.ToString());
+            }
+        }
+        finally
+        {
+            Console.SetError(console);
         }
     }
 }
