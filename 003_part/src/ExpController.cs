@@ -21,6 +21,15 @@ public class ExpController : MonoBehaviour
         MsgDispatch.AddListener(16147, this.UpdateExperience);
     }
 
+    // The engine stops the rise when the object is hidden; it goes on when shown again.
+    void OnEnable()
+    {
+        if (isGrowing)
+        {
+            StartCoroutine(AddExp());
+        }
+    }
+
     void OnDestroy()
     {
         MsgDispatch.RemoveListener(32794, this.AdjustScreen);
@@ -65,8 +74,8 @@ public class ExpController : MonoBehaviour
 
         isGrowing = true;
 
-        // If the object is inactive, isGrowing stays true with no coroutine running. Later calls
-        // then stop at the check above until the value matches.
+        // If the object is inactive, isGrowing stays true with no coroutine running, and OnEnable
+        // starts the rise when it is shown again.
         if (base.gameObject.activeInHierarchy)
         {
             StartCoroutine(AddExp());

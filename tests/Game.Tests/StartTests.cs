@@ -88,6 +88,17 @@ public class StartTests
             Assert.True(s.Shows("UI/ExpController/Tip \"45%\""));
             s.Server.Send("16147 u:80 u:100 i:35 i:1");
             Assert.True(s.Shows("UI/ExpController/Tip \"80%\""));
+            // Hidden while it rises, and news arriving while hidden: shown again, it goes on to the news.
+            int got = 0;
+            ZalvaNo.MsgDispatch.AddListener(16147, m => got++);
+            s.Server.Send("16147 u:95 u:100 i:15 i:1");
+            Assert.True(s.Shows("UI/ExpController/Tip \"85%\""));
+            UnityEngine.GameObject bar = GameHost.Find("UI/ExpController");
+            bar.SetActive(false);
+            s.Server.Send("16147 u:30 u:100 i:35 i:1");
+            Assert.True(s.Until(() => got == 2));
+            bar.SetActive(true);
+            Assert.True(s.Shows("UI/ExpController/Tip \"30%\""));
         }
     }
 }
