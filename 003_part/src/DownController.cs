@@ -40,6 +40,15 @@ public class DownController : MonoBehaviour {
         MsgDispatch.AddListener(SysMsg.MSGID_LOGIN_BACK_SELECT_CHAR_2_C, OnBackSelectChar);
     }
 
+    // The engine stops a switch's coroutines when the bar is hidden; shown again, they run anew.
+    void OnEnable() {
+        if (isSwitching) {
+            StartCoroutine(DelayToResetSwitching());
+            if (!nowShowButton)
+                StartCoroutine(DelayToSetLittleChatPanel());
+        }
+    }
+
     // Use this for initialization
     void Start() {
         InitButton();
@@ -171,6 +180,7 @@ public class DownController : MonoBehaviour {
         littleChatPanel.SetActive(true);
         smallAssistant.SetActive(true);
         bagW.SetActive(true);
+        nowShowButton = false;
     }
 
     //倒弹出

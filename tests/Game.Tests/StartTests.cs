@@ -57,6 +57,29 @@ public class StartTests
     }
 
     [Fact]
+    public void P1_SwitchStillAnswersAfterTheBarIsHiddenMidSwitch()
+    {
+        using (GameScene s = new GameScene())
+        {
+            // Opening the buttons hides the little chat; closing brings it back after the 0.6 s slide.
+            // Hidden and shown again within that slide, the bar finishes it and answers the next tap.
+            Assert.True(s.Shows("UI/DownController/Hp/Label \"83%\""));
+            s.Do("click UI/DownController/SwitchBtn");
+            Assert.DoesNotContain("UI/DownController/LittleChat", s.Do("show"));
+            s.Do("wait 20");
+            s.Do("click UI/DownController/SwitchBtn");
+            s.Do("wait 2");
+            UnityEngine.GameObject bar = GameHost.Find("UI/DownController");
+            bar.SetActive(false);
+            bar.SetActive(true);
+            Assert.True(s.Shows("UI/DownController/LittleChat"));
+            s.Do("wait 20");
+            s.Do("click UI/DownController/SwitchBtn");
+            Assert.DoesNotContain("UI/DownController/LittleChat", s.Do("show"));
+        }
+    }
+
+    [Fact]
     public void P2_TopLeftShowsTheCharacterAndThePickerSendsTheAttackMode()
     {
         // The name's server tag 【1区】 is left out, also when a level-up redraws it.
