@@ -99,7 +99,8 @@ public class LeftTopController : MonoBehaviour
     void OnEnable()
     {
         // Fetches the level threshold again every time the panel is enabled. Until the fetch
-        // finishes, SALevel is 0, so every level passes the check.
+        // finishes, SALevel is 0, so every level passes the check; the fetch then turns the effect
+        // off again below the threshold.
         StartCoroutine("CheckLevel");
         // This listener lives only while the panel is enabled, unlike the Start/OnDestroy pairs,
         // so hidden panels skip red-point updates.
@@ -317,7 +318,7 @@ public class LeftTopController : MonoBehaviour
 
     /// <summary>
     /// Pulses alpha between 120/255 and 180/255 by 0.01 per frame. The timer counts down in
-    /// unscaled time by dividing deltaTime by timeScale, which fails if timeScale is 0.
+    /// unscaled time by dividing deltaTime by timeScale, and holds while timeScale is 0.
     /// </summary>
     IEnumerator AttackModePromptUpdate()
     {
@@ -325,7 +326,8 @@ public class LeftTopController : MonoBehaviour
         bool alphaUp = false;
         while (AttackModePromptTime > 0)
         {
-            AttackModePromptTime -= Time.deltaTime / Time.timeScale;
+            if (Time.timeScale > 0)
+                AttackModePromptTime -= Time.deltaTime / Time.timeScale;
             float add = alphaUp ? 0.01f : -0.01f;
             AttackMode.alpha += add;
             if (AttackMode.alpha <= 120f / 255f)
@@ -518,6 +520,11 @@ public class LeftTopController : MonoBehaviour
             if (msg.Length > 0)
             {
                 int.TryParse(msg[0], out SALevel);
+                if (SAEffect.enabled && (Global.mInterClient.mMainCharacter.mLevel + Global.mInterClient.mMainCharacter.mRebornLevel * 100) < SALevel)
+                {
+                    SAEffect.enabled = false;
+                    SAEffect.gameObject.SetActive(false);
+                }
                 if (msg.Length > 1)
                 {
                     SANotice = msg[1];
