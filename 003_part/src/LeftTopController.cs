@@ -102,6 +102,9 @@ public class LeftTopController : MonoBehaviour
         // finishes, SALevel is 0, so every level passes the check; the fetch then turns the effect
         // off again below the threshold.
         StartCoroutine("CheckLevel");
+        // A flash that hiding the panel stopped runs on when it is shown again.
+        if (AttackModePromptTime > 0)
+            StartCoroutine("AttackModePromptUpdate");
         // This listener lives only while the panel is enabled, unlike the Start/OnDestroy pairs,
         // so hidden panels skip red-point updates.
         MsgDispatch.AddListener((int)MSGINTERGER.UPDATE_REDPOINT_TIP, OnUpdateRedPointTip);
