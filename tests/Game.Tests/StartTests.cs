@@ -57,6 +57,29 @@ public class StartTests
     }
 
     [Fact]
+    public void P1_SwitchStillAnswersAfterTheBarIsHiddenMidSwitch()
+    {
+        using (GameScene s = new GameScene())
+        {
+            // Opening the buttons hides the little chat; closing brings it back after the 0.6 s slide.
+            // Hidden and shown again within that slide, the bar finishes it and answers the next tap.
+            Assert.True(s.Shows("UI/DownController/Hp/Label \"83%\""));
+            s.Do("click UI/DownController/SwitchBtn");
+            Assert.DoesNotContain("UI/DownController/LittleChat", s.Do("show"));
+            s.Do("wait 20");
+            s.Do("click UI/DownController/SwitchBtn");
+            s.Do("wait 2");
+            UnityEngine.GameObject bar = GameHost.Find("UI/DownController");
+            bar.SetActive(false);
+            bar.SetActive(true);
+            Assert.True(s.Shows("UI/DownController/LittleChat"));
+            s.Do("wait 20");
+            s.Do("click UI/DownController/SwitchBtn");
+            Assert.DoesNotContain("UI/DownController/LittleChat", s.Do("show"));
+        }
+    }
+
+    [Fact]
     public void P2_TopLeftShowsTheCharacterAndThePickerSendsTheAttackMode()
     {
         // The name's server tag 【1区】 is left out, also when a level-up redraws it.
@@ -88,6 +111,17 @@ public class StartTests
             Assert.True(s.Shows("UI/ExpController/Tip \"45%\""));
             s.Server.Send("16147 u:80 u:100 i:35 i:1");
             Assert.True(s.Shows("UI/ExpController/Tip \"80%\""));
+            // Hidden while it rises, and news arriving while hidden: shown again, it goes on to the news.
+            int got = 0;
+            ZalvaNo.MsgDispatch.AddListener(16147, m => got++);
+            s.Server.Send("16147 u:95 u:100 i:15 i:1");
+            Assert.True(s.Shows("UI/ExpController/Tip \"85%\""));
+            UnityEngine.GameObject bar = GameHost.Find("UI/ExpController");
+            bar.SetActive(false);
+            s.Server.Send("16147 u:30 u:100 i:35 i:1");
+            Assert.True(s.Until(() => got == 2));
+            bar.SetActive(true);
+            Assert.True(s.Shows("UI/ExpController/Tip \"30%\""));
         }
     }
 }
