@@ -292,8 +292,8 @@ public class TaskController : AFUI
 
                 if (GuideTaskID > 0 && taskData.mTaskID == GuideTaskID)
                 {
-                    // Stored 1-based so that the scroll fraction index / count lands on the entry.
-                    // For example, index 7 of 10 gives 0.7.
+                    // Marks the guide quest as listed; the scroll fraction below takes its 1-based
+                    // place after the sort over the count. For example, place 7 of 10 gives 0.7.
                     guidetaskindex = i + 1;
                     guidetask = mytask;
                 }
@@ -360,13 +360,18 @@ public class TaskController : AFUI
         if (i <= 6)
         {
             nameScrollbar.SetActive(false);
+            // The hidden bar keeps its value; the hint still points at the guide quest.
+            if (guidetask != null)
+            {
+                StartCoroutine(DelayToSetScrollBar(nameScrollbar.GetComponent<UIScrollBar>().value, guidetask));
+            }
         }
         else
         {
             nameScrollbar.SetActive(true);
             if (guidetaskindex != -1)
             {
-                float value = (float)guidetaskindex / (float)i;
+                float value = (float)(AllTask.IndexOf(guidetask) + 1) / (float)i;
                 StartCoroutine(DelayToSetScrollBar(value, guidetask));
             }
             else

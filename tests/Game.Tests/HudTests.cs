@@ -117,6 +117,43 @@ public class HudTests
     }
 
     [Fact]
+    public void P5_PanelOpenedWithAGuideQuestPointsAtItsRow()
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            // Two quests fit without the scrollbar: the hint points at the second one's row.
+            using (GameScene s = new GameScene(Script()))
+            {
+                Assert.True(s.Until(() => XmlDataParse.mInstance.mTaskCount == 2));
+                s.Do("open taskpanel 101");
+                Assert.True(s.Until(() => output.ToString().Contains("guide: Click Task at 02")));
+            }
+
+            // Seven quests, the main quest last to arrive: sorted first, the list scrolls to its row at the top.
+            string script = Script();
+            int e = script.IndexOf("connect 12353");
+            string more = "";
+            foreach (int id in new[] { 103, 106, 107, 110, 111 })
+                more += "connect 16146 i:" + id + " i:0 h:1 h:0 h:0 h:0 i:0 s:日常(进行中) s:日常\n";
+            int a = script.IndexOf("connect 16146 i:150"), b = script.IndexOf("connect 16146 i:101");
+            using (GameScene s = new GameScene(script.Substring(0, a) + script.Substring(b, e - b) + more + script.Substring(a, b - a) + script.Substring(e)))
+            {
+                Assert.True(s.Until(() => XmlDataParse.mInstance.mTaskCount == 7));
+                s.Do("open taskpanel 150");
+                Assert.True(s.Until(() => output.ToString().Contains("guide: Click Task at 01")));
+                Assert.Contains("UI/taskpanel(Clone)/ArrowDown [jiantou_xia]", s.Do("show"));
+            }
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+    }
+
+    [Fact]
     public void P20_BadgeCountsTheEnabledDailyWindowsNotVisitedToday()
     {
         using (GameScene s = new GameScene(Script()))
