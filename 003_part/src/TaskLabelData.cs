@@ -57,11 +57,11 @@ public class TaskLabelData : MonoBehaviour
     }
 
     /// <summary>
-    /// An empty taskDesc only repositions the effect, and the label is left as it is.
+    /// An empty or missing taskDesc only repositions the effect, and the label is left as it is.
     /// </summary>
     public void Init(GameObject leftTaskGo, string taskDesc, int id, bool autoDoTask = true, int state = (int)TaskState.TASK_STATE_NULL)
     {
-        if (taskDesc == string.Empty)
+        if (string.IsNullOrEmpty(taskDesc))
         {
             //当面板没有任务时,此时仅做相应调整
             ResetEffectPos();
