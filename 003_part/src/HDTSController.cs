@@ -147,7 +147,7 @@ public class HDTSController : MonoBehaviour
                             {
                                 // A level such as "Lv. 40" becomes 40. If parsing fails,
                                 // NeededLevel is 0 and every level passes.
-                                int.TryParse(a.Level.Replace("Lv.", string.Empty).Replace(" ", string.Empty), out NeededLevel);
+                                int.TryParse((a.Level ?? string.Empty).Replace("Lv.", string.Empty).Replace(" ", string.Empty), out NeededLevel);
 
                                 // GoPos must have at least three "_" fields. The message uses
                                 // fields 0, 1 and 2, plus field 4 when there are five or more
@@ -172,9 +172,9 @@ public class HDTSController : MonoBehaviour
 
                     if (CountMin > 0)
                     {
-                        int.TryParse(a.Level.Replace("Lv.", string.Empty).Replace(" ", string.Empty), out NeededLevel);
+                        int.TryParse((a.Level ?? string.Empty).Replace("Lv.", string.Empty).Replace(" ", string.Empty), out NeededLevel);
 
-                        if (a.GoPos.Contains("_") && a.GoPos.Split(new char[] { '_' }).Length > 2)
+                        if (!string.IsNullOrEmpty(a.GoPos) && a.GoPos.Contains("_") && a.GoPos.Split(new char[] { '_' }).Length > 2)
                         {
                             if (a.GoPos.Split(new char[] { '_' }).Length > 4)
                                 HDTS_MSG = a.HDTSID + "#" + a.GoPos.Split(new char[] { '_' })[0] + "#" + a.GoPos.Split(new char[] { '_' })[1] + "#" + a.GoPos.Split(new char[] { '_' })[2] + "#" + a.GoPos.Split(new char[] { '_' })[4] + "#" + a.Desp + "#local:" + a.HDTSID + ".png#" + a.Drop + "?||Local_Msg";
