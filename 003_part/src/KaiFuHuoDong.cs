@@ -472,12 +472,12 @@ public class KaiFuHuoDong : CustomBehavior
     }
 
     /// <summary>
-    /// AllLocalButtons is not cleared here, so labels from an earlier list stay mapped to buttons
-    /// that have been destroyed. The child named "0_Kuang" is the frame and is kept.
+    /// The child named "0_Kuang" is the frame and is kept.
     /// </summary>
     void ClearButtons()
     {
         AllButtons.Clear();
+        AllLocalButtons.Clear();
         foreach (Transform t in ButtonTran)
         {
             if (t.name != "0_Kuang")

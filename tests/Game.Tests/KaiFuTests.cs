@@ -106,6 +106,10 @@ public class KaiFuTests
             Assert.True(s.ServerGot("recv 13376 s:jfdh s: s:lc1"));
             Assert.True(s.Shows(tier + "YLQ [yilingqu]"));
             Assert.Contains(Local + "SevenDay(Clone)/Tiers/CZLB1/LQ [lingqu_b]", s.Do("show"));
+            // The server's list comes again without 累充豪礼: no button of the old list opens it again.
+            s.Server.Send("13314 u:1 i:66 i:100 s:充值活动#充值_Local#激活码_Local?");
+            Assert.True(s.Shows(Page + "Buttons/2_Button/Label \"激活码\""));
+            Assert.False(s.Until(() => { lock (s.Server.Log) return s.Server.Log.FindAll(l => l.StartsWith("recv 13376 s:jfdh s: s:100")).Count > 1; }, 20));
         }
     }
 
