@@ -10,10 +10,10 @@ public class config
     public static TextureFormat TextureFormatMode = TextureFormat.ATC_RGBA8;
     public static string AF_PATH = "/android/";
     /// <summary>
-    /// PlatAsset is built from serverRes, which is declared further down, so this static
-    /// initializer reads serverRes before it is assigned.
+    /// Built from serverRes, which is declared further down, each time it is read, so it holds
+    /// the server prefix.
     /// </summary>
-    public static string PlatAsset = serverRes + "data/android/";
+    public static string PlatAsset { get { return serverRes + "data/android/"; } }
 
     public static bool SongShen = false;
     public static bool NeedDecode = true;
