@@ -33,7 +33,7 @@ public class SettingsToggle : UIWidgetContainer
 
 	void Start ()
 	{
-		activeSprite.alpha = 0f;
+		activeSprite.alpha = startsActive ? 1f : 0f;
 
 		if (startsActive)
 			value = true;
