@@ -41,9 +41,9 @@ public class CZLB : MonoBehaviour
 		//流光职业图集切换
 		if(SelectedEffect.atlas != null)
 		{
-			// Dividing by timeScale keeps the rate steady when the game is slowed, but a timeScale
-			// of 0 makes this infinite or NaN.
-			mTime += Time.deltaTime / Time.timeScale;
+			// Dividing by timeScale keeps the rate steady when the game is slowed; while it is 0
+			// (paused) the time holds still.
+			mTime += Time.timeScale > 0f ? Time.deltaTime / Time.timeScale : 0f;
 			if(mTime >= 0.2f)
 			{
 				mTime = 0.0f;
