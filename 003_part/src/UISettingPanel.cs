@@ -53,7 +53,6 @@ public class UISettingPanel : MonoBehaviour
 
     void onSliderDragFinished()
     {
-        isDragUI = isDragGame = false;
         AfWindowMgr.Instance.ChangeTransparent(1);
     }
 
