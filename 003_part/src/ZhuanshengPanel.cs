@@ -544,6 +544,13 @@ public class ZhuanshengPanel : CustomBehavior
 			// 7 is the length of "<value>". Expected order: level, gold, have/need of the first
 			// item, have/need of the second item.
 			text = message.Substring(num + 7, num2 - num - 7);
+			// Shown again after a reply without costs hid them.
+			this.btn.SetActive(true);
+			this.upLevel.SetActive(true);
+			this.firstHasLbl.gameObject.SetActive(true);
+			this.secondHasLbl.gameObject.SetActive(true);
+			this.firstNeedLbl.gameObject.SetActive(true);
+			this.secondNeedLbl.gameObject.SetActive(true);
 			string[] array = text.Split(new char[]
 			{
 				','
