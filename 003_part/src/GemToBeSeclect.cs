@@ -136,8 +136,8 @@ public class GemToBeSeclect : MonoBehaviour {
                 Effect.gameObject.SetActive(true);
             }
             EquipUtil.AddItemEffect(Effect, EffectColor);
-            // Resets the tint when alpha falls outside 98..102.
-            if (Effect.color.a < 98 || Effect.color.a > 102) {
+            // Resets the tint when alpha falls outside 0.98..1.02.
+            if (Effect.color.a < 0.98f || Effect.color.a > 1.02f) {
                 Effect.color = Color.white;
             }
         }

@@ -73,9 +73,8 @@ public class ShenLuItem : MonoBehaviour {
                 ItemEffect.gameObject.SetActive(true);
             }
             EquipUtil.AddItemEffect(ItemEffect, EffectColor);
-            // Color alpha is 0 to 1, so this range test is always true and the color is always
-            // reset to white.
-            if (ItemEffect.color.a < 98 || ItemEffect.color.a > 102) {
+            // Resets the tint when alpha falls outside 0.98..1.02.
+            if (ItemEffect.color.a < 0.98f || ItemEffect.color.a > 1.02f) {
                 ItemEffect.color = Color.white;
             }
         }
