@@ -333,6 +333,10 @@ public class NewMedal : CustomBehavior {
             Texture2D temp = Global.byte2texture(bytes);
             Material newMat = new Material(bGSharder);
             newMat.mainTexture = temp;
+            if (bGTexture.material != null) {
+                Destroy(bGTexture.material.mainTexture);
+                Destroy(bGTexture.material);
+            }
             bGTexture.material = newMat;
             bGTexture.MakePixelPerfect();
         }
@@ -443,8 +447,8 @@ public class NewMedal : CustomBehavior {
             Texiao.SetActive(true);
         }
         Aduio.Play();
-        // The effect hides after 3 seconds. A second success within that time schedules another
-        // hide without cancelling the first.
+        // The effect hides 3 seconds after the last success.
+        CancelInvoke("HideSuceesAine");
         Invoke("HideSuceesAine", 3f);
     }
 
