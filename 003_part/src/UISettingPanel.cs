@@ -53,6 +53,9 @@ public class UISettingPanel : MonoBehaviour
 
     void onSliderDragFinished()
     {
+        // A change made in the frame of the release is applied before the flags are cleared.
+        Update();
+        isDragUI = isDragGame = false;
         AfWindowMgr.Instance.ChangeTransparent(1);
     }
 
