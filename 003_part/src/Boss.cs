@@ -401,6 +401,7 @@ public class Boss : CustomBehavior
         byte[] recvBuf = (byte[])retValue;
         if (recvBuf != null) {
             Texture2D tex = Global.byte2texture(recvBuf);
+            Destroy(mBossTexture.mainTexture);
             mBossTexture.mainTexture = tex;
             if (mBossTexture.mainTexture == null) {
                 Global.AFDebug("File Not Found\n" + "Assets/Resources/boss" + recvBuf);

@@ -330,6 +330,7 @@ public class BullentinController : CustomBehavior
 
                 SetContentLabels();
             }
+            getData.Dispose();
         }
     }
 

@@ -169,6 +169,7 @@ public class CZLB : MonoBehaviour
 				if(ItemMat.ContainsKey(loadParam.IconID))
 				{
 					loadParam.ItemTex.material = ItemMat[loadParam.IconID];
+					Destroy(mPic);
 				}
 				else
 				{
@@ -270,6 +271,7 @@ public class CZLB : MonoBehaviour
 				if(ItemMat.ContainsKey(loadParam.IconID))
 				{
 					loadParam.ItemTex.material = ItemMat[loadParam.IconID];
+					Destroy(mPic);
 				}
 				else
 				{

@@ -962,7 +962,7 @@ public class Chat: CustomBehavior, ChatEventHandler
         {
             if (currentSelectPage == (int)ChatEventHandler.CHANEL_TYPE.TO_PRIVATE)
             {
-                if (TargetName == string.Empty || TargetName == null)
+                if (TargetName == string.Empty || TargetName == null || !contents.StartsWith("/" + TargetName))
                 {
                     Global.Alert("缺少私聊对象!!");
                     return;

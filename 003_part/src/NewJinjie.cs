@@ -11,7 +11,7 @@ public class NewJinjie : MonoBehaviour {
 
     private const int max_empty_item_count = 5;	// 右侧装备列表最长长度
     public NewJinjieUI ui;
-    private NewJinjieParam param;
+    private NewJinjieParam param = new NewJinjieParam();
 
     private void Awake()
     {
