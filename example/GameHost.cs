@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class GameHost
 {
-    /// <summary>The HUD prefabs (in 003_part/Resources) the scene holds under "UI".</summary>
+    /// <summary>The HUD prefabs (in Resources) the scene holds under "UI".</summary>
     public static readonly List<string> Hud = new List<string>
     {
         "UI/DownController",
@@ -66,10 +66,10 @@ public class GameHost
     {
         for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
         {
-            string r = Path.Combine(d.FullName, "003_part", "Resources");
+            string r = Path.Combine(d.FullName, "Resources");
             if (Directory.Exists(r)) return r;
         }
-        throw new DirectoryNotFoundException("003_part/Resources");
+        throw new DirectoryNotFoundException("Resources");
     }
 
     /// <summary>Runs one typed command and returns what it prints.</summary>
