@@ -200,7 +200,10 @@ public class AFUIManager
         {
             return;
         }
-        Close("afmenu");
+        if (displayDic.ContainsKey("afmenu") && fullShiledCloseImpl != null)
+        {
+            fullShiledCloseImpl();
+        }
 
         foreach (KeyValuePair<string, GameObject> pair in displayDic)
         {

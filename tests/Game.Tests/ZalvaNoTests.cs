@@ -152,6 +152,20 @@ public class ZalvaNoTests : IDisposable
         m.Close("main");
         Host.Frame();
         Assert.True(main == null && main2 == null);
+
+        GameObject sub2 = null, main3 = null;
+        m.Open("main", null, go => main3 = go);
+        FramesUntil(() => main3 != null);
+        m.Open("sub", null, go => sub2 = go);
+        FramesUntil(() => sub2 != null);
+        m.Open("afmenu", "menu3");
+        m.CloseAll();
+        Host.Frame();
+        Assert.Equal("closed", shield[shield.Count - 1]);
+        Assert.True(sub2 == null && main3 != null && main3.activeSelf);
+        m.Close("main");
+        Host.Frame();
+        Assert.True(main3 == null);
     }
 
     [Theory]
