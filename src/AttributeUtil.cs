@@ -13,7 +13,7 @@ public class AttributeUtil
         { 5, 205 }, { 6, 206 }, { 7, 207 }, { 8, 208 }, { 9, 209 }, { 10, 210 }
     };
 
-    public string GetStatTest(int id, InterMainCharacter c)
+    public string GetStatText(int id, InterMainCharacter c)
     {
         switch (id)
         {

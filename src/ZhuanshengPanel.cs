@@ -414,7 +414,7 @@ public class ZhuanshengPanel : CustomBehavior
 	public void Stat_Click(int id)
 	{
 		AttributeUtil attributeUtil = new AttributeUtil();
-		this.statTipLabel.text = attributeUtil.GetStatTest(id, Global.mInterClient.mMainCharacter);
+		this.statTipLabel.text = attributeUtil.GetStatText(id, Global.mInterClient.mMainCharacter);
 		for (int i = 0; i < this.statArr.Count; i++)
 		{
 			if (this.statArr[i].ButtonId == id)
