@@ -122,10 +122,9 @@ public class BossItem : MonoBehaviour {
 		{
 			// Splits seconds into hh:mm:ss, e.g. 3725 gives 01:02:05; hours are not capped at 24.
 			int iH = m_time/3600;
-			int t1 = m_time - iH * 3600;
-			int iM = t1/60;
-			int t2 = t1 - iM * 60;
-			int iS = t2;
+			int rest = m_time - iH * 3600;
+			int iM = rest/60;
+			int iS = rest - iM * 60;
 			string strH;
 			string strM;
 			string strS;
