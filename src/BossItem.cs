@@ -154,14 +154,12 @@ public class BossItem : MonoBehaviour {
 			}
 			BossTime.text = strH + ":" + strM +":"+  strS;
 			// While counting down the icon with the "1" suffix is shown.
-			string icons = Icon + "1";
-			DownLoadIcon(icons);
+			DownLoadIcon(Icon + "1");
 
 		}
 		else if(m_time <= -2)
 		{
-			string icons = Icon + "1";
-			DownLoadIcon(icons);
+			DownLoadIcon(Icon + "1");
 			BossTime.text = string.Empty;
 		}
 		else
