@@ -379,16 +379,16 @@ public class Boss : CustomBehavior
         #endregion
 
         #region TIME
-        float x1 = float.Parse(leftBtnData[mState][5]);
-        float y1 = float.Parse(leftBtnData[mState][6]);
-        if (x1 == 0 && y1 == 0)
+        float timeX = float.Parse(leftBtnData[mState][5]);
+        float timeY = float.Parse(leftBtnData[mState][6]);
+        if (timeX == 0 && timeY == 0)
         {
             m_Time.gameObject.SetActive(false);
         }
         else
         {
             m_Time.gameObject.SetActive(true);
-            m_Time.localPosition = new Vector3(x1, y1, 0);
+            m_Time.localPosition = new Vector3(timeX, timeY, 0);
         }
         #endregion
         #endregion
