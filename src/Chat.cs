@@ -632,10 +632,10 @@ public class Chat: CustomBehavior, ChatEventHandler
     private void AddChatMessage(string text, int count, bool isInserst)
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append(colorStr[(int)this.chatMessage.AllMessageType[count]]);
-        sb.Append(ChanelStr[(int)this.chatMessage.AllMessageType[count]]);
+        sb.Append(colorStr[this.chatMessage.AllMessageType[count]]);
+        sb.Append(ChanelStr[this.chatMessage.AllMessageType[count]]);
         sb.Append(" ");
-        if ((int)this.chatMessage.AllMessageType[count] == 6)
+        if (this.chatMessage.AllMessageType[count] == 6)
         {
             sb.Append("[-]");
             sb.Append(text);
@@ -649,7 +649,7 @@ public class Chat: CustomBehavior, ChatEventHandler
         GameObject realPanel = uiMessagePanel.gameObject;
         GameObject temChangePref = NGUITools.AddChild(realPanel, changePref);
         ChatText chatText = temChangePref.GetComponent<ChatText>();
-        chatText.init(this, fontSize, (int)this.uiMessagePanel.baseClipRegion.z - 35, (int)this.chatMessage.AllMessageType[count], sb.ToString(), true);
+        chatText.init(this, fontSize, (int)this.uiMessagePanel.baseClipRegion.z - 35, this.chatMessage.AllMessageType[count], sb.ToString(), true);
 
         showingObjs.Add(temChangePref);
 
@@ -657,7 +657,7 @@ public class Chat: CustomBehavior, ChatEventHandler
         messO = new MessObj();
         messO.chatText = chatText;
         messO.oj = temChangePref;
-        messO.type = (int)this.chatMessage.AllMessageType[count];
+        messO.type = this.chatMessage.AllMessageType[count];
         if (isInserst && this.messObj.Count <= maxMessageCount)
         {
             if (this.messObj.Count > 0)
