@@ -176,7 +176,7 @@ public class Chat: CustomBehavior, ChatEventHandler
 
         btnTopAll.GetComponent<UISprite>().spriteName = "zuoan_hong";
 
-        this.FirstShow(currentSelectPage == -1 ? 8 : currentSelectPage, true);
+        this.FirstShow(currentSelectPage == -1 ? (int)ChatEventHandler.CHANEL_TYPE.TO_ALL : currentSelectPage, true);
     }
 
     void FirstShow(int type, bool IsFistOpen = false)
@@ -192,7 +192,7 @@ public class Chat: CustomBehavior, ChatEventHandler
 
         this.UpdateLeftButtonState();
         List<string> realList = new List<string>();
-        if (type != 8)
+        if (type != (int)ChatEventHandler.CHANEL_TYPE.TO_ALL)
         {
             for (int recIndex = 0; recIndex < this.chatMessage.AllRecieveMessage.Count; recIndex++)
             {
@@ -210,7 +210,7 @@ public class Chat: CustomBehavior, ChatEventHandler
             {
                 if (IsFistOpen)
                 {
-                    this.chatScrollPanel.Show(8, null);
+                    this.chatScrollPanel.Show((int)ChatEventHandler.CHANEL_TYPE.TO_ALL, null);
                     this.ShowAllButton_Click();
                 }
                 else
@@ -409,7 +409,7 @@ public class Chat: CustomBehavior, ChatEventHandler
     public static void AddSystemMsg(string msg)
     {
         Dictionary<string, object> msgsys = new Dictionary<string, object>();
-        msgsys["type"] = 6;
+        msgsys["type"] = (int)ChatEventHandler.CHANEL_TYPE.TO_SYSTEM;
         msgsys["msg"] = msg;
         MsgDispatch.SendMsg((int)FIT.GUI.eFAEvents.FAE_UiMessageChat, msgsys, false);
     }
@@ -635,7 +635,7 @@ public class Chat: CustomBehavior, ChatEventHandler
         sb.Append(colorStr[this.chatMessage.AllMessageType[count]]);
         sb.Append(ChanelStr[this.chatMessage.AllMessageType[count]]);
         sb.Append(" ");
-        if (this.chatMessage.AllMessageType[count] == 6)
+        if (this.chatMessage.AllMessageType[count] == (int)ChatEventHandler.CHANEL_TYPE.TO_SYSTEM)
         {
             sb.Append("[-]");
             sb.Append(text);
@@ -740,22 +740,22 @@ public class Chat: CustomBehavior, ChatEventHandler
 
         switch (type)
         {
-            case 0:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_PRIVATE:
                 Global.mInterClient.PrivateChat(target, text.Substring(1), this.NewShowItemPos);
                 break;
-            case 1:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_COMMON:
                 Global.mInterClient.NormalChat(text, this.NewShowItemPos);
                 break;
-            case 2:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_GROUP:
                 Global.mInterClient.GroupChat(text, this.NewShowItemPos);
                 break;
-            case 3:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_GUILD:
                 Global.mInterClient.GuildChat(text, this.NewShowItemPos);
                 break;
-            case 4:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_WORLD:
                 Global.mInterClient.WorldChat(text, this.NewShowItemPos);
                 break;
-            case 5:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_TRUMPET:
                 Global.mInterClient.HornChat(text, this.NewShowItemPos);
                 break;
         }
@@ -1195,20 +1195,20 @@ public class Chat: CustomBehavior, ChatEventHandler
         string stype = string.Empty;
         switch (State)
         {
-            case 4:
-            case 5:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_WORLD:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_TRUMPET:
                 stype = "1";
                 break;
-            case 3:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_GUILD:
                 stype = "2";
                 break;
-            case 2:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_GROUP:
                 stype = "3";
                 break;
-            case 1:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_COMMON:
                 stype = "4";
                 break;
-            case 0:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_PRIVATE:
                 stype = "5";
                 break;
             default:
