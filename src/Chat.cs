@@ -401,9 +401,9 @@ public class Chat: CustomBehavior, ChatEventHandler
             float initHei = 250;
             initHei += showingObjs[showingObjs.Count - 1].transform.localPosition.y;//让滚动条到最底端
             this.uiMessagePanel.GetComponent<UIPanel>().clipOffset = new Vector3(0, initHei);
-            Vector3 rift = this.uiMessagePanel.transform.localPosition;
-            rift.y = 10 - initHei;
-            this.uiMessagePanel.transform.localPosition = rift;
+            Vector3 pos = this.uiMessagePanel.transform.localPosition;
+            pos.y = 10 - initHei;
+            this.uiMessagePanel.transform.localPosition = pos;
         }
     }
     public static void AddSystemMsg(string msg)
@@ -815,13 +815,13 @@ public class Chat: CustomBehavior, ChatEventHandler
     {
         if (sender != null)
         {
-            int _sign = 0;
-            int.TryParse(sender.name, out _sign);
-            if (_sign > 0 && _sign <= 20)
+            int faceId = 0;
+            int.TryParse(sender.name, out faceId);
+            if (faceId > 0 && faceId <= 20)
             {
                 this.input.value += "[%" + sender.name + "%]";
             }
-            else if (_sign > 20)
+            else if (faceId > 20)
             {
                 //判断是否会员
                 if (VIP.VIPTIME > 0)
@@ -942,12 +942,12 @@ public class Chat: CustomBehavior, ChatEventHandler
         }
 
         Encoding ed = Encoding.GetEncoding("UTF-8");
-        int _bNum = 0;
+        int byteCount = 0;
         if (ed != null)
         {
-            _bNum = ed.GetByteCount(contents);
+            byteCount = ed.GetByteCount(contents);
         }
-        if (_bNum > 496)
+        if (byteCount > 496)
         {
             Global.Alert("发送字数超过限制，请重新输入！");
             return;
