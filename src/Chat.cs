@@ -276,8 +276,7 @@ public class Chat: CustomBehavior, ChatEventHandler
             }
             else
             {
-                string tempinput = input.value;
-                input.value = "/" + this.TargetName + " " + tempinput;
+                input.value = "/" + this.TargetName + " " + input.value;
             }
             if (!string.IsNullOrEmpty(TargetName))
             {
