@@ -1230,7 +1230,7 @@ public class Chat: CustomBehavior, ChatEventHandler
         key = GetRandomString();
         key2 = GetRandomString();
 
-        string md51 = GetMD5HashHex(key2 + md5 + key);
+        string md5Hash = GetMD5HashHex(key2 + md5 + key);
         WWWForm form = new WWWForm();
         form.AddField("uid", uid);//string
         form.AddField("uname", uname);//string utf8编码
@@ -1243,7 +1243,7 @@ public class Chat: CustomBehavior, ChatEventHandler
             form.AddField("to_uid", TOUID);//string
             form.AddField("to_uname", TargetName);//string utf8编码
         }
-        form.AddField("r", key + md51 + key2);
+        form.AddField("r", key + md5Hash + key2);
 
         WWW www = new WWW(Global.serverRes + "chat/chat.php", form);
         yield return www;
@@ -1255,8 +1255,8 @@ public class Chat: CustomBehavior, ChatEventHandler
                 deb += "Key1 = " + key;
                 deb += "\nKey2 = " + key2;
                 deb += "\nMD5String = " + key2 + md5 + key;
-                deb += "\nMD5 = " + md51;
-                deb += "\nr = " + key + md51 + key2;
+                deb += "\nMD5 = " + md5Hash;
+                deb += "\nr = " + key + md5Hash + key2;
                 deb += "\n" + www.text;
                 Debug.Log(deb);
             }
