@@ -79,15 +79,15 @@ public class CZLB : MonoBehaviour
 			//默认显示KE
 			LQButton.gameObject.SetActive(true);
 		}
-		int tmp = -1;
-		// tmp stays -1 if the amount is missing or not a number.
-		int.TryParse(msg.Split(new char[]{'#'})[0].Split(new char[]{'_'})[1],out tmp);
+		int amount = -1;
+		// amount stays -1 if it is missing or not a number.
+		int.TryParse(msg.Split(new char[]{'#'})[0].Split(new char[]{'_'})[1],out amount);
 		
         TopTip1.text = "[b59a52]累计充值满[-]";
         Need.bitmapFont = Global.RankFont;
 		// Amount divided by DuiHuanLv gives the yuan shown, e.g. 6480 / 10 = 648; DuiHuanLv must
 		// be non-zero.
-		Need.text = (tmp/DuiHuanLv).ToString();//领取所需人民币数
+		Need.text = (amount/DuiHuanLv).ToString();//领取所需人民币数
 		TopTip2.text = "[b59a52]元即可领取:[-]";
 		// TopTip2 is placed 4 units after the rendered width of Need so the sentence reads
 		// continuously.
