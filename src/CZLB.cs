@@ -92,10 +92,10 @@ public class CZLB : MonoBehaviour
 		// TopTip2 is placed 4 units after the rendered width of Need so the sentence reads
 		// continuously.
 		TopTip2.transform.localPosition = new Vector3(Need.transform.localPosition.x + Need.localSize.x + 4,165);
-		string[] Items = msg.Split(new char[]{'#'})[1].Split(new char[]{'_'});
-		for(int i=0; i < Items.Length; i++)
+		string[] entries = msg.Split(new char[]{'#'})[1].Split(new char[]{'_'});
+		for(int i=0; i < entries.Length; i++)
         {
-			if(string.IsNullOrEmpty(Items[i]))
+			if(string.IsNullOrEmpty(entries[i]))
 			{
 				// An empty entry, such as after a trailing '_', ends the item list.
 				break;
@@ -107,14 +107,14 @@ public class CZLB : MonoBehaviour
 			item_obj.transform.localPosition = new Vector3 (i*125,0,0);
 			SevenDayItem item_item = item_obj.GetComponent<SevenDayItem>();
 			item_item.init(this.gameObject,int.MaxValue);
-			item_item.Num.text = Items[i].Split(new char[]{'x'})[1];
+			item_item.Num.text = entries[i].Split(new char[]{'x'})[1];
 			
 			bool bFind = false;
 			// The description table is locked because it is also filled by the network client.
 			lock(Global.mInterClient.mItemDesp2)
 			{
 			int typeid = -1;
-			int.TryParse(Items[i].Split(new char[]{'x'})[0],out typeid);
+			int.TryParse(entries[i].Split(new char[]{'x'})[0],out typeid);
 			item_obj.name = typeid.ToString();
 			if(Global.mInterClient.mItemDesp2.ContainsKey(typeid))
 			{
