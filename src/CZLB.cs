@@ -212,11 +212,11 @@ public class CZLB : MonoBehaviour
 		RefreshItemDef(param);
 	}
 	
-	private void RefreshItemDef(object tmp)
+	private void RefreshItemDef(object param)
 	{
-		Dictionary<string,System.Object> Key = (Dictionary<string,System.Object>)tmp;
-		int tmpTypeID = (int)Key["typeid"];
-		SevenDayItem mItem = (SevenDayItem)Key["mItem"];
+		Dictionary<string,System.Object> dic = (Dictionary<string,System.Object>)param;
+		int tmpTypeID = (int)dic["typeid"];
+		SevenDayItem mItem = (SevenDayItem)dic["mItem"];
 		bool bFind = false;
 		lock(Global.mInterClient.mItemDesp2)
 		{
@@ -251,10 +251,10 @@ public class CZLB : MonoBehaviour
 			}
 			if(!bFind)
 			{
-				Key = new Dictionary<string, System.Object>();
-				Key.Add("typeid",tmpTypeID);
-				Key.Add("mItem",mItem);
-				StartCoroutine("UpdataInterDef",Key);
+				dic = new Dictionary<string, System.Object>();
+				dic.Add("typeid",tmpTypeID);
+				dic.Add("mItem",mItem);
+				StartCoroutine("UpdataInterDef",dic);
 			}
 		}
 		
