@@ -419,9 +419,9 @@ public class Chat: CustomBehavior, ChatEventHandler
         msgsys["msg"] = msg;
         MsgDispatch.SendMsg((int)FIT.GUI.eFAEvents.FAE_UiMessageChat, msgsys, false);
     }
-    private void GetMsgFromServer(object pp)
+    private void GetMsgFromServer(object param)
     {
-        Dictionary<string, object> msgsys = (Dictionary<string, object>)pp;
+        Dictionary<string, object> msgsys = (Dictionary<string, object>)param;
         int _type = (int)msgsys["type"];
         string _msg = (string)msgsys["msg"];
        
