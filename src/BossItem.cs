@@ -122,10 +122,9 @@ public class BossItem : MonoBehaviour {
 		{
 			// Splits seconds into hh:mm:ss, e.g. 3725 gives 01:02:05; hours are not capped at 24.
 			int iH = m_time/3600;
-			int t1 = m_time - iH * 3600;
-			int iM = t1/60;
-			int t2 = t1 - iM * 60;
-			int iS = t2;
+			int rest = m_time - iH * 3600;
+			int iM = rest/60;
+			int iS = rest - iM * 60;
 			string strH;
 			string strM;
 			string strS;
@@ -155,14 +154,12 @@ public class BossItem : MonoBehaviour {
 			}
 			BossTime.text = strH + ":" + strM +":"+  strS;
 			// While counting down the icon with the "1" suffix is shown.
-			string icons = Icon + "1";
-			DownLoadIcon(icons);
+			DownLoadIcon(Icon + "1");
 
 		}
 		else if(m_time <= -2)
 		{
-			string icons = Icon + "1";
-			DownLoadIcon(icons);
+			DownLoadIcon(Icon + "1");
 			BossTime.text = string.Empty;
 		}
 		else

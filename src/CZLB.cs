@@ -79,23 +79,23 @@ public class CZLB : MonoBehaviour
 			//默认显示KE
 			LQButton.gameObject.SetActive(true);
 		}
-		int tmp = -1;
-		// tmp stays -1 if the amount is missing or not a number.
-		int.TryParse(msg.Split(new char[]{'#'})[0].Split(new char[]{'_'})[1],out tmp);
+		int amount = -1;
+		// amount stays -1 if it is missing or not a number.
+		int.TryParse(msg.Split(new char[]{'#'})[0].Split(new char[]{'_'})[1],out amount);
 		
         TopTip1.text = "[b59a52]累计充值满[-]";
         Need.bitmapFont = Global.RankFont;
 		// Amount divided by DuiHuanLv gives the yuan shown, e.g. 6480 / 10 = 648; DuiHuanLv must
 		// be non-zero.
-		Need.text = (tmp/DuiHuanLv).ToString();//领取所需人民币数
+		Need.text = (amount/DuiHuanLv).ToString();//领取所需人民币数
 		TopTip2.text = "[b59a52]元即可领取:[-]";
 		// TopTip2 is placed 4 units after the rendered width of Need so the sentence reads
 		// continuously.
 		TopTip2.transform.localPosition = new Vector3(Need.transform.localPosition.x + Need.localSize.x + 4,165);
-		string[] Items = msg.Split(new char[]{'#'})[1].Split(new char[]{'_'});
-		for(int i=0; i < Items.Length; i++)
+		string[] entries = msg.Split(new char[]{'#'})[1].Split(new char[]{'_'});
+		for(int i=0; i < entries.Length; i++)
         {
-			if(string.IsNullOrEmpty(Items[i]))
+			if(string.IsNullOrEmpty(entries[i]))
 			{
 				// An empty entry, such as after a trailing '_', ends the item list.
 				break;
@@ -107,14 +107,14 @@ public class CZLB : MonoBehaviour
 			item_obj.transform.localPosition = new Vector3 (i*125,0,0);
 			SevenDayItem item_item = item_obj.GetComponent<SevenDayItem>();
 			item_item.init(this.gameObject,int.MaxValue);
-			item_item.Num.text = Items[i].Split(new char[]{'x'})[1];
+			item_item.Num.text = entries[i].Split(new char[]{'x'})[1];
 			
 			bool bFind = false;
 			// The description table is locked because it is also filled by the network client.
 			lock(Global.mInterClient.mItemDesp2)
 			{
 			int typeid = -1;
-			int.TryParse(Items[i].Split(new char[]{'x'})[0],out typeid);
+			int.TryParse(entries[i].Split(new char[]{'x'})[0],out typeid);
 			item_obj.name = typeid.ToString();
 			if(Global.mInterClient.mItemDesp2.ContainsKey(typeid))
 			{
@@ -212,11 +212,11 @@ public class CZLB : MonoBehaviour
 		RefreshItemDef(param);
 	}
 	
-	private void RefreshItemDef(object tmp)
+	private void RefreshItemDef(object param)
 	{
-		Dictionary<string,System.Object> Key = (Dictionary<string,System.Object>)tmp;
-		int tmpTypeID = (int)Key["typeid"];
-		SevenDayItem mItem = (SevenDayItem)Key["mItem"];
+		Dictionary<string,System.Object> dic = (Dictionary<string,System.Object>)param;
+		int tmpTypeID = (int)dic["typeid"];
+		SevenDayItem mItem = (SevenDayItem)dic["mItem"];
 		bool bFind = false;
 		lock(Global.mInterClient.mItemDesp2)
 		{
@@ -251,10 +251,10 @@ public class CZLB : MonoBehaviour
 			}
 			if(!bFind)
 			{
-				Key = new Dictionary<string, System.Object>();
-				Key.Add("typeid",tmpTypeID);
-				Key.Add("mItem",mItem);
-				StartCoroutine("UpdataInterDef",Key);
+				dic = new Dictionary<string, System.Object>();
+				dic.Add("typeid",tmpTypeID);
+				dic.Add("mItem",mItem);
+				StartCoroutine("UpdataInterDef",dic);
 			}
 		}
 		

@@ -176,7 +176,7 @@ public class Chat: CustomBehavior, ChatEventHandler
 
         btnTopAll.GetComponent<UISprite>().spriteName = "zuoan_hong";
 
-        this.FirstShow(currentSelectPage == -1 ? 8 : currentSelectPage, true);
+        this.FirstShow(currentSelectPage == -1 ? (int)ChatEventHandler.CHANEL_TYPE.TO_ALL : currentSelectPage, true);
     }
 
     void FirstShow(int type, bool IsFistOpen = false)
@@ -192,7 +192,7 @@ public class Chat: CustomBehavior, ChatEventHandler
 
         this.UpdateLeftButtonState();
         List<string> realList = new List<string>();
-        if (type != 8)
+        if (type != (int)ChatEventHandler.CHANEL_TYPE.TO_ALL)
         {
             for (int recIndex = 0; recIndex < this.chatMessage.AllRecieveMessage.Count; recIndex++)
             {
@@ -210,7 +210,7 @@ public class Chat: CustomBehavior, ChatEventHandler
             {
                 if (IsFistOpen)
                 {
-                    this.chatScrollPanel.Show(8, null);
+                    this.chatScrollPanel.Show((int)ChatEventHandler.CHANEL_TYPE.TO_ALL, null);
                     this.ShowAllButton_Click();
                 }
                 else
@@ -276,8 +276,7 @@ public class Chat: CustomBehavior, ChatEventHandler
             }
             else
             {
-                string tempinput = input.value;
-                input.value = "/" + this.TargetName + " " + tempinput;
+                input.value = "/" + this.TargetName + " " + input.value;
             }
             if (!string.IsNullOrEmpty(TargetName))
             {
@@ -401,15 +400,15 @@ public class Chat: CustomBehavior, ChatEventHandler
             float initHei = 250;
             initHei += showingObjs[showingObjs.Count - 1].transform.localPosition.y;//让滚动条到最底端
             this.uiMessagePanel.GetComponent<UIPanel>().clipOffset = new Vector3(0, initHei);
-            Vector3 rift = this.uiMessagePanel.transform.localPosition;
-            rift.y = 10 - initHei;
-            this.uiMessagePanel.transform.localPosition = rift;
+            Vector3 pos = this.uiMessagePanel.transform.localPosition;
+            pos.y = 10 - initHei;
+            this.uiMessagePanel.transform.localPosition = pos;
         }
     }
     public static void AddSystemMsg(string msg)
     {
         Dictionary<string, object> msgsys = new Dictionary<string, object>();
-        msgsys["type"] = 6;
+        msgsys["type"] = (int)ChatEventHandler.CHANEL_TYPE.TO_SYSTEM;
         msgsys["msg"] = msg;
         MsgDispatch.SendMsg((int)FIT.GUI.eFAEvents.FAE_UiMessageChat, msgsys, false);
     }
@@ -420,9 +419,9 @@ public class Chat: CustomBehavior, ChatEventHandler
         msgsys["msg"] = msg;
         MsgDispatch.SendMsg((int)FIT.GUI.eFAEvents.FAE_UiMessageChat, msgsys, false);
     }
-    private void GetMsgFromServer(object pp)
+    private void GetMsgFromServer(object param)
     {
-        Dictionary<string, object> msgsys = (Dictionary<string, object>)pp;
+        Dictionary<string, object> msgsys = (Dictionary<string, object>)param;
         int _type = (int)msgsys["type"];
         string _msg = (string)msgsys["msg"];
        
@@ -632,10 +631,10 @@ public class Chat: CustomBehavior, ChatEventHandler
     private void AddChatMessage(string text, int count, bool isInserst)
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append(colorStr[(int)this.chatMessage.AllMessageType[count]]);
-        sb.Append(ChanelStr[(int)this.chatMessage.AllMessageType[count]]);
+        sb.Append(colorStr[this.chatMessage.AllMessageType[count]]);
+        sb.Append(ChanelStr[this.chatMessage.AllMessageType[count]]);
         sb.Append(" ");
-        if ((int)this.chatMessage.AllMessageType[count] == 6)
+        if (this.chatMessage.AllMessageType[count] == (int)ChatEventHandler.CHANEL_TYPE.TO_SYSTEM)
         {
             sb.Append("[-]");
             sb.Append(text);
@@ -649,7 +648,7 @@ public class Chat: CustomBehavior, ChatEventHandler
         GameObject realPanel = uiMessagePanel.gameObject;
         GameObject temChangePref = NGUITools.AddChild(realPanel, changePref);
         ChatText chatText = temChangePref.GetComponent<ChatText>();
-        chatText.init(this, fontSize, (int)this.uiMessagePanel.baseClipRegion.z - 35, (int)this.chatMessage.AllMessageType[count], sb.ToString(), true);
+        chatText.init(this, fontSize, (int)this.uiMessagePanel.baseClipRegion.z - 35, this.chatMessage.AllMessageType[count], sb.ToString(), true);
 
         showingObjs.Add(temChangePref);
 
@@ -657,7 +656,7 @@ public class Chat: CustomBehavior, ChatEventHandler
         messO = new MessObj();
         messO.chatText = chatText;
         messO.oj = temChangePref;
-        messO.type = (int)this.chatMessage.AllMessageType[count];
+        messO.type = this.chatMessage.AllMessageType[count];
         if (isInserst && this.messObj.Count <= maxMessageCount)
         {
             if (this.messObj.Count > 0)
@@ -740,22 +739,22 @@ public class Chat: CustomBehavior, ChatEventHandler
 
         switch (type)
         {
-            case 0:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_PRIVATE:
                 Global.mInterClient.PrivateChat(target, text.Substring(1), this.NewShowItemPos);
                 break;
-            case 1:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_COMMON:
                 Global.mInterClient.NormalChat(text, this.NewShowItemPos);
                 break;
-            case 2:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_GROUP:
                 Global.mInterClient.GroupChat(text, this.NewShowItemPos);
                 break;
-            case 3:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_GUILD:
                 Global.mInterClient.GuildChat(text, this.NewShowItemPos);
                 break;
-            case 4:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_WORLD:
                 Global.mInterClient.WorldChat(text, this.NewShowItemPos);
                 break;
-            case 5:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_TRUMPET:
                 Global.mInterClient.HornChat(text, this.NewShowItemPos);
                 break;
         }
@@ -815,13 +814,13 @@ public class Chat: CustomBehavior, ChatEventHandler
     {
         if (sender != null)
         {
-            int _sign = 0;
-            int.TryParse(sender.name, out _sign);
-            if (_sign > 0 && _sign <= 20)
+            int faceId = 0;
+            int.TryParse(sender.name, out faceId);
+            if (faceId > 0 && faceId <= 20)
             {
                 this.input.value += "[%" + sender.name + "%]";
             }
-            else if (_sign > 20)
+            else if (faceId > 20)
             {
                 //判断是否会员
                 if (VIP.VIPTIME > 0)
@@ -942,12 +941,12 @@ public class Chat: CustomBehavior, ChatEventHandler
         }
 
         Encoding ed = Encoding.GetEncoding("UTF-8");
-        int _bNum = 0;
+        int byteCount = 0;
         if (ed != null)
         {
-            _bNum = ed.GetByteCount(contents);
+            byteCount = ed.GetByteCount(contents);
         }
-        if (_bNum > 496)
+        if (byteCount > 496)
         {
             Global.Alert("发送字数超过限制，请重新输入！");
             return;
@@ -1195,20 +1194,20 @@ public class Chat: CustomBehavior, ChatEventHandler
         string stype = string.Empty;
         switch (State)
         {
-            case 4:
-            case 5:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_WORLD:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_TRUMPET:
                 stype = "1";
                 break;
-            case 3:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_GUILD:
                 stype = "2";
                 break;
-            case 2:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_GROUP:
                 stype = "3";
                 break;
-            case 1:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_COMMON:
                 stype = "4";
                 break;
-            case 0:
+            case (int)ChatEventHandler.CHANEL_TYPE.TO_PRIVATE:
                 stype = "5";
                 break;
             default:
@@ -1231,7 +1230,7 @@ public class Chat: CustomBehavior, ChatEventHandler
         key = GetRandomString();
         key2 = GetRandomString();
 
-        string md51 = GetMD5HashHex(key2 + md5 + key);
+        string md5Hash = GetMD5HashHex(key2 + md5 + key);
         WWWForm form = new WWWForm();
         form.AddField("uid", uid);//string
         form.AddField("uname", uname);//string utf8编码
@@ -1244,7 +1243,7 @@ public class Chat: CustomBehavior, ChatEventHandler
             form.AddField("to_uid", TOUID);//string
             form.AddField("to_uname", TargetName);//string utf8编码
         }
-        form.AddField("r", key + md51 + key2);
+        form.AddField("r", key + md5Hash + key2);
 
         WWW www = new WWW(Global.serverRes + "chat/chat.php", form);
         yield return www;
@@ -1256,8 +1255,8 @@ public class Chat: CustomBehavior, ChatEventHandler
                 deb += "Key1 = " + key;
                 deb += "\nKey2 = " + key2;
                 deb += "\nMD5String = " + key2 + md5 + key;
-                deb += "\nMD5 = " + md51;
-                deb += "\nr = " + key + md51 + key2;
+                deb += "\nMD5 = " + md5Hash;
+                deb += "\nr = " + key + md5Hash + key2;
                 deb += "\n" + www.text;
                 Debug.Log(deb);
             }
