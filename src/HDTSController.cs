@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ZalvaNo;
-using InterMsgType = System.String;
 using InterMsg;
 using System;
 using System.IO;
