@@ -118,9 +118,9 @@ public class HDTSController : MonoBehaviour
         Int64 dt = System.DateTime.Now.ToUniversalTime().Ticks;
         // Server time in seconds is the seconds elapsed since login plus mLoadtime. Ticks are 100
         // ns, so dividing by 10,000,000 gives seconds; for example 90,000,000 ticks adds 9 s.
-        Int64 Suc = (dt - Global.LoginTime) / 10000000 + Global.mInterClient.mMainCharacter.mLoadtime;
+        Int64 serverSeconds = (dt - Global.LoginTime) / 10000000 + Global.mInterClient.mMainCharacter.mLoadtime;
 
-        SystemNow = StampToDateTime(Suc.ToString());
+        SystemNow = StampToDateTime(serverSeconds.ToString());
 
         Global.AFDebug("TimeNow: "+SystemNow.Hour+":"+ SystemNow.Minute);
 
