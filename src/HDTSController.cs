@@ -405,7 +405,7 @@ public class HDTSController : MonoBehaviour
         }
 
         // This runs even after any failure and falls back to the cached or bundled file.
-        GetData();
+        GetActivityData();
     }
 
     IEnumerator GetBossVersion()
@@ -448,10 +448,10 @@ public class HDTSController : MonoBehaviour
             }
         }
 
-        GetData1();
+        GetBossData();
     }
 
-    private void GetData()
+    private void GetActivityData()
     {
         string HDTSPath = InterSource.StaticData.SavePath + "/cache/data/xml/TesewanfaXml/rchd.xml";
 
@@ -465,10 +465,10 @@ public class HDTSController : MonoBehaviour
             HDTSPath = Global.ASSERT_PATH + HDTSPath.Substring((HDTSPath.LastIndexOf("TesewanfaXml/")));
         }
 
-        StartCoroutine(loadXml(HDTSPath));
+        StartCoroutine(loadActivityXml(HDTSPath));
     }
 
-    private void GetData1()
+    private void GetBossData()
     {
         string bossPath = InterSource.StaticData.SavePath + "/cache/data/xml/BossXml/boss.xml";
         if (File.Exists(bossPath))
@@ -479,10 +479,10 @@ public class HDTSController : MonoBehaviour
         {
             bossPath = Global.ASSERT_PATH + bossPath.Substring(bossPath.LastIndexOf("BossXml/"));
         }
-        StartCoroutine(loadXml1(bossPath));
+        StartCoroutine(loadBossXml(bossPath));
     }
 
-    IEnumerator loadXml(string Path)
+    IEnumerator loadActivityXml(string Path)
     {
         WWW getData = new WWW(Path);
         yield return getData;
@@ -566,7 +566,7 @@ public class HDTSController : MonoBehaviour
         }
     }
 
-    IEnumerator loadXml1(string Path)
+    IEnumerator loadBossXml(string Path)
     {
         WWW getData = new WWW(Path);
         yield return getData;
