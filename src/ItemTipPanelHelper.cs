@@ -205,20 +205,20 @@ public class ItemTipPanelHelper
     }
 
     //装备栏位判断
-    private bool CheckEquip(int pos)
+    private bool CheckEquip(int kind)
     {
         // The argument is the item kind, not a position: kinds 2 to 12, 31, 42 and 43.
-        if (pos >= 2 && pos <= 12)
+        if (kind >= 2 && kind <= 12)
         {
             return true;
         }
 
-        if (pos == 31)
+        if (kind == 31)
         {
             return true;
         }
 
-        if (pos == 42 || pos == 43)
+        if (kind == 42 || kind == 43)
         {
             return true;
         }
@@ -226,9 +226,9 @@ public class ItemTipPanelHelper
         return false;
     }
 
-    private bool CheckSpiritEquip(int pos)
+    private bool CheckSpiritEquip(int kind)
     {
-        if (pos >= 15 && pos <= 22)
+        if (kind >= 15 && kind <= 22)
         {
             return true;
         }
@@ -237,10 +237,10 @@ public class ItemTipPanelHelper
     }
 
     //坐骑装备栏位判断
-    private bool CheckMountEquip(int pos)
+    private bool CheckMountEquip(int kind)
     {
         // Mount equipment covers kinds 61 to 64.
-        if (( pos >= 61 && pos <= 64))
+        if (( kind >= 61 && kind <= 64))
         {
             return true;
         }
