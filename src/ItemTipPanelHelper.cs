@@ -194,8 +194,7 @@ public class ItemTipPanelHelper
                     lock (Global.mInterClient.mItemDesp2)
                     {
                         // The indexer throws if the worn item's type is missing from mItemDesp2.
-                        InterMsg.InterItemDef itemDef_return = Global.mInterClient.mItemDesp2[itmp.mTypeID];
-                        return itemDef_return;
+                        return Global.mInterClient.mItemDesp2[itmp.mTypeID];
                     }
                 }
             }
