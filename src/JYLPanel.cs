@@ -33,12 +33,11 @@ public class JYLPanel : MonoBehaviour
 	public static LoadJYLPanelParam MakeJYLPanelParam(Dictionary<object,object> MSG,string data)
 	{
         int seed = (int)MSG["seed"];
-        LoadJYLPanelParam tmp = new LoadJYLPanelParam ()
+        return new LoadJYLPanelParam ()
 		{
 			content = data,
 			seed = seed,
 		};
-		return tmp;
 	}
 
 	/// <summary>
