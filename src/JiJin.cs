@@ -16,13 +16,13 @@ public class JiJin : MonoBehaviour
     void Awake()
     {
         // The listener is registered before the request goes out so the reply cannot be missed.
-        MsgDispatch.AddListener(13314, OnNpcTalkWindow);
+        MsgDispatch.AddListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
         // This request asks for the current state of every tier.
         Global.mInterClient.IconTalk("foundation", "", "100");
     }
     void OnDestroy()
     {
-        MsgDispatch.RemoveListener(13314, OnNpcTalkWindow);
+        MsgDispatch.RemoveListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
     }
     void OnNpcTalkWindow(object param)
     {

@@ -184,13 +184,13 @@ public class KaiFuHuoDong : CustomBehavior
     /// </summary>
     void OnEnable()
     {
-        MsgDispatch.AddListener(13314, new Action<object>(IconTalk));
+        MsgDispatch.AddListener((int)MsgID.MsgID_IconTalk, new Action<object>(IconTalk));
     }
     void OnDisable()
     {
         // A separate delegate instance is passed here; removal depends on MsgDispatch matching
         // delegates by target and method, as Delegate equality does.
-        MsgDispatch.RemoveListener(13314, new Action<object>(IconTalk));
+        MsgDispatch.RemoveListener((int)MsgID.MsgID_IconTalk, new Action<object>(IconTalk));
         // Stops the selection frame animation started in Selected_Click so it does not keep
         // ticking while the window is hidden.
         CancelInvoke("SetSelectedEffect");
