@@ -750,17 +750,17 @@ public class KaiFuHuoDong : CustomBehavior
         int id4 = Convert.ToInt32(RightParam.Split(';')[2].Split('#')[0].Split('_')[0].Split('x')[0]);
         int num5 = Convert.ToInt32(RightParam.Split(';')[2].Split('#')[0].Split('_')[0].Split('x')[1]);
 
-        int num6 = 0;
+        int id5 = 0;
         try
         {
-            // Despite its name, num6 is the item id of the second item in the second group, shown
+            // id5 is the item id of the second item in the second group, shown
             // in slot 4 with its count num4.
-            num6 = Convert.ToInt32(RightParam.Split(';')[1].Split('#')[0].Split('_')[1].Split('x')[0]);
+            id5 = Convert.ToInt32(RightParam.Split(';')[1].Split('#')[0].Split('_')[1].Split('x')[0]);
             num4 = Convert.ToInt32(RightParam.Split(';')[1].Split('#')[0].Split('_')[1].Split('x')[1]);
         }
         catch
         {
-            num6 = -1;
+            id5 = -1;
         }
 
         int id6 = 0;
@@ -810,9 +810,9 @@ public class KaiFuHuoDong : CustomBehavior
         hczb_title2.text = RightParam.Split(';')[1].Split('#')[1].Split('_')[0];
         hczb_title3.text = RightParam.Split(';')[2].Split('#')[1].Split('_')[0];
 
-        if (num6 > 0)
+        if (id5 > 0)
         {
-            StartCoroutine(Hczb_LoadIcon(hczb_equpItem4, num6));
+            StartCoroutine(Hczb_LoadIcon(hczb_equpItem4, id5));
         }
         if (id6 > 0)
         {
@@ -875,7 +875,7 @@ public class KaiFuHuoDong : CustomBehavior
             hczb_num6.text = string.Empty;
         }
 
-        if (num6 <= 0)
+        if (id5 <= 0)
         {
             hczb_equpItem4.gameObject.SetActive(false);
             hczb_num4.text = string.Empty;
