@@ -147,7 +147,7 @@ public class KaiFuHuoDong : CustomBehavior
                 NumMsg = two[1];
                 // Delayed so the button list from the request above has time to arrive and fill
                 // AllButtons before SendIconTalk searches it.
-                Invoke("SendIconTalk", (float)0.26);
+                Invoke("SendIconTalk", 0.26f);
             }
             else
             {
