@@ -48,7 +48,7 @@ public class PubItemInit : MonoBehaviour
 				{
 		            Num.text = mParam.mZipNum.ToString();
 				}
-	            InterMsg.InterItem pii = null;
+	            InterMsg.InterItem item = null;
 	            // int.MaxValue means there is no bag position; in that case mItem is used instead.
 	            if (mParam.mPos != int.MaxValue)
 	            {
@@ -60,7 +60,7 @@ public class PubItemInit : MonoBehaviour
 	                        InterMsg.InterItem it = (InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[mParam.mPos];
 	                        if (it != null)
 	                        {
-	                            pii = it;
+	                            item = it;
 	                        }
 	                        it = null;
 	                    }
@@ -68,11 +68,11 @@ public class PubItemInit : MonoBehaviour
 	            }
 	            else if (mParam.mItem != null)
 	            {
-	                pii = mParam.mItem;
+	                item = mParam.mItem;
 	            }
-	            if (pii != null)
+	            if (item != null)
 	            {
-	                SetByInterItem(pii);
+	                SetByInterItem(item);
 	            }
 
 				// Uses mTypeID, not the resolved item's type, so the two must match.
