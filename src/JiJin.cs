@@ -51,8 +51,8 @@ public class JiJin : MonoBehaviour
     void SetDate(object msg) {
         // Text after the first "?" is dropped. The rest is "#"-separated tiers, each
         // "state_a_b_id", and nothing is updated unless there are at least three tiers.
-        string jsonStr = (msg as string).Split(new char[] { '?' })[0];
-        string[] deals = jsonStr.Split(new char[] { '#' });
+        string reply = (msg as string).Split(new char[] { '?' })[0];
+        string[] deals = reply.Split(new char[] { '#' });
         if (deals.Length > 2)
         {
             string [] ss = deals[0].Split(new char[] {'_'});
@@ -135,10 +135,10 @@ public class JiJin : MonoBehaviour
     {
         // Marks as purchased the first tier whose id equals the reply text before "?". A reply
         // that matches no tier changes nothing.
-        string jsonStr = (msg as string).Split(new char[] { '?' })[0];
+        string reply = (msg as string).Split(new char[] { '?' })[0];
         for (int i = 0; i < BTMsg.Count; i++)
         {
-            if (BTMsg[i] == jsonStr)
+            if (BTMsg[i] == reply)
             {
                 E[i].SetActive(false);
                 D[i].SetActive(true);
