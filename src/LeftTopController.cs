@@ -509,12 +509,12 @@ public class LeftTopController : MonoBehaviour
     {
         // The server returns "level#notice". If the level does not parse, SALevel becomes 0, and a
         // missing notice keeps the previous one.
-        string url0 = "http://" + Global.GetBestIP() + "/asset/csby/data/json/Detect/openlevel.txt";
-        WWW www = new WWW(url0);
+        string url = "http://" + Global.GetBestIP() + "/asset/csby/data/json/Detect/openlevel.txt";
+        WWW www = new WWW(url);
         yield return www;
         if (www.error != null)
         {
-            Debug.Log(www.error + "\nURL = " + url0);
+            Debug.Log(www.error + "\nURL = " + url);
             Global.Alert("服务器异常，请联系管理员!");
         }
         else if (!string.IsNullOrEmpty(www.text))
