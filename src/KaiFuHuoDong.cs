@@ -1290,23 +1290,23 @@ public class KaiFuHuoDong : CustomBehavior
     /// </summary>
     private void LoadDone(object retValue, object param)
     {
-        byte[] va = (byte[])retValue;
-        if (va != null)
+        byte[] bytes = (byte[])retValue;
+        if (bytes != null)
         {
-            Texture2D ddsImage = Global.byte2texture(va);
-            if (ddsImage != null)
+            Texture2D texture = Global.byte2texture(bytes);
+            if (texture != null)
             {
                 if (param != null)
                 {
                     SevenDayItem item = (SevenDayItem)param;
                     if (item != null)
                     {
-                        item.ItemTex.mainTexture = ddsImage;
+                        item.ItemTex.mainTexture = texture;
                     }
                 }
-                ddsImage = null;
+                texture = null;
             }
-            va = null;
+            bytes = null;
         }
     }
 
