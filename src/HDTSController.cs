@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ZalvaNo;
-using InterMsgType = System.String;
 using InterMsg;
 using System;
 using System.IO;
@@ -119,9 +118,9 @@ public class HDTSController : MonoBehaviour
         Int64 dt = System.DateTime.Now.ToUniversalTime().Ticks;
         // Server time in seconds is the seconds elapsed since login plus mLoadtime. Ticks are 100
         // ns, so dividing by 10,000,000 gives seconds; for example 90,000,000 ticks adds 9 s.
-        Int64 Suc = (dt - Global.LoginTime) / 10000000 + Global.mInterClient.mMainCharacter.mLoadtime;
+        Int64 serverSeconds = (dt - Global.LoginTime) / 10000000 + Global.mInterClient.mMainCharacter.mLoadtime;
 
-        SystemNow = StampToDateTime(Suc.ToString());
+        SystemNow = StampToDateTime(serverSeconds.ToString());
 
         Global.AFDebug("TimeNow: "+SystemNow.Hour+":"+ SystemNow.Minute);
 
@@ -406,7 +405,7 @@ public class HDTSController : MonoBehaviour
         }
 
         // This runs even after any failure and falls back to the cached or bundled file.
-        GetData();
+        GetActivityData();
     }
 
     IEnumerator GetBossVersion()
@@ -449,10 +448,10 @@ public class HDTSController : MonoBehaviour
             }
         }
 
-        GetData1();
+        GetBossData();
     }
 
-    private void GetData()
+    private void GetActivityData()
     {
         string HDTSPath = InterSource.StaticData.SavePath + "/cache/data/xml/TesewanfaXml/rchd.xml";
 
@@ -466,10 +465,10 @@ public class HDTSController : MonoBehaviour
             HDTSPath = Global.ASSERT_PATH + HDTSPath.Substring((HDTSPath.LastIndexOf("TesewanfaXml/")));
         }
 
-        StartCoroutine(loadXml(HDTSPath));
+        StartCoroutine(loadActivityXml(HDTSPath));
     }
 
-    private void GetData1()
+    private void GetBossData()
     {
         string bossPath = InterSource.StaticData.SavePath + "/cache/data/xml/BossXml/boss.xml";
         if (File.Exists(bossPath))
@@ -480,10 +479,10 @@ public class HDTSController : MonoBehaviour
         {
             bossPath = Global.ASSERT_PATH + bossPath.Substring(bossPath.LastIndexOf("BossXml/"));
         }
-        StartCoroutine(loadXml1(bossPath));
+        StartCoroutine(loadBossXml(bossPath));
     }
 
-    IEnumerator loadXml(string Path)
+    IEnumerator loadActivityXml(string Path)
     {
         WWW getData = new WWW(Path);
         yield return getData;
@@ -567,7 +566,7 @@ public class HDTSController : MonoBehaviour
         }
     }
 
-    IEnumerator loadXml1(string Path)
+    IEnumerator loadBossXml(string Path)
     {
         WWW getData = new WWW(Path);
         yield return getData;

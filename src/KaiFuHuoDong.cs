@@ -147,7 +147,7 @@ public class KaiFuHuoDong : CustomBehavior
                 NumMsg = two[1];
                 // Delayed so the button list from the request above has time to arrive and fill
                 // AllButtons before SendIconTalk searches it.
-                Invoke("SendIconTalk", (float)0.26);
+                Invoke("SendIconTalk", 0.26f);
             }
             else
             {
@@ -184,13 +184,13 @@ public class KaiFuHuoDong : CustomBehavior
     /// </summary>
     void OnEnable()
     {
-        MsgDispatch.AddListener(13314, new Action<object>(IconTalk));
+        MsgDispatch.AddListener((int)MsgID.MsgID_IconTalk, new Action<object>(IconTalk));
     }
     void OnDisable()
     {
         // A separate delegate instance is passed here; removal depends on MsgDispatch matching
         // delegates by target and method, as Delegate equality does.
-        MsgDispatch.RemoveListener(13314, new Action<object>(IconTalk));
+        MsgDispatch.RemoveListener((int)MsgID.MsgID_IconTalk, new Action<object>(IconTalk));
         // Stops the selection frame animation started in Selected_Click so it does not keep
         // ticking while the window is hidden.
         CancelInvoke("SetSelectedEffect");
@@ -750,17 +750,17 @@ public class KaiFuHuoDong : CustomBehavior
         int id4 = Convert.ToInt32(RightParam.Split(';')[2].Split('#')[0].Split('_')[0].Split('x')[0]);
         int num5 = Convert.ToInt32(RightParam.Split(';')[2].Split('#')[0].Split('_')[0].Split('x')[1]);
 
-        int num6 = 0;
+        int id5 = 0;
         try
         {
-            // Despite its name, num6 is the item id of the second item in the second group, shown
+            // id5 is the item id of the second item in the second group, shown
             // in slot 4 with its count num4.
-            num6 = Convert.ToInt32(RightParam.Split(';')[1].Split('#')[0].Split('_')[1].Split('x')[0]);
+            id5 = Convert.ToInt32(RightParam.Split(';')[1].Split('#')[0].Split('_')[1].Split('x')[0]);
             num4 = Convert.ToInt32(RightParam.Split(';')[1].Split('#')[0].Split('_')[1].Split('x')[1]);
         }
         catch
         {
-            num6 = -1;
+            id5 = -1;
         }
 
         int id6 = 0;
@@ -810,9 +810,9 @@ public class KaiFuHuoDong : CustomBehavior
         hczb_title2.text = RightParam.Split(';')[1].Split('#')[1].Split('_')[0];
         hczb_title3.text = RightParam.Split(';')[2].Split('#')[1].Split('_')[0];
 
-        if (num6 > 0)
+        if (id5 > 0)
         {
-            StartCoroutine(Hczb_LoadIcon(hczb_equpItem4, num6));
+            StartCoroutine(Hczb_LoadIcon(hczb_equpItem4, id5));
         }
         if (id6 > 0)
         {
@@ -875,7 +875,7 @@ public class KaiFuHuoDong : CustomBehavior
             hczb_num6.text = string.Empty;
         }
 
-        if (num6 <= 0)
+        if (id5 <= 0)
         {
             hczb_equpItem4.gameObject.SetActive(false);
             hczb_num4.text = string.Empty;
@@ -1290,23 +1290,23 @@ public class KaiFuHuoDong : CustomBehavior
     /// </summary>
     private void LoadDone(object retValue, object param)
     {
-        byte[] va = (byte[])retValue;
-        if (va != null)
+        byte[] bytes = (byte[])retValue;
+        if (bytes != null)
         {
-            Texture2D ddsImage = Global.byte2texture(va);
-            if (ddsImage != null)
+            Texture2D texture = Global.byte2texture(bytes);
+            if (texture != null)
             {
                 if (param != null)
                 {
                     SevenDayItem item = (SevenDayItem)param;
                     if (item != null)
                     {
-                        item.ItemTex.mainTexture = ddsImage;
+                        item.ItemTex.mainTexture = texture;
                     }
                 }
-                ddsImage = null;
+                texture = null;
             }
-            va = null;
+            bytes = null;
         }
     }
 
