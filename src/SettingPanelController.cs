@@ -145,12 +145,12 @@ public class SettingPanelController : MonoBehaviour {
 	
 	public void ChangeRoleButton_Click () {
 		
-		ZalvaNo.MsgDispatch.SendMsg(32858, null, false);
+		ZalvaNo.MsgDispatch.SendMsg(LocalMsgType.BACKSELECTCHAR, null, false);
 		DisplayMap.mIsAutoLogin = false;
 	}
 
 	public void ChangeAccoutButton_Click () {
-		ZalvaNo.MsgDispatch.SendMsg(32857,true,false);
+		ZalvaNo.MsgDispatch.SendMsg(LocalMsgType.BACKLOGIN,true,false);
 		DisplayMap.mIsAutoLogin = false;
 	}
 	
