@@ -185,8 +185,8 @@ public class SettingPanelController : MonoBehaviour {
 		
 	}
 	 public void PersonalCentreButton_Click () {
-        Recieve uiMsgReceive = GameObject.Find("AF_Recieve").GetComponent<Recieve>();
-        uiMsgReceive.OpenAccountsManager();
+        Recieve recieve = GameObject.Find("AF_Recieve").GetComponent<Recieve>();
+        recieve.OpenAccountsManager();
     }
     
      public void ButtonSound()
