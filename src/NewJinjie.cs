@@ -17,13 +17,13 @@ public class NewJinjie : MonoBehaviour {
     {
         // Register before sending "100", so the reply to that opening request cannot arrive before
         // anything is listening.
-        ZalvaNo.MsgDispatch.AddListener (13314, OnNpcTalkWindow);
+        ZalvaNo.MsgDispatch.AddListener ((int)MsgID.NPCTALK, OnNpcTalkWindow);
 		fn_TalkToLua("100");
     }
 
     private void OnDestroy()
     {
-        ZalvaNo.MsgDispatch.RemoveListener (13314, OnNpcTalkWindow);
+        ZalvaNo.MsgDispatch.RemoveListener ((int)MsgID.NPCTALK, OnNpcTalkWindow);
     }
 
     private void OnNpcTalkWindow(object param)

@@ -93,11 +93,11 @@ public class NewMedal : CustomBehavior {
     /// other windows sharing id 13314.
     /// </summary>
     private void OnEnable() {
-        MsgDispatch.AddListener(13314, ReceiveTalkWindow);
+        MsgDispatch.AddListener((int)MsgID.NPCTALK, ReceiveTalkWindow);
     }
 
     private void OnDisable() {
-        MsgDispatch.RemoveListener(13314, ReceiveTalkWindow);
+        MsgDispatch.RemoveListener((int)MsgID.NPCTALK, ReceiveTalkWindow);
     }
 
     public void ReceiveTalkWindow(object param) {

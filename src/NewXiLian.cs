@@ -37,8 +37,8 @@ public class NewXiLian : MonoBehaviour {
 
     void Awake()
     {
-        MsgDispatch.AddListener(13314, OnNpcTalkWindow);//监听官方的npc对话事件
-		MsgDispatch.AddListener(16134, ItemChangeResp);
+        MsgDispatch.AddListener((int)MsgID.NPCTALK, OnNpcTalkWindow);//监听官方的npc对话事件
+		MsgDispatch.AddListener((int)MsgID.ITEM_CHANGE, ItemChangeResp);
 		MsgDispatch.AddListener(13329, ShowBuyBox);// the shop page: the buy box of the refining stone
 		//请求元宝数文字
 		Global.mInterClient.IconTalk("PrayEquipt", string.Empty, "100");
@@ -54,8 +54,8 @@ public class NewXiLian : MonoBehaviour {
 
     void OnDestroy()
     {
-        MsgDispatch.RemoveListener(13314, OnNpcTalkWindow);
-		MsgDispatch.RemoveListener(16134, ItemChangeResp);
+        MsgDispatch.RemoveListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
+		MsgDispatch.RemoveListener((int)MsgID.ITEM_CHANGE, ItemChangeResp);
 		MsgDispatch.RemoveListener(13329, ShowBuyBox);
 		
     }
@@ -243,7 +243,7 @@ public class NewXiLian : MonoBehaviour {
 			mParam.enterTitle="继续";
 			mParam.closeTitle="取消";			
 			mParam.clickbutton=OneKeyLock;
-			MsgDispatch.SendMsg(32879,mParam,false);
+			MsgDispatch.SendMsg(LocalMsgType.PUBCONFIRMWINDOWS,mParam,false);
 		}
 		else
 		{
