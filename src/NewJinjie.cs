@@ -301,7 +301,7 @@ public class NewJinjie : MonoBehaviour {
         }
         if(!string.IsNullOrEmpty(param.nextItemID))
         {
-            EquipUtil.GetDesp(int.Parse(param.nextItemID), new EquipUtilHelper.GetDespCallBack(SetDesp1), null);
+            EquipUtil.GetDesp(int.Parse(param.nextItemID), new EquipUtilHelper.GetDespCallBack(SetNextDesp), null);
         }
 
 
@@ -356,7 +356,7 @@ public class NewJinjie : MonoBehaviour {
     /// <summary>
     /// 获得进阶后的数据
     /// </summary>
-    private void SetDesp1(InterMsg.InterItemDef itemDef, object param)
+    private void SetNextDesp(InterMsg.InterItemDef itemDef, object param)
     {
         if (itemDef != null)
         {
