@@ -495,11 +495,11 @@ public class NewJinjie : MonoBehaviour {
             ui.mAudioSource.Play();
 
             // The effect is hidden again after three seconds.
-            Invoke("StartAnime",3);
+            Invoke("HideAnime",3);
         }
     }
 
-    private void StartAnime()
+    private void HideAnime()
     {
         ui.Texiao.SetActive(false);
     }
