@@ -146,7 +146,7 @@ public class NewJinjie : MonoBehaviour {
             fn_RightEmpty(); return;
         }
 
-        int index = 0;;
+        int index = 0;
         for (int i = 0; i < items.Length; i++)
         {
             string[] allParam = CutMsgWithChar(items[i],'_');
