@@ -543,7 +543,7 @@ public class NewJinjie : MonoBehaviour {
             return Fn_PrecesMoneyID(typeID);
         }
 
-        int i = 0;
+        int count = 0;
         // The items table is locked because other code may change it while it is being read.
         lock (Global.mInterClient.mMainCharacter.mItems)
         {
@@ -552,15 +552,15 @@ public class NewJinjie : MonoBehaviour {
             {
                 if (Global.mInterClient.mMainCharacter.mItems.ContainsKey(j))
                 {
-					InterMsg.InterItem  InterItem = (InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[j];
-                    if (InterItem.mTypeID == typeID)
+					InterMsg.InterItem  item = (InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[j];
+                    if (item.mTypeID == typeID)
                     {
-                        i += InterItem.mZipNum;
+                        count += item.mZipNum;
                     }
                 }
             }
         }
-        return i;
+        return count;
     }
 
     /// <summary>统一调用lua按钮点击事件的方法
