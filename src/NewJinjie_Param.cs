@@ -71,35 +71,35 @@ public class NewJinjietem :MonoBehaviour
     /// 根据品质设置名字
     /// </summary>
     /// <param name="go"></param>
-    private void fn_SetItemName(int TypeID)
+    private void fn_SetItemName(int quality)
     {
          // Quality 1 to 5 picks an NGUI colour tag, and any other value stays white. "[-]" closes
          // the tag.
-         string type = "[ffffff]";
-        switch (TypeID)
+         string color = "[ffffff]";
+        switch (quality)
         {
             case 1:
-                type = "[00b1ff]";//"蓝色";
+                color = "[00b1ff]";//"蓝色";
                 break;
             case 2:
-                type = "[f100ff]";//"紫色";
+                color = "[f100ff]";//"紫色";
                 break;
             case 3:
-                type = "[fffa00]";//"金色";
+                color = "[fffa00]";//"金色";
                 break;
             case 4:
-                type = "[ff8400]";//"橘色";
+                color = "[ff8400]";//"橘色";
                 break;
             case 5:
-                type = "[ff0000]";//"红色";
+                color = "[ff0000]";//"红色";
                 break;
             default:
-                type = "[ffffff]";
+                color = "[ffffff]";
                 break;
         }
 
         // itemDef is set in SetDesp just before this is called.
-        itemUI.ItemName.text = type + itemDef.mName + "[-]";
+        itemUI.ItemName.text = color + itemDef.mName + "[-]";
     }
     #endregion
 
