@@ -728,27 +728,27 @@ public class NewXiLian : MonoBehaviour {
 		// blanks go at y = -250, -375 and -500.
 		if (index < 5)
 		{
-			int result = 5 - index;
-			float num = -125f * (float)index;
-			for (int i = 0; i < result; i++)
+			int blankCount = 5 - index;
+			float startY = -125f * index;
+			for (int i = 0; i < blankCount; i++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(RightItemPrefab) as GameObject;
-				gameObject.transform.parent = RightItemsTran;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localPosition = new Vector3(0f, num - 125f * (float)i, 0f);
-				SevenDayItem component = gameObject.GetComponent<SevenDayItem>();
-				if (component != null)
+				GameObject mObj = Instantiate(RightItemPrefab) as GameObject;
+				mObj.transform.parent = RightItemsTran;
+				mObj.transform.localScale = Vector3.one;
+				mObj.transform.localPosition = new Vector3(0f, startY - 125f * i, 0f);
+				SevenDayItem mItem = mObj.GetComponent<SevenDayItem>();
+				if (mItem != null)
 				{
-					component.init(null, int.MaxValue);
-					component.StartLoading = false;
-					component.Loading.SetActive(false);
-					if (component.DianJiLabel != null)
+					mItem.init(null, int.MaxValue);
+					mItem.StartLoading = false;
+					mItem.Loading.SetActive(false);
+					if (mItem.DianJiLabel != null)
 					{
-						component.DianJiLabel.SetActive(false);
+						mItem.DianJiLabel.SetActive(false);
                     }
-                    if (component.Tips != null)
+                    if (mItem.Tips != null)
                     {
-						component.Tips.gameObject.SetActive(false);
+						mItem.Tips.gameObject.SetActive(false);
                     }
 				}
 			}
