@@ -113,15 +113,15 @@ public class NewXiLian : MonoBehaviour {
 		string msg1=msg.Split('?')[0];
 		if(msg1.Contains("_"))
 		{
-			string[] BB=msg1.Split('_');
-			if(BB.Length>0)
+			string[] tipParam=msg1.Split('_');
+			if(tipParam.Length>0)
 			{
 				// The server sends "<star>_<text>"; if the star part fails to parse, TryParse sets
 				// TipStarLevel to 0, so every unlocked attribute then triggers the warning.
-				int.TryParse(BB[0],out TipStarLevel);
-				if(BB.Length>1)
+				int.TryParse(tipParam[0],out TipStarLevel);
+				if(tipParam.Length>1)
 				{
-					TipDesp=BB[1];
+					TipDesp=tipParam[1];
 				}
 			}
 		}
