@@ -203,9 +203,9 @@ public class NewMedal : CustomBehavior {
             // the first '?' is used, its leading count is the owned shards, and the '_' list holds
             // groups of four with the cost three places after each type id.
             string[] tempMsg = msg.Split(new char[] { '?' }, System.StringSplitOptions.RemoveEmptyEntries);
-            string[] isContainOwn = tempMsg[0].Split(new char[] { '#' }, System.StringSplitOptions.RemoveEmptyEntries);
-            ownMaterial = int.Parse(isContainOwn[0]);
-            string[] allDetails = isContainOwn[1].Split(new char[] { '_' }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] ownAndDetails = tempMsg[0].Split(new char[] { '#' }, System.StringSplitOptions.RemoveEmptyEntries);
+            ownMaterial = int.Parse(ownAndDetails[0]);
+            string[] allDetails = ownAndDetails[1].Split(new char[] { '_' }, System.StringSplitOptions.RemoveEmptyEntries);
             currentItemTypeID = int.Parse(allDetails[0]);
             SetNowAttrbute(currentItemTypeID);
         } else {
@@ -220,9 +220,9 @@ public class NewMedal : CustomBehavior {
 
     private void ParseNextAttribute(int pos, string msg) {
         string[] tempMsg = msg.Split(new char[] { '?' }, System.StringSplitOptions.RemoveEmptyEntries);
-        string[] isContainOwn = tempMsg[0].Split(new char[] { '#' }, System.StringSplitOptions.RemoveEmptyEntries);
-        ownMaterial = int.Parse(isContainOwn[0]);
-        string[] allDetails = isContainOwn[1].Split(new char[] { '_' }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] ownAndDetails = tempMsg[0].Split(new char[] { '#' }, System.StringSplitOptions.RemoveEmptyEntries);
+        ownMaterial = int.Parse(ownAndDetails[0]);
+        string[] allDetails = ownAndDetails[1].Split(new char[] { '_' }, System.StringSplitOptions.RemoveEmptyEntries);
         // Full level is reached when the server sends "maxlevel" or the current id equals the last
         // group's id, which sits four places from the end.
         if (allDetails[0] == "maxlevel" || currentItemTypeID == int.Parse(allDetails[allDetails.Length - 4])) {
