@@ -101,12 +101,12 @@ public class SQSJ : MonoBehaviour
 				// Compares the tap with the background centre in world space; a tap right of
 				// centre calls Left_Click, left of centre Right_Click, and an exact hit does
 				// nothing.
-				Vector3 xx = UICamera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
-				if(xx.x == mBG.transform.position.x)
+				Vector3 tapPos = UICamera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
+				if(tapPos.x == mBG.transform.position.x)
 				{
 					return;
 				}
-				else if(xx.x > mBG.transform.position.x)
+				else if(tapPos.x > mBG.transform.position.x)
 				{
 					mJingLian.Left_Click();
 				}
