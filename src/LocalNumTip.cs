@@ -35,9 +35,7 @@ public class LocalNumTip : LocalTipBase
     {
         int value = 0;
         
-        List<int> data;
-        var enableWindows = Global.mInterClient.mEnable_Window;
-        data = enableWindows["windownid"] as List<int>;
+        List<int> data = Global.mInterClient.mEnable_Window["windownid"] as List<int>;
         if (data.Contains(ID))
         {
             if (LittleMap.mActivityNum.ContainsKey(ID))
