@@ -94,8 +94,8 @@ public class NewXiLian : MonoBehaviour {
 	{
 		// Server text may end in a '?' suffix; only the part before it is kept here and in the
 		// other handlers. Empty entries are dropped, so "10205x3,,5x200" gives two materials.
-		string msg1=msg.Split('?')[0];
-		string[] mAllParam=msg1.Split(',');
+		string msgBody=msg.Split('?')[0];
+		string[] mAllParam=msgBody.Split(',');
 		NeedItemParam.Clear();
 		for(int i=0;i<mAllParam.Length;i++)
 		{
@@ -110,10 +110,10 @@ public class NewXiLian : MonoBehaviour {
 	
 	private void GetTipParam(string msg)
 	{
-		string msg1=msg.Split('?')[0];
-		if(msg1.Contains("_"))
+		string msgBody=msg.Split('?')[0];
+		if(msgBody.Contains("_"))
 		{
-			string[] tipParam=msg1.Split('_');
+			string[] tipParam=msgBody.Split('_');
 			if(tipParam.Length>0)
 			{
 				// The server sends "<star>_<text>"; if the star part fails to parse, TryParse sets
@@ -134,14 +134,14 @@ public class NewXiLian : MonoBehaviour {
 	/// <param name="msg"></param>
 	private void ShowYuanBao(string msg)
 	{
-		string msg1=msg.Split('?')[0];
+		string msgBody=msg.Split('?')[0];
 		int NeedNum=0;
 		// A cost that fails to parse or is not positive hides the whole cost row rather than
 		// showing 0.
-		if(int.TryParse(msg1,out NeedNum)&&NeedNum>0)
+		if(int.TryParse(msgBody,out NeedNum)&&NeedNum>0)
 		{
 			NeedYuanBao.transform.parent.gameObject.SetActive(true);
-			NeedYuanBao.text=msg1;
+			NeedYuanBao.text=msgBody;
 		}
 		else
 		{
