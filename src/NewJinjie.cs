@@ -17,13 +17,13 @@ public class NewJinjie : MonoBehaviour {
     {
         // Register before sending "100", so the reply to that opening request cannot arrive before
         // anything is listening.
-        ZalvaNo.MsgDispatch.AddListener (13314, OnNpcTalkWindow);
+        ZalvaNo.MsgDispatch.AddListener ((int)MsgID.NPCTALK, OnNpcTalkWindow);
 		fn_TalkToLua("100");
     }
 
     private void OnDestroy()
     {
-        ZalvaNo.MsgDispatch.RemoveListener (13314, OnNpcTalkWindow);
+        ZalvaNo.MsgDispatch.RemoveListener ((int)MsgID.NPCTALK, OnNpcTalkWindow);
     }
 
     private void OnNpcTalkWindow(object param)
@@ -146,7 +146,7 @@ public class NewJinjie : MonoBehaviour {
             fn_RightEmpty(); return;
         }
 
-        int index = 0;;
+        int index = 0;
         for (int i = 0; i < items.Length; i++)
         {
             string[] allParam = CutMsgWithChar(items[i],'_');
@@ -301,7 +301,7 @@ public class NewJinjie : MonoBehaviour {
         }
         if(!string.IsNullOrEmpty(param.nextItemID))
         {
-            EquipUtil.GetDesp(int.Parse(param.nextItemID), new EquipUtilHelper.GetDespCallBack(SetDesp1), null);
+            EquipUtil.GetDesp(int.Parse(param.nextItemID), new EquipUtilHelper.GetDespCallBack(SetNextDesp), null);
         }
 
 
@@ -356,7 +356,7 @@ public class NewJinjie : MonoBehaviour {
     /// <summary>
     /// 获得进阶后的数据
     /// </summary>
-    private void SetDesp1(InterMsg.InterItemDef itemDef, object param)
+    private void SetNextDesp(InterMsg.InterItemDef itemDef, object param)
     {
         if (itemDef != null)
         {
@@ -495,11 +495,11 @@ public class NewJinjie : MonoBehaviour {
             ui.mAudioSource.Play();
 
             // The effect is hidden again after three seconds.
-            Invoke("StartAnime",3);
+            Invoke("HideAnime",3);
         }
     }
 
-    private void StartAnime()
+    private void HideAnime()
     {
         ui.Texiao.SetActive(false);
     }
@@ -543,7 +543,7 @@ public class NewJinjie : MonoBehaviour {
             return Fn_PrecesMoneyID(typeID);
         }
 
-        int i = 0;
+        int count = 0;
         // The items table is locked because other code may change it while it is being read.
         lock (Global.mInterClient.mMainCharacter.mItems)
         {
@@ -552,15 +552,15 @@ public class NewJinjie : MonoBehaviour {
             {
                 if (Global.mInterClient.mMainCharacter.mItems.ContainsKey(j))
                 {
-					InterMsg.InterItem  InterItem = (InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[j];
-                    if (InterItem.mTypeID == typeID)
+					InterMsg.InterItem  item = (InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[j];
+                    if (item.mTypeID == typeID)
                     {
-                        i += InterItem.mZipNum;
+                        count += item.mZipNum;
                     }
                 }
             }
         }
-        return i;
+        return count;
     }
 
     /// <summary>统一调用lua按钮点击事件的方法

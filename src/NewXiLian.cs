@@ -37,8 +37,8 @@ public class NewXiLian : MonoBehaviour {
 
     void Awake()
     {
-        MsgDispatch.AddListener(13314, OnNpcTalkWindow);//监听官方的npc对话事件
-		MsgDispatch.AddListener(16134, ItemChangeResp);
+        MsgDispatch.AddListener((int)MsgID.NPCTALK, OnNpcTalkWindow);//监听官方的npc对话事件
+		MsgDispatch.AddListener((int)MsgID.ITEM_CHANGE, ItemChangeResp);
 		MsgDispatch.AddListener(13329, ShowBuyBox);// the shop page: the buy box of the refining stone
 		//请求元宝数文字
 		Global.mInterClient.IconTalk("PrayEquipt", string.Empty, "100");
@@ -54,8 +54,8 @@ public class NewXiLian : MonoBehaviour {
 
     void OnDestroy()
     {
-        MsgDispatch.RemoveListener(13314, OnNpcTalkWindow);
-		MsgDispatch.RemoveListener(16134, ItemChangeResp);
+        MsgDispatch.RemoveListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
+		MsgDispatch.RemoveListener((int)MsgID.ITEM_CHANGE, ItemChangeResp);
 		MsgDispatch.RemoveListener(13329, ShowBuyBox);
 		
     }
@@ -94,8 +94,8 @@ public class NewXiLian : MonoBehaviour {
 	{
 		// Server text may end in a '?' suffix; only the part before it is kept here and in the
 		// other handlers. Empty entries are dropped, so "10205x3,,5x200" gives two materials.
-		string msg1=msg.Split('?')[0];
-		string[] mAllParam=msg1.Split(',');
+		string msgBody=msg.Split('?')[0];
+		string[] mAllParam=msgBody.Split(',');
 		NeedItemParam.Clear();
 		for(int i=0;i<mAllParam.Length;i++)
 		{
@@ -110,18 +110,18 @@ public class NewXiLian : MonoBehaviour {
 	
 	private void GetTipParam(string msg)
 	{
-		string msg1=msg.Split('?')[0];
-		if(msg1.Contains("_"))
+		string msgBody=msg.Split('?')[0];
+		if(msgBody.Contains("_"))
 		{
-			string[] BB=msg1.Split('_');
-			if(BB.Length>0)
+			string[] tipParam=msgBody.Split('_');
+			if(tipParam.Length>0)
 			{
 				// The server sends "<star>_<text>"; if the star part fails to parse, TryParse sets
 				// TipStarLevel to 0, so every unlocked attribute then triggers the warning.
-				int.TryParse(BB[0],out TipStarLevel);
-				if(BB.Length>1)
+				int.TryParse(tipParam[0],out TipStarLevel);
+				if(tipParam.Length>1)
 				{
-					TipDesp=BB[1];
+					TipDesp=tipParam[1];
 				}
 			}
 		}
@@ -134,14 +134,14 @@ public class NewXiLian : MonoBehaviour {
 	/// <param name="msg"></param>
 	private void ShowYuanBao(string msg)
 	{
-		string msg1=msg.Split('?')[0];
+		string msgBody=msg.Split('?')[0];
 		int NeedNum=0;
 		// A cost that fails to parse or is not positive hides the whole cost row rather than
 		// showing 0.
-		if(int.TryParse(msg1,out NeedNum)&&NeedNum>0)
+		if(int.TryParse(msgBody,out NeedNum)&&NeedNum>0)
 		{
 			NeedYuanBao.transform.parent.gameObject.SetActive(true);
-			NeedYuanBao.text=msg1;
+			NeedYuanBao.text=msgBody;
 		}
 		else
 		{
@@ -243,7 +243,7 @@ public class NewXiLian : MonoBehaviour {
 			mParam.enterTitle="继续";
 			mParam.closeTitle="取消";			
 			mParam.clickbutton=OneKeyLock;
-			MsgDispatch.SendMsg(32879,mParam,false);
+			MsgDispatch.SendMsg(LocalMsgType.PUBCONFIRMWINDOWS,mParam,false);
 		}
 		else
 		{
@@ -728,27 +728,27 @@ public class NewXiLian : MonoBehaviour {
 		// blanks go at y = -250, -375 and -500.
 		if (index < 5)
 		{
-			int result = 5 - index;
-			float num = -125f * (float)index;
-			for (int i = 0; i < result; i++)
+			int blankCount = 5 - index;
+			float startY = -125f * index;
+			for (int i = 0; i < blankCount; i++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(RightItemPrefab) as GameObject;
-				gameObject.transform.parent = RightItemsTran;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localPosition = new Vector3(0f, num - 125f * (float)i, 0f);
-				SevenDayItem component = gameObject.GetComponent<SevenDayItem>();
-				if (component != null)
+				GameObject mObj = Instantiate(RightItemPrefab) as GameObject;
+				mObj.transform.parent = RightItemsTran;
+				mObj.transform.localScale = Vector3.one;
+				mObj.transform.localPosition = new Vector3(0f, startY - 125f * i, 0f);
+				SevenDayItem mItem = mObj.GetComponent<SevenDayItem>();
+				if (mItem != null)
 				{
-					component.init(null, int.MaxValue);
-					component.StartLoading = false;
-					component.Loading.SetActive(false);
-					if (component.DianJiLabel != null)
+					mItem.init(null, int.MaxValue);
+					mItem.StartLoading = false;
+					mItem.Loading.SetActive(false);
+					if (mItem.DianJiLabel != null)
 					{
-						component.DianJiLabel.SetActive(false);
+						mItem.DianJiLabel.SetActive(false);
                     }
-                    if (component.Tips != null)
+                    if (mItem.Tips != null)
                     {
-						component.Tips.gameObject.SetActive(false);
+						mItem.Tips.gameObject.SetActive(false);
                     }
 				}
 			}

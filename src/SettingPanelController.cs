@@ -145,12 +145,12 @@ public class SettingPanelController : MonoBehaviour {
 	
 	public void ChangeRoleButton_Click () {
 		
-		ZalvaNo.MsgDispatch.SendMsg(32858, null, false);
+		ZalvaNo.MsgDispatch.SendMsg(LocalMsgType.BACKSELECTCHAR, null, false);
 		DisplayMap.mIsAutoLogin = false;
 	}
 
 	public void ChangeAccoutButton_Click () {
-		ZalvaNo.MsgDispatch.SendMsg(32857,true,false);
+		ZalvaNo.MsgDispatch.SendMsg(LocalMsgType.BACKLOGIN,true,false);
 		DisplayMap.mIsAutoLogin = false;
 	}
 	
@@ -185,8 +185,8 @@ public class SettingPanelController : MonoBehaviour {
 		
 	}
 	 public void PersonalCentreButton_Click () {
-        Recieve uiMsgReceive = GameObject.Find("AF_Recieve").GetComponent<Recieve>();
-        uiMsgReceive.OpenAccountsManager();
+        Recieve recieve = GameObject.Find("AF_Recieve").GetComponent<Recieve>();
+        recieve.OpenAccountsManager();
     }
     
      public void ButtonSound()
