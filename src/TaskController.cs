@@ -64,8 +64,8 @@ public class TaskController : AFUI
     {
         // Listeners are added here and removed in OnDestroy; the two id lists must stay matched so
         // that a destroyed panel receives no messages.
-        MsgDispatch.AddListener(32809, FreshTask);
-        MsgDispatch.AddListener(32866, OnUpdateTaskUi);
+        MsgDispatch.AddListener(LocalMsgType.FRESHMINITASK, FreshTask);
+        MsgDispatch.AddListener(LocalMsgType.UPDATETASKUI, OnUpdateTaskUi);
         if (Global.uiMsgReceive != null && Global.uiMsgReceive._MiniTaskController != null)
         {
             _TaskLabelData = Global.uiMsgReceive._MiniTaskController._TaskLabelData;
@@ -77,8 +77,8 @@ public class TaskController : AFUI
     }
     void OnDestroy()
     {
-        MsgDispatch.RemoveListener(32809, FreshTask);
-        MsgDispatch.RemoveListener(32866, OnUpdateTaskUi);
+        MsgDispatch.RemoveListener(LocalMsgType.FRESHMINITASK, FreshTask);
+        MsgDispatch.RemoveListener(LocalMsgType.UPDATETASKUI, OnUpdateTaskUi);
         if (mTaskSelected != null)
         {
             iTween.Stop(mTaskSelected);
@@ -679,7 +679,7 @@ public class TaskController : AFUI
             taskparam.TaskID = selecttask.mTaskID;
             taskparam.TaskDesp = this.desciptLabel.text;
             taskparam.AutoDoTask = false;
-            MsgDispatch.SendMsg(32809, taskparam, false);
+            MsgDispatch.SendMsg(LocalMsgType.FRESHMINITASK, taskparam, false);
         }
     }
 

@@ -65,7 +65,7 @@ public class UISettingPanel : MonoBehaviour
 		isDragUI = isDragGame = false;
         GameSlider.onDragFinished -= onSliderDragFinished;
 		UISlider.onDragFinished -= onSliderDragFinished;
-		ZalvaNo.MsgDispatch.SendMsg(32794, null, false);
+		ZalvaNo.MsgDispatch.SendMsg(LocalMsgType.CHANGE_UI_SIZE, null, false);
         
     }
 

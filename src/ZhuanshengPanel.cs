@@ -175,14 +175,14 @@ public class ZhuanshengPanel : CustomBehavior
 	{
 		// Message 32909 refreshes the panel while it is open; the matching removal in OnDestroy
 		// keeps the dispatcher from calling a destroyed panel.
-		MsgDispatch.AddListener(32909, new System.Action<object>(OnUpdateShow));
+		MsgDispatch.AddListener(LocalMsgType.ZHUANSHENG_UPDATE_SHOW, new System.Action<object>(OnUpdateShow));
 	}
 
 	private void OnDestroy()
 	{
 		// A new delegate on the same instance method compares equal, so this removes the listener
 		// added in Awake.
-		MsgDispatch.RemoveListener(32909, new System.Action<object>(OnUpdateShow));
+		MsgDispatch.RemoveListener(LocalMsgType.ZHUANSHENG_UPDATE_SHOW, new System.Action<object>(OnUpdateShow));
 	}
 
 	private void OnUpdateShow(object param)
