@@ -16,7 +16,7 @@ public class SevenDay : MonoBehaviour
 
     void Awake()
     {
-        MsgDispatch.AddListener(13314, OnIconTalk);
+        MsgDispatch.AddListener(eMsgOperate.eOP_NpcTalk, OnIconTalk);
     }
 
     void Start()
@@ -26,7 +26,7 @@ public class SevenDay : MonoBehaviour
 
     void OnDestroy()
     {
-        MsgDispatch.RemoveListener(13314, OnIconTalk);
+        MsgDispatch.RemoveListener(eMsgOperate.eOP_NpcTalk, OnIconTalk);
     }
 
     void OnIconTalk(object param)

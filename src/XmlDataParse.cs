@@ -160,12 +160,12 @@ public class XmlDataParse : MonoBehaviour
 
     void OnEnable()
     {
-        ZalvaNo.MsgDispatch.AddListener(13314, OnNpcTalk);
+        ZalvaNo.MsgDispatch.AddListener(eMsgOperate.eOP_NpcTalk, OnNpcTalk);
     }
 
     void OnDisable()
     {
-        ZalvaNo.MsgDispatch.RemoveListener(13314, OnNpcTalk);
+        ZalvaNo.MsgDispatch.RemoveListener(eMsgOperate.eOP_NpcTalk, OnNpcTalk);
     }
 
     /// <summary>
