@@ -18,7 +18,7 @@ public class ShenLuItem : MonoBehaviour {
     private string EffectColor = string.Empty;
 
     /// <summary>
-    /// The loading indicator starts hidden. LoadDone5 hides it again once a texture has loaded.
+    /// The loading indicator starts hidden. LoadDone hides it again once a texture has loaded.
     /// </summary>
     private void Awake() {
         loading.SetActive(false);
@@ -44,7 +44,7 @@ public class ShenLuItem : MonoBehaviour {
         PreItem.AutoSetData(itemId, string.Empty);
     }
 
-    private void LoadDone5(object retValue, object param) {
+    private void LoadDone(object retValue, object param) {
         byte[] bytes = (byte[])retValue;
         if (bytes == null) {
             return;
