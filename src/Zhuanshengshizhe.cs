@@ -67,61 +67,61 @@ public class Zhuanshengshizhe : MonoBehaviour
 		this.Scroll.Karl_IsChange = true;
 	}
 
-	public void setMessage(XmlDataParse _XmlDataParse)
+	public void setMessage(XmlDataParse xmlDataParse)
 	{
 		// Parsing only runs once message already holds a value.
 		if (this.message != null)
 		{
-			this._xmlDataParse = _XmlDataParse;
+			this._xmlDataParse = xmlDataParse;
 			this.message = this._xmlDataParse.mDialogHtml;
-			int num = this.message.IndexOf("<value>");
-			int num2 = this.message.IndexOf("</value>");
+			int start = this.message.IndexOf("<value>");
+			int end = this.message.IndexOf("</value>");
 			string text = string.Empty;
-			if (num != -1 && num2 != -1)
+			if (start != -1 && end != -1)
 			{
-				text = this.message.Substring(num + 7, num2 - num - 7);
-				string[] array = text.Split(new char[]
+				text = this.message.Substring(start + 7, end - start - 7);
+				string[] entries = text.Split(new char[]
 				{
 					','
 				});
-				this.needLevel = array[0];
-				this.needMoney = array[1];
-				this.haveSMW = array[2];
-				this.needSMW = array[3];
-				this.haveZSD = array[4];
-				this.needZSD = array[5];
+				this.needLevel = entries[0];
+				this.needMoney = entries[1];
+				this.haveSMW = entries[2];
+				this.needSMW = entries[3];
+				this.haveZSD = entries[4];
+				this.needZSD = entries[5];
 				this.initData();
-				num = this.message.IndexOf("<item>");
-				num2 = this.message.IndexOf("</item>");
-				text = this.message.Substring(num + 6, num2 - num - 6);
-				array = text.Split(new char[]
+				start = this.message.IndexOf("<item>");
+				end = this.message.IndexOf("</item>");
+				text = this.message.Substring(start + 6, end - start - 6);
+				entries = text.Split(new char[]
 				{
 					','
 				});
-				int num3 = 0;
+				int itemId = 0;
 				this.mItemTextures.Clear();
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < entries.Length; i++)
 				{
-					string[] array2 = array[i].Split(new char[]
+					string[] nameAndId = entries[i].Split(new char[]
 					{
 						'_'
 					});
-					int.TryParse(array2[1], out num3);
+					int.TryParse(nameAndId[1], out itemId);
 					// Dictionary.Add throws if the same item id appears twice in <item>; textures
 					// are matched to entries by position.
-					this.mItemTextures.Add(num3, this.mTextures[i]);
+					this.mItemTextures.Add(itemId, this.mTextures[i]);
 					lock (Global.mInterClient.mItemDesp2)
 					{
-						if (Global.mInterClient.mItemDesp2.ContainsKey(num3))
+						if (Global.mInterClient.mItemDesp2.ContainsKey(itemId))
 						{
-							text = ToolsID2String.tran(Global.mInterClient.mItemDesp2[num3].mIconID);
+							text = ToolsID2String.tran(Global.mInterClient.mItemDesp2[itemId].mIconID);
 							text = "data/i/" + text + this.ImageFormat;
 							this.SetItemTexture(text);
 						}
 						else
 						{
-							Global.mInterClient.GetItemDesp(num3, string.Empty);
-							this.mWaitDefList.Add(num3);
+							Global.mInterClient.GetItemDesp(itemId, string.Empty);
+							this.mWaitDefList.Add(itemId);
 						}
 					}
 				}
@@ -129,11 +129,11 @@ public class Zhuanshengshizhe : MonoBehaviour
 				{
 					base.StartCoroutine(this.WaitItemDef());
 				}
-				num = this.message.IndexOf("<loccal save>");
-				num2 = this.message.IndexOf("</loccal save>");
+				start = this.message.IndexOf("<loccal save>");
+				end = this.message.IndexOf("</loccal save>");
 				// 13 is the length of "<loccal save>"; the help text inside has <br> turned into
 				// newlines.
-				this.helpcontent = this.message.Substring(num + 13, num2 - num - 13);
+				this.helpcontent = this.message.Substring(start + 13, end - start - 13);
 				this.helpcontent = this.TipStringHander(this.helpcontent);
 			}
 			else
@@ -187,18 +187,18 @@ public class Zhuanshengshizhe : MonoBehaviour
 	/// </summary>
 	private void SetItemTexture(string url)
 	{
-		foreach (int current in this.mItemTextures.Keys)
+		foreach (int itemId in this.mItemTextures.Keys)
 		{
 			lock (Global.mInterClient.mItemDesp2)
 			{
-				if (Global.mInterClient.mItemDesp2.ContainsKey(current))
+				if (Global.mInterClient.mItemDesp2.ContainsKey(itemId))
 				{
-					string text = ToolsID2String.tran(Global.mInterClient.mItemDesp2[current].mIconID);
+					string text = ToolsID2String.tran(Global.mInterClient.mItemDesp2[itemId].mIconID);
 					text = "data/i/" + text + this.ImageFormat;
 					if (text == url)
 					{
-						UITexture uITexture = this.mItemTextures[current];
-						Global.netload.LoadData(text, new LoadCallback(this.LoadDone_SetIcon), uITexture, false);
+						UITexture texture = this.mItemTextures[itemId];
+						Global.netload.LoadData(text, new LoadCallback(this.LoadDone_SetIcon), texture, false);
 					}
 				}
 			}
@@ -259,45 +259,45 @@ public class Zhuanshengshizhe : MonoBehaviour
 	/// </summary>
 	private void InitGold()
 	{
-		int num;
-		int.TryParse(this.needMoney, out num);
-		int num2 = num / 100000000;
-		int num3 = num % 100000000 / 10000;
+		int money;
+		int.TryParse(this.needMoney, out money);
+		int yi = money / 100000000;
+		int wan = money % 100000000 / 10000;
 		string text;
-		if (num2 > 0 && num3 > 0)
+		if (yi > 0 && wan > 0)
 		{
-			text = num2 + "E" + num3 + "W";
+			text = yi + "E" + wan + "W";
 		}
-		else if (num2 > 0)
+		else if (yi > 0)
 		{
-			text = num2 + "E";
+			text = yi + "E";
 		}
 		else
 		{
-			text = num3 + "W";
+			text = wan + "W";
 		}
 		this.GoldLabel.text = "[ffff00]" + text + "[-]";
 	}
 
 	private void InitShenmiaowan()
 	{
-		int num;
-		int.TryParse(this.haveSMW, out num);
-		int num2;
-		int.TryParse(this.needSMW, out num2);
+		int have;
+		int.TryParse(this.haveSMW, out have);
+		int need;
+		int.TryParse(this.needSMW, out need);
 		// Green when the held count covers the need, red otherwise; the "/ need" part stays green.
-		string str = (num >= num2) ? "[00ff00]" : "[ff0000]";
-		this.ShenmiaowanLabel.text = str + num + "[-][00ff00] / " + num2 + "[-]";
+		string color = (have >= need) ? "[00ff00]" : "[ff0000]";
+		this.ShenmiaowanLabel.text = color + have + "[-][00ff00] / " + need + "[-]";
 	}
 
 	private void InitZhuanshengdan()
 	{
-		int num;
-		int.TryParse(this.haveZSD, out num);
-		int num2;
-		int.TryParse(this.needZSD, out num2);
-		string str = (num >= num2) ? "[00ff00]" : "[ff0000]";
-		this.ZhuanshengdanLabel.text = str + num + "[-][00ff00] / " + num2 + "[-]";
+		int have;
+		int.TryParse(this.haveZSD, out have);
+		int need;
+		int.TryParse(this.needZSD, out need);
+		string color = (have >= need) ? "[00ff00]" : "[ff0000]";
+		this.ZhuanshengdanLabel.text = color + have + "[-][00ff00] / " + need + "[-]";
 	}
 
 	public void shenmiaowanInfo()
@@ -312,21 +312,21 @@ public class Zhuanshengshizhe : MonoBehaviour
 
 	private void LoadDone_SetIcon(object retValue, object param)
 	{
-		byte[] array = (byte[])retValue;
-		UITexture uITexture = (UITexture)param;
+		byte[] bytes = (byte[])retValue;
+		UITexture texture = (UITexture)param;
 		// A failed download or undecodable image leaves the texture unchanged.
-		if (array == null)
+		if (bytes == null)
 		{
 			return;
 		}
-		Texture2D texture2D = Global.byte2texture(array);
-		if (texture2D == null)
+		Texture2D image = Global.byte2texture(bytes);
+		if (image == null)
 		{
 			return;
 		}
 		// Each icon gets its own material so the textures do not overwrite one another.
 		Material material = new Material(this.IconShader);
-		material.mainTexture = texture2D;
-		uITexture.material = material;
+		material.mainTexture = image;
+		texture.material = material;
 	}
 }
