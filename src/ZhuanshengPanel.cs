@@ -365,9 +365,9 @@ public class ZhuanshengPanel : CustomBehavior
 		// to int slot ids.
 		foreach (object current in Global.mInterClient.mMainCharacter.mItems.Keys)
 		{
-			int num = (int)current;
+			int pos = (int)current;
 			InterMsg.InterItem item = Global.mInterClient.mMainCharacter.mItems[current] as InterMsg.InterItem;
-			EquipItem posEquip = this.GetPosEquip(num);
+			EquipItem posEquip = this.GetPosEquip(pos);
 			if (posEquip != null)
 			{
 				this.SetEquipInfo(posEquip, item);
@@ -383,14 +383,14 @@ public class ZhuanshengPanel : CustomBehavior
 	{
 		// Each badge is spawned from a prefab and parented later in loadStat; statArr order
 		// decides which background slot it lands in.
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("OtherPlayerStatus/Prefab/PropertyStatItem")) as GameObject;
-		AttributeStatItem component = gameObject.GetComponent<AttributeStatItem>();
-		component._Target = base.gameObject;
-		component.ItemBg.spriteName = str;
-		component.ButtonId = id;
-		BoxCollider component2 = gameObject.GetComponent<BoxCollider>();
-		component2.size = new Vector3(90f, 90f, component2.size.z);
-		this.statArr.Add(component);
+		GameObject go = UnityEngine.Object.Instantiate(Resources.Load("OtherPlayerStatus/Prefab/PropertyStatItem")) as GameObject;
+		AttributeStatItem stat = go.GetComponent<AttributeStatItem>();
+		stat._Target = base.gameObject;
+		stat.ItemBg.spriteName = str;
+		stat.ButtonId = id;
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		box.size = new Vector3(90f, 90f, box.size.z);
+		this.statArr.Add(stat);
 	}
 
 	private void HideGodStoveEquip()
@@ -536,14 +536,14 @@ public class ZhuanshengPanel : CustomBehavior
 		}
 		// Cleared so ids left from an earlier dialog are not waited on again.
 		this.mWaitDefList.Clear();
-		int num = message.IndexOf("<value>");
-		int num2 = message.IndexOf("</value>");
+		int start = message.IndexOf("<value>");
+		int end = message.IndexOf("</value>");
 		string text = string.Empty;
-		if (num != -1 && num2 != -1)
+		if (start != -1 && end != -1)
 		{
 			// 7 is the length of "<value>". Expected order: level, gold, have/need of the first
 			// item, have/need of the second item.
-			text = message.Substring(num + 7, num2 - num - 7);
+			text = message.Substring(start + 7, end - start - 7);
 			// Shown again after a reply without costs hid them.
 			this.btn.SetActive(true);
 			this.upLevel.SetActive(true);
@@ -551,71 +551,71 @@ public class ZhuanshengPanel : CustomBehavior
 			this.secondHasLbl.gameObject.SetActive(true);
 			this.firstNeedLbl.gameObject.SetActive(true);
 			this.secondNeedLbl.gameObject.SetActive(true);
-			string[] array = text.Split(new char[]
+			string[] entries = text.Split(new char[]
 			{
 				','
 			});
 			// Fewer than six fields leaves the previous cost values in place.
-			if (array.Length >= 6)
+			if (entries.Length >= 6)
 			{
-				this.needLevel = array[0];
-				this.needGold = Convert.ToInt32(array[1]);
-				this.haveSMW = Convert.ToInt32(array[2]);
-				this.needSMW = Convert.ToInt32(array[3]);
-				this.haveZSD = Convert.ToInt32(array[4]);
-				this.needZSD = Convert.ToInt32(array[5]);
+				this.needLevel = entries[0];
+				this.needGold = Convert.ToInt32(entries[1]);
+				this.haveSMW = Convert.ToInt32(entries[2]);
+				this.needSMW = Convert.ToInt32(entries[3]);
+				this.haveZSD = Convert.ToInt32(entries[4]);
+				this.needZSD = Convert.ToInt32(entries[5]);
 			}
 
 			// <att> holds nine numbers: attack, physical and magic defence as min/max pairs, then
 			// HP, MP and combat power.
-			num = message.IndexOf("<att>");
-			num2 = message.IndexOf("</att>");
-			text = message.Substring(num + 5, num2 - num - 5);
-			array = text.Split(new char[]
+			start = message.IndexOf("<att>");
+			end = message.IndexOf("</att>");
+			text = message.Substring(start + 5, end - start - 5);
+			entries = text.Split(new char[]
 			{
 				','
 			});
-			this.gongji_xiao = Convert.ToInt32(array[0]);
-			this.gongji_da = Convert.ToInt32(array[1]);
-			this.wufang_xiao = Convert.ToInt32(array[2]);
-			this.wufang_da = Convert.ToInt32(array[3]);
-			this.mofang_xiao = Convert.ToInt32(array[4]);
-			this.mofang_da = Convert.ToInt32(array[5]);
-			this.xieliang = Convert.ToInt32(array[6]);
-			this.molinag = Convert.ToInt32(array[7]);
-			this.zhandouli = Convert.ToInt32(array[8]);
-			num = message.IndexOf("<item>");
-			num2 = message.IndexOf("</item>");
+			this.gongji_xiao = Convert.ToInt32(entries[0]);
+			this.gongji_da = Convert.ToInt32(entries[1]);
+			this.wufang_xiao = Convert.ToInt32(entries[2]);
+			this.wufang_da = Convert.ToInt32(entries[3]);
+			this.mofang_xiao = Convert.ToInt32(entries[4]);
+			this.mofang_da = Convert.ToInt32(entries[5]);
+			this.xieliang = Convert.ToInt32(entries[6]);
+			this.molinag = Convert.ToInt32(entries[7]);
+			this.zhandouli = Convert.ToInt32(entries[8]);
+			start = message.IndexOf("<item>");
+			end = message.IndexOf("</item>");
 			// 6 is the length of "<item>". Each entry is split on '_' and the part after it is the
 			// item id; only the first two ids are shown.
-			text = message.Substring(num + 6, num2 - num - 6);
-			array = text.Split(new char[]
+			text = message.Substring(start + 6, end - start - 6);
+			entries = text.Split(new char[]
 			{
 				','
 			});
-			int num3 = 0;
-			for (int i = 0; i < array.Length; i++)
+			int itemId = 0;
+			for (int i = 0; i < entries.Length; i++)
 			{
-				string[] array2 = array[i].Split(new char[]
+				string[] nameAndId = entries[i].Split(new char[]
 				{
 					'_'
 				});
 				// A failed parse yields 0 as the id.
-				int.TryParse(array2[1], out num3);
+				int.TryParse(nameAndId[1], out itemId);
 				if (i == 0)
 				{
-					this.firstId = num3;
+					this.firstId = itemId;
 				}
 				else if (i == 1)
 				{
-					this.secondId = num3;
+					this.secondId = itemId;
 				}
 				lock (Global.mInterClient.mItemDesp2)
 				{
-					if (!Global.mInterClient.mItemDesp2.ContainsKey(num3))
+					if (!Global.mInterClient.mItemDesp2.ContainsKey(itemId))
 					{
-						Global.mInterClient.GetItemDesp(num3, string.Empty);
-						this.mWaitDefList.Add(num3);
+						Global.mInterClient.GetItemDesp(itemId, string.Empty);
+						this.mWaitDefList.Add(itemId);
 					}
 				}
 			}
@@ -628,8 +628,8 @@ public class ZhuanshengPanel : CustomBehavior
 				this.firstItem.SetEquipInfo(this.firstId);
 				this.secondItem.SetEquipInfo(this.secondId);
 			}
-			num = message.IndexOf("<loccal save>");
-			num2 = message.IndexOf("</loccal save>");
+			start = message.IndexOf("<loccal save>");
+			end = message.IndexOf("</loccal save>");
 		}
 		else
 		{
@@ -700,12 +700,12 @@ public class ZhuanshengPanel : CustomBehavior
 		{
 			this.CreateStat("yuanbao1", 6);
 		}
-		int num = this.CheckStarLevel();
+		int starLevel = this.CheckStarLevel();
 		// Star badges exist only for levels 5 to 10, the range this lookup is read with.
-		if (num >= 5 && num <= 10)
+		if (starLevel >= 5 && starLevel <= 10)
 		{
-			string str = num.ToString();
-			int id = AttributeUtil.starLevelDictionary[num];
+			string str = starLevel.ToString();
+			int id = AttributeUtil.starLevelDictionary[starLevel];
 			this.CreateStat(str, id);
 		}
 		// Ring effect bit positions mapped to badge ids; the badge id also serves as its sprite
