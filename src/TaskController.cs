@@ -253,7 +253,7 @@ public class TaskController : AFUI
         int i = 0;
         string firsttaskname = string.Empty;
         GameObject firsttaskgo = null;
-        bool flag = false;
+        bool matchedMiniTask = false;
 
         for (int j = 0; j < AllTask.Count; j++)
         {
@@ -317,7 +317,7 @@ public class TaskController : AFUI
                 mTaskSelected.transform.localPosition = new Vector3(0f, taskprefab.transform.localPosition.y + 23f, -1f);
                 mytask.SelectThis();
 
-                flag = true;
+                matchedMiniTask = true;
                 mTaskID = taskData.mTaskID;
                 mTaskDesp = taskData.mDesp;
             }
@@ -343,7 +343,7 @@ public class TaskController : AFUI
 
         // The first entry is clicked automatically only when nothing matched the mini panel and no
         // guide is active.
-        if (!flag && firsttaskgo != null && GuideTaskID < 0)
+        if (!matchedMiniTask && firsttaskgo != null && GuideTaskID < 0)
         {
             this.onBtnDemoClicked(firsttaskgo);
         }
