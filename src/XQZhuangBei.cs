@@ -141,24 +141,24 @@ public class XQZhuangBei : MonoBehaviour {
 	public bool CheckGemTips(){
 		// The tip shows when any one of the four holes has its level reached, has at least one
 		// fitting gem, and has no gem in it yet.
-		bool mTip = false;
+		bool hasTip = false;
 		
 		//玩家的等级大于该条目的等级
 		//镶嵌了宝石,则不算
 		if(Global.mInterClient.mMainCharacter.mLevel>=info.mHoldLevel1 && GetFixGemCount(GetHoleType(0))>0 && GetGemIdBySlot(0)==0){
-			mTip = true;
+			hasTip = true;
 		}
 		if(Global.mInterClient.mMainCharacter.mLevel>=info.mHoldLevel2 && GetFixGemCount(GetHoleType(1))>0 && GetGemIdBySlot(1)==0){
-			mTip = true;		
+			hasTip = true;		
 		}
 		if(Global.mInterClient.mMainCharacter.mLevel>=info.mHoldLevel3 && GetFixGemCount(GetHoleType(2))>0 && GetGemIdBySlot(2)==0){
-			mTip = true;	
+			hasTip = true;	
 		}
 		if(Global.mInterClient.mMainCharacter.mLevel>=info.mHoldLevel4 && GetFixGemCount(GetHoleType(3))>0 && GetGemIdBySlot(3)==0){
-			mTip = true;	
+			hasTip = true;	
 		}
 		
-		return mTip;
+		return hasTip;
 	}
 	
 	
@@ -193,8 +193,8 @@ public class XQZhuangBei : MonoBehaviour {
 			}
 		}
 		int returnValue=0;
-		foreach (KeyValuePair<int,int> _pair in dic) {
-			returnValue+=_pair.Value;
+		foreach (KeyValuePair<int,int> pair in dic) {
+			returnValue+=pair.Value;
 		}
 		return returnValue;
 	}
