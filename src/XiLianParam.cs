@@ -122,31 +122,31 @@ public class XiLianParam : MonoBehaviour
 			mTypeLabel.text = mType;
 			mPointLabel.text ="+ "+ mAddPoint;
 			
-			string mPColor = string.Empty;
+			string starColor = string.Empty;
 			// Star colour goes up in steps: 4 to 5, 6 to 7, 8 to 9, and 10, with every other level
 			// shown in white.
 			switch(mLevel)
 			{
 			case 4:
 			case 5:
-				mPColor = "[00b1ff]";
+				starColor = "[00b1ff]";
 				break;
 			case 6:
 			case 7:
-				mPColor = "[f100ff]";
+				starColor = "[f100ff]";
 				break;
 			case 8:
 			case 9:
-				mPColor = "[ff8400]";
+				starColor = "[ff8400]";
 				break;
 			case 10:
-				mPColor = "[ff0000]";
+				starColor = "[ff0000]";
 				break;
 			default:
-				mPColor = "[ffffff]";
+				starColor = "[ffffff]";
 				break;
 			}
-			mStarLabel.text = mPColor + mLevel.ToString()+"[-]";
+			mStarLabel.text = starColor + mLevel.ToString()+"[-]";
 		}
 	}
 	
@@ -183,12 +183,12 @@ public class XiLianParam : MonoBehaviour
 		{
 			// Tells the server which slot to lock using its index plus one, and sends a negative
 			// value to unlock; for example slot 2 is locked with 3 and unlocked with -3.
-			int mindex = mIndex + 1;
+			int slot = mIndex + 1;
 			if(!islock)
 			{
-				mindex = -mindex;
+				slot = -slot;
 			}
-			Global.mInterClient.EquipPrayerUpgrade(mItem.mPosition,mindex);
+			Global.mInterClient.EquipPrayerUpgrade(mItem.mPosition,slot);
 		}
 	}
 	
