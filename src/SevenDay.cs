@@ -46,7 +46,7 @@ public class SevenDay : MonoBehaviour
         {
             if (string.IsNullOrEmpty(tiers[i]))
                 continue;
-            GameObject go = (GameObject)Instantiate(CZLBPrefab);
+            GameObject go = Instantiate(CZLBPrefab);
             go.name = "CZLB" + i;
             go.transform.parent = Tiers;
             go.transform.localScale = Vector3.one;

@@ -269,7 +269,7 @@ public class TaskController : AFUI
 
         foreach (TaskData taskData in _xmlDataParse.mTaskMap.Values)
         {
-            GameObject taskprefab = GameObject.Instantiate(mNameTask) as GameObject;
+            GameObject taskprefab = GameObject.Instantiate(mNameTask);
             taskprefab.transform.parent = taskGrid.transform;
             taskprefab.transform.localScale = Vector3.one;
             taskprefab.transform.localPosition = new Vector3(66.3f, 117.5f - 82.75f * i, -2f);
@@ -561,7 +561,7 @@ public class TaskController : AFUI
 
                                     // A reward item is always created, but it is only filled when
                                     // img, num and name are all non-empty.
-                                    RewardItem rewardprefab = Instantiate(mRewardPrefab) as RewardItem;
+                                    RewardItem rewardprefab = Instantiate(mRewardPrefab);
                                     rewardprefab.transform.parent = descList.transform;
                                     rewardprefab.transform.localScale = Vector3.one;
                                     rewardprefab.transform.localPosition = new Vector3(posX, posY, 0);
