@@ -178,7 +178,6 @@ public class Zhuanshengshizhe : MonoBehaviour
 			}
 			yield return new WaitForSeconds(0.5f);
 		}
-		yield break;
 	}
 
 	/// <summary>

@@ -52,7 +52,6 @@ public class zhuanshengsucess : MonoBehaviour
 	{
 		yield return new WaitForSeconds(this.mDestroyTime);
 		base.StartCoroutine(this.ScaleHander());
-		yield break;
 	}
 
 	private IEnumerator ScaleHander()
@@ -81,7 +80,6 @@ public class zhuanshengsucess : MonoBehaviour
 		// The title tween is stopped before closing so it does not run on a closed object.
 		iTween.Stop(this.mLevelTitle);
 		AFUIManager.GetInstance().Close("zhuanshengsuccessprefab");
-		yield break;
 	}
 
 	private void RemoveLevelTitle()
