@@ -206,12 +206,12 @@ public class ZhuanshengPanel : CustomBehavior
 			// and level and job labels shift to make room for it.
 			rebornLevel.text = "[ffff00][" + Global.mInterClient.mMainCharacter.mRebornLevel + "转]";
 
-			Vector3 va = level.transform.localPosition;
-			va.x = -238;
-			level.transform.localPosition = va;
-			va = job.transform.localPosition;
-			va.x = 52;
-			job.transform.localPosition = va;
+			Vector3 pos = level.transform.localPosition;
+			pos.x = -238;
+			level.transform.localPosition = pos;
+			pos = job.transform.localPosition;
+			pos.x = 52;
+			job.transform.localPosition = pos;
 
 
 		}
