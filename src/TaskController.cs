@@ -64,8 +64,8 @@ public class TaskController : AFUI
     {
         // Listeners are added here and removed in OnDestroy; the two id lists must stay matched so
         // that a destroyed panel receives no messages.
-        MsgDispatch.AddListener(32809, FreshTask);
-        MsgDispatch.AddListener(32866, OnUpdateTaskUi);
+        MsgDispatch.AddListener(LocalMsgType.FRESHMINITASK, FreshTask);
+        MsgDispatch.AddListener(LocalMsgType.UPDATETASKUI, OnUpdateTaskUi);
         if (Global.uiMsgReceive != null && Global.uiMsgReceive._MiniTaskController != null)
         {
             _TaskLabelData = Global.uiMsgReceive._MiniTaskController._TaskLabelData;
@@ -77,8 +77,8 @@ public class TaskController : AFUI
     }
     void OnDestroy()
     {
-        MsgDispatch.RemoveListener(32809, FreshTask);
-        MsgDispatch.RemoveListener(32866, OnUpdateTaskUi);
+        MsgDispatch.RemoveListener(LocalMsgType.FRESHMINITASK, FreshTask);
+        MsgDispatch.RemoveListener(LocalMsgType.UPDATETASKUI, OnUpdateTaskUi);
         if (mTaskSelected != null)
         {
             iTween.Stop(mTaskSelected);
@@ -253,7 +253,7 @@ public class TaskController : AFUI
         int i = 0;
         string firsttaskname = string.Empty;
         GameObject firsttaskgo = null;
-        bool flag = false;
+        bool matchedMiniTask = false;
 
         for (int j = 0; j < AllTask.Count; j++)
         {
@@ -269,7 +269,7 @@ public class TaskController : AFUI
 
         foreach (TaskData taskData in _xmlDataParse.mTaskMap.Values)
         {
-            GameObject taskprefab = GameObject.Instantiate(mNameTask) as GameObject;
+            GameObject taskprefab = GameObject.Instantiate(mNameTask);
             taskprefab.transform.parent = taskGrid.transform;
             taskprefab.transform.localScale = Vector3.one;
             taskprefab.transform.localPosition = new Vector3(66.3f, 117.5f - 82.75f * i, -2f);
@@ -317,7 +317,7 @@ public class TaskController : AFUI
                 mTaskSelected.transform.localPosition = new Vector3(0f, taskprefab.transform.localPosition.y + 23f, -1f);
                 mytask.SelectThis();
 
-                flag = true;
+                matchedMiniTask = true;
                 mTaskID = taskData.mTaskID;
                 mTaskDesp = taskData.mDesp;
             }
@@ -343,7 +343,7 @@ public class TaskController : AFUI
 
         // The first entry is clicked automatically only when nothing matched the mini panel and no
         // guide is active.
-        if (!flag && firsttaskgo != null && GuideTaskID < 0)
+        if (!matchedMiniTask && firsttaskgo != null && GuideTaskID < 0)
         {
             this.onBtnDemoClicked(firsttaskgo);
         }
@@ -561,7 +561,7 @@ public class TaskController : AFUI
 
                                     // A reward item is always created, but it is only filled when
                                     // img, num and name are all non-empty.
-                                    RewardItem rewardprefab = Instantiate(mRewardPrefab) as RewardItem;
+                                    RewardItem rewardprefab = Instantiate(mRewardPrefab);
                                     rewardprefab.transform.parent = descList.transform;
                                     rewardprefab.transform.localScale = Vector3.one;
                                     rewardprefab.transform.localPosition = new Vector3(posX, posY, 0);
@@ -679,7 +679,7 @@ public class TaskController : AFUI
             taskparam.TaskID = selecttask.mTaskID;
             taskparam.TaskDesp = this.desciptLabel.text;
             taskparam.AutoDoTask = false;
-            MsgDispatch.SendMsg(32809, taskparam, false);
+            MsgDispatch.SendMsg(LocalMsgType.FRESHMINITASK, taskparam, false);
         }
     }
 
