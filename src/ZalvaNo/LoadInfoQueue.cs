@@ -11,9 +11,9 @@ namespace ZalvaNo
 	{
 		Queue<LoadInfo> mQueue = new Queue<LoadInfo>();
 		public Dictionary<string, List<LoadInfo>> RestLoadInfo = new Dictionary<string, List<LoadInfo>>();
-		public bool IsLoadDone {set{v = value;}}
+		public bool IsLoadDone {set{mIsLoadDone = value;}}
 
-		bool v;
+		bool mIsLoadDone;
 		public bool IsCancelled {set; get; }
 		public bool IsInMiddleWWW
 		{
