@@ -151,8 +151,8 @@ namespace ZalvaNo
 				ClearRestLoadInfo(queue.RestLoadInfo);
 			}
 			// Companion queue: category 2 maps to -3, matching ProcessLocalExist.
-			int category2 = -(category+1);
-			if (mLoadQueues.TryGetValue (category2, out queue)) 
+			int companionCategory = -(category+1);
+			if (mLoadQueues.TryGetValue (companionCategory, out queue)) 
 			{
 				queue.Clear();
 				ClearRestLoadInfo(queue.RestLoadInfo);
