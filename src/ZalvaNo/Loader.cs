@@ -529,8 +529,8 @@ namespace ZalvaNo
 
 			try
 			{
-				int tmp = url.IndexOf('/', 8) + 1;
-				string path = mSavePath + url.Substring(tmp);
+				int pathStart = url.IndexOf('/', 8) + 1;
+				string path = mSavePath + url.Substring(pathStart);
 				// Paths that resolve outside SavePath, for example through "..", fall back to the
 				// hash name.
 				if (IsInsideSavePath(path))
