@@ -151,8 +151,8 @@ namespace ZalvaNo
 				ClearRestLoadInfo(queue.RestLoadInfo);
 			}
 			// Companion queue: category 2 maps to -3, matching ProcessLocalExist.
-			int category2 = -(category+1);
-			if (mLoadQueues.TryGetValue (category2, out queue)) 
+			int companionCategory = -(category+1);
+			if (mLoadQueues.TryGetValue (companionCategory, out queue)) 
 			{
 				queue.Clear();
 				ClearRestLoadInfo(queue.RestLoadInfo);
@@ -529,8 +529,8 @@ namespace ZalvaNo
 
 			try
 			{
-				int tmp = url.IndexOf('/', 8) + 1;
-				string path = mSavePath + url.Substring(tmp);
+				int pathStart = url.IndexOf('/', 8) + 1;
+				string path = mSavePath + url.Substring(pathStart);
 				// Paths that resolve outside SavePath, for example through "..", fall back to the
 				// hash name.
 				if (IsInsideSavePath(path))
