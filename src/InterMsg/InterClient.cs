@@ -157,7 +157,7 @@ namespace InterMsg
                     {
                         if (!this.mMap.mGhosts.ContainsKey(mMainCharacter.mID.ToString()))
                         {
-                            this.mMap.mGhosts[mMainCharacter.mID.ToString()] = (InterGhost)this.mMainCharacter;
+                            this.mMap.mGhosts[mMainCharacter.mID.ToString()] = this.mMainCharacter;
                         }
                     }
 
@@ -612,7 +612,7 @@ namespace InterMsg
                     // evaluated as long and then narrowed to int. With tick 5000 and ttdelay 300
                     // the entry carries tttime 5300. Once the sum passes int.MaxValue, the
                     // narrowed value wraps to a negative number.
-                    param.Add("tttime", (int)((UInt32)getcurtime() + (int)param["ttdelay"]));
+                    param.Add("tttime", (int)(getcurtime() + (int)param["ttdelay"]));
                     param.Add("flags", mMsg.readInt());
 
                     // This update is not dispatched here. The entry waits in mDelayMsg, which
@@ -631,7 +631,7 @@ namespace InterMsg
                     // Before queuing, a text line showing the delay is sent to listeners under id
                     // 1.
                     this.dispatchMsg(1, "ttdelay:" + param["ttdelay"].ToString());
-                    param.Add("tttime", (int)((UInt32)getcurtime() + (int)param["ttdelay"]));
+                    param.Add("tttime", (int)(getcurtime() + (int)param["ttdelay"]));
                     param.Add("remainAliveTimes", mMsg.readInt());
                     param.Add("specialDead", mMsg.readInt());
                     param.Add("attacker", mMsg.readInt());
@@ -950,7 +950,7 @@ namespace InterMsg
                     this.dispatchMsg(MsgID, null);
                     break;
                 case 16289:
-                    this.dispatchMsg(MsgID, (int)mMsg.readInt());
+                    this.dispatchMsg(MsgID, mMsg.readInt());
                     break;
                 case 13121:
                     param = new Dictionary<object, object>();
@@ -1426,7 +1426,7 @@ namespace InterMsg
                     {
                         if (this.mMap.mGhosts.ContainsKey(ghostid2.ToString()))
                         {
-                            InterGhost ghost2 = (InterGhost)this.mMap.mGhosts[ghostid2.ToString()];
+                            InterGhost ghost2 = this.mMap.mGhosts[ghostid2.ToString()];
                             ghost2.mNpcShowFlags = flags;
                             this.dispatchMsg(MsgID, ghost2);
                         }
