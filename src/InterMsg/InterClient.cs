@@ -30,11 +30,9 @@ namespace InterMsg
             uint id;
             InterGuild g = null;
             String str, SubStr;
-            ByteArray tb;
             InterChar ic;
             string resname;
             Dictionary<string, object> paramres;
-            string charName;
             uint ghostid;
             int skill_no;
             int skill_level;
@@ -49,8 +47,7 @@ namespace InterMsg
             switch (MsgID)
             {
                 case 12289:
-                    result = mMsg.readInt();
-                    this.dispatchMsg(MsgID, result);
+                    this.dispatchMsg(MsgID, mMsg.readInt());
                     break;
                 case 16167:
                     this.mSessionID = readString(mMsg);
@@ -66,8 +63,7 @@ namespace InterMsg
                         this.startdt = DateTime.Now.ToLocalTime();
                         mPingTick = getcurtime();
                         mPingWatchDog++;
-                        tb = this.BuildBA(15120);
-                        this.SendMsg(tb);
+                        this.SendMsg(this.BuildBA(15120));
 
 
                     }
@@ -106,8 +102,7 @@ namespace InterMsg
                     this.dispatchMsg(MsgID, paramres);
                     break;
                 case 12337:
-                    result = mMsg.readInt();
-                    this.dispatchMsg(MsgID, result);
+                    this.dispatchMsg(MsgID, mMsg.readInt());
                     break;
                 case 12291:
                     mMainCharacter.mName = readString(mMsg);
@@ -697,7 +692,6 @@ namespace InterMsg
                     }
                     break;
                 case 16136:
-                    skill_no = -1;
                     skill_no = mMsg.readInt();
                     skill_level = mMsg.readInt();
                     skill_exp = mMsg.readInt();
@@ -955,12 +949,10 @@ namespace InterMsg
                 case 13121:
                     param = new Dictionary<object, object>();
                     num = mMsg.readInt();
-                    int shortcut_id = 0;
                     for (j = 0; j < num; j++)
                     {
-                        shortcut_id = mMsg.readInt();
                         Dictionary<object, object> shortcut_param = new Dictionary<object, object>();
-                        shortcut_param.Add("shortcut_id", shortcut_id);
+                        shortcut_param.Add("shortcut_id", mMsg.readInt());
                         shortcut_param.Add("type", mMsg.readInt());
                         shortcut_param.Add("param", mMsg.readInt());
                         // Shortcuts are keyed by their position in the message as text ("0", "1",
@@ -1311,7 +1303,6 @@ namespace InterMsg
                         mMainCharacter.mGroupMembers.Add(param);
                     }
                     this.dispatchMsg(MsgID, null);
-                    tempL = null;
                     break;
                 case 16164:
                     mMainCharacter.mGroupID = mMsg.readInt();
@@ -1442,8 +1433,7 @@ namespace InterMsg
                     netResInfoPlayer(mMsg);
                     break;
                 case 16177:
-                    String msg = readString(mMsg);
-                    this.dispatchMsg(MsgID, msg);
+                    this.dispatchMsg(MsgID, readString(mMsg));
                     break;
                 case 16261:
                     param = new Dictionary<object, object>();
@@ -1486,11 +1476,8 @@ namespace InterMsg
                 case 16303:
                     Dictionary<string, int> winParam = new Dictionary<string, int>();
 
-                    int windowID = mMsg.readInt();
-                    int flag = mMsg.readInt();
-
-                    winParam.Add("windowid", windowID);
-                    winParam.Add("flag", flag);
+                    winParam.Add("windowid", mMsg.readInt());
+                    winParam.Add("flag", mMsg.readInt());
                     this.dispatchMsg(MsgID, winParam);
                     break;
                 case 16180:
@@ -1527,8 +1514,7 @@ namespace InterMsg
                     this.dispatchMsg(MsgID, param);
                     break;
                 case 16182:
-                    charName = readString(mMsg);
-                    this.dispatchMsg(MsgID, charName);
+                    this.dispatchMsg(MsgID, readString(mMsg));
                     break;
                 case 16183:
                     netNotifyTradeInfo(mMsg);
