@@ -747,7 +747,7 @@ namespace InterMsg
                     this.dispatchMsg(MsgID, param);
                     break;
                 case 13329:
-                    List<InterGoods> list1 = new List<InterGoods>();
+                    List<InterGoods> goodsList = new List<InterGoods>();
                     param = new Dictionary<object, object>();
                     param.Add("srcid", mMsg.readUnsignedInt());
                     param.Add("msg", readString(mMsg));
@@ -765,10 +765,10 @@ namespace InterMsg
                         goods.price_type = mMsg.readInt();
                         goods.price = mMsg.readInt();
                         goods.oldprice = mMsg.readInt();
-                        list1.Add(goods);
+                        goodsList.Add(goods);
                     }
 
-                    param.Add("data", list1);
+                    param.Add("data", goodsList);
                     lock (this.mMap.mGhosts)
                     {
                         if (this.mMap.mGhosts.ContainsKey(param["srcid"].ToString()))
@@ -1183,11 +1183,11 @@ namespace InterMsg
                         {
                             // A ghost not yet known is created here with only its id and guild
                             // fields set.
-                            InterGhost ghost1 = new InterGhost();
-                            ghost1.mID = (uint)param["id"];
-                            ghost1.mGuildName = (string)param["guild_name"];
-                            ghost1.mGuildTitle = (int)param["guild_title"];
-                            this.mMap.mGhosts[ghost1.mID.ToString()] = ghost1;
+                            InterGhost newGhost = new InterGhost();
+                            newGhost.mID = (uint)param["id"];
+                            newGhost.mGuildName = (string)param["guild_name"];
+                            newGhost.mGuildTitle = (int)param["guild_title"];
+                            this.mMap.mGhosts[newGhost.mID.ToString()] = newGhost;
                         }
                     }
                     this.dispatchMsg(MsgID, param);
@@ -1403,23 +1403,23 @@ namespace InterMsg
                         // dispatch.
                         if (this.mMainCharacter.mTasks.ContainsKey(taskid))
                         {
-                            InterTask task1 = this.mMainCharacter.mTasks[taskid] as InterTask;
-                            task1.mDespState = despstate;
-                            task1.mDesp = despstr;
+                            InterTask knownTask = this.mMainCharacter.mTasks[taskid] as InterTask;
+                            knownTask.mDespState = despstate;
+                            knownTask.mDesp = despstr;
                             this.dispatchMsg(MsgID, taskid);
                         }
                     }
                     break;
                 case 16176:
-                    uint ghostid2 = mMsg.readUnsignedInt();
+                    uint npcId = mMsg.readUnsignedInt();
                     int flags = mMsg.readInt();
                     lock (this.mMap.mGhosts)
                     {
-                        if (this.mMap.mGhosts.ContainsKey(ghostid2.ToString()))
+                        if (this.mMap.mGhosts.ContainsKey(npcId.ToString()))
                         {
-                            InterGhost ghost2 = this.mMap.mGhosts[ghostid2.ToString()];
-                            ghost2.mNpcShowFlags = flags;
-                            this.dispatchMsg(MsgID, ghost2);
+                            InterGhost npc = this.mMap.mGhosts[npcId.ToString()];
+                            npc.mNpcShowFlags = flags;
+                            this.dispatchMsg(MsgID, npc);
                         }
                     }
                     break;
