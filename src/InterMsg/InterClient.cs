@@ -29,7 +29,7 @@ namespace InterMsg
             int i, j, size, num;
             uint id;
             InterGuild g = null;
-            String str, SubStr;
+            String namePre, namePro;
             InterChar ic;
             string resname;
             Dictionary<string, object> paramres;
@@ -39,7 +39,7 @@ namespace InterMsg
             int skill_exp;
             int skill_param;
             int skill_isactive;
-            int per;
+            int skill_power_add;
             InterGuild tempGuild;
             string nameguild;
             InterGhost ghost;
@@ -663,8 +663,8 @@ namespace InterMsg
                 case 16215:
                     ghost = null;
                     id = mMsg.readUnsignedInt();
-                    str = readString(mMsg);
-                    SubStr = readString(mMsg);
+                    namePre = readString(mMsg);
+                    namePro = readString(mMsg);
                     lock (this.mMap.mGhosts)
                     {
                         // An unknown id gets a fresh placeholder ghost, so the check below always
@@ -677,7 +677,7 @@ namespace InterMsg
                         if (this.mMap.mGhosts.ContainsKey(id.ToString()))
                         {
                             ghost = this.mMap.mGhosts[id.ToString()];
-                            ghost.mNamePre = str;
+                            ghost.mNamePre = namePre;
                             // The marker is stripped from the prefix and sets mIconAdd to 1. For
                             // example, "##icon##Lord" becomes "Lord". A prefix without the marker
                             // leaves mIconAdd as it was.
@@ -686,7 +686,7 @@ namespace InterMsg
                                 ghost.mIconAdd = 1;
                                 ghost.mNamePre = ghost.mNamePre.Replace("##icon##", "");
                             }
-                            ghost.mNamePro = SubStr;
+                            ghost.mNamePro = namePro;
                             this.dispatchMsg(MsgID, id);
                         }
                     }
@@ -697,7 +697,7 @@ namespace InterMsg
                     skill_exp = mMsg.readInt();
                     skill_param = mMsg.readInt();
                     skill_isactive = mMsg.readInt();
-                    per = mMsg.readInt();
+                    skill_power_add = mMsg.readInt();
 
                     lock (this.mMainCharacter.mSkills)
                     {
@@ -708,7 +708,7 @@ namespace InterMsg
                             skill.mExp = skill_exp;
                             skill.mParam1 = skill_param;
                             skill.misactive = skill_isactive;
-                            skill.power_add = per;
+                            skill.power_add = skill_power_add;
                         }
                         else
                         {
@@ -718,7 +718,7 @@ namespace InterMsg
                             skill.mExp = skill_exp;
                             skill.mParam1 = skill_param;
                             skill.misactive = skill_isactive;
-                            skill.power_add = per;
+                            skill.power_add = skill_power_add;
                             this.mMainCharacter.mSkills[skill_no] = skill;
                         }
 
@@ -1272,13 +1272,13 @@ namespace InterMsg
                     mMainCharacter.mGroupName = readString(mMsg);
                     mMainCharacter.mGroupLeader = readString(mMsg);
                     num = mMsg.readInt();
-                    Dictionary<object, object>[] tempL;
+                    Dictionary<object, object>[] oldMembers;
                     // The old members are copied before clearing, so that state, hp and mp last
                     // set by 16164 survive a roster refresh. They carry over by name only when all
                     // three keys exist. If the old roster holds a name twice, the later entry
                     // wins.
-                    tempL = new Dictionary<object, object>[mMainCharacter.mGroupMembers.Count];
-                    mMainCharacter.mGroupMembers.CopyTo(tempL);
+                    oldMembers = new Dictionary<object, object>[mMainCharacter.mGroupMembers.Count];
+                    mMainCharacter.mGroupMembers.CopyTo(oldMembers);
                     mMainCharacter.mGroupMembers.Clear();
                     for (i = 0; i < num; i++)
                     {
@@ -1290,14 +1290,14 @@ namespace InterMsg
                         param.Add("vips", mMsg.readInt());
                         param.Add("rebornlevel", mMsg.readInt());
                         param.Add("comat_effectiveness", mMsg.readInt());
-                        for (int k = 0; k < tempL.Length; k++)
+                        for (int k = 0; k < oldMembers.Length; k++)
                         {
-                            if (object.Equals(tempL[k]["name"], param["name"])
-                                && tempL[k].ContainsKey("state") && tempL[k].ContainsKey("hp") && tempL[k].ContainsKey("mp"))
+                            if (object.Equals(oldMembers[k]["name"], param["name"])
+                                && oldMembers[k].ContainsKey("state") && oldMembers[k].ContainsKey("hp") && oldMembers[k].ContainsKey("mp"))
                             {
-                                param["state"] = tempL[k]["state"];
-                                param["hp"] = tempL[k]["hp"];
-                                param["mp"] = tempL[k]["mp"];
+                                param["state"] = oldMembers[k]["state"];
+                                param["hp"] = oldMembers[k]["hp"];
+                                param["mp"] = oldMembers[k]["mp"];
                             }
                         }
                         mMainCharacter.mGroupMembers.Add(param);
