@@ -221,7 +221,7 @@ namespace InterMsg
                     mMainCharacter.mItems[pos] = it;
                 }
             }
-            dispatchMsg(16134, pos);
+            dispatchMsg((int)MsgID.ITEM_CHANGE, pos);
         }
 
         /// <summary>16151: type id, name, then the description's fields.</summary>

@@ -596,7 +596,7 @@ namespace InterMsg
                     break;
                 case 16132:
                     param = new Dictionary<object, object>();
-                    param.Add("msgid", 16132);
+                    param.Add("msgid", MsgID);
                     param.Add("srcid", mMsg.readUnsignedInt());
                     param.Add("newhp", mMsg.readInt());
                     param.Add("change", mMsg.readInt());
@@ -620,7 +620,7 @@ namespace InterMsg
                     break;
                 case 16133:
                     param = new Dictionary<object, object>();
-                    param.Add("msgid", 16133);
+                    param.Add("msgid", MsgID);
                     param.Add("srcid", mMsg.readUnsignedInt());
                     param.Add("ttdelay", mMsg.readInt());
                     // Before queuing, a text line showing the delay is sent to listeners under id
@@ -1631,7 +1631,7 @@ namespace InterMsg
                     netNotifyMonsterChat(mMsg);
                     break;
                 case 15137:
-                    this.dispatchMsg(15137, null);
+                    this.dispatchMsg(MsgID, null);
                     break;
                 case 16229:
                     netNotifyOfflineExpInfo(mMsg);
