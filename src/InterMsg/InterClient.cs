@@ -29,19 +29,17 @@ namespace InterMsg
             int i, j, size, num;
             uint id;
             InterGuild g = null;
-            String str, SubStr;
-            ByteArray tb;
+            String namePre, namePro;
             InterChar ic;
             string resname;
             Dictionary<string, object> paramres;
-            string charName;
             uint ghostid;
             int skill_no;
             int skill_level;
             int skill_exp;
             int skill_param;
             int skill_isactive;
-            int per;
+            int skill_power_add;
             InterGuild tempGuild;
             string nameguild;
             InterGhost ghost;
@@ -49,8 +47,7 @@ namespace InterMsg
             switch (MsgID)
             {
                 case 12289:
-                    result = mMsg.readInt();
-                    this.dispatchMsg(MsgID, result);
+                    this.dispatchMsg(MsgID, mMsg.readInt());
                     break;
                 case 16167:
                     this.mSessionID = readString(mMsg);
@@ -66,8 +63,7 @@ namespace InterMsg
                         this.startdt = DateTime.Now.ToLocalTime();
                         mPingTick = getcurtime();
                         mPingWatchDog++;
-                        tb = this.BuildBA(15120);
-                        this.SendMsg(tb);
+                        this.SendMsg(this.BuildBA(15120));
 
 
                     }
@@ -106,8 +102,7 @@ namespace InterMsg
                     this.dispatchMsg(MsgID, paramres);
                     break;
                 case 12337:
-                    result = mMsg.readInt();
-                    this.dispatchMsg(MsgID, result);
+                    this.dispatchMsg(MsgID, mMsg.readInt());
                     break;
                 case 12291:
                     mMainCharacter.mName = readString(mMsg);
@@ -157,7 +152,7 @@ namespace InterMsg
                     {
                         if (!this.mMap.mGhosts.ContainsKey(mMainCharacter.mID.ToString()))
                         {
-                            this.mMap.mGhosts[mMainCharacter.mID.ToString()] = (InterGhost)this.mMainCharacter;
+                            this.mMap.mGhosts[mMainCharacter.mID.ToString()] = this.mMainCharacter;
                         }
                     }
 
@@ -601,7 +596,7 @@ namespace InterMsg
                     break;
                 case 16132:
                     param = new Dictionary<object, object>();
-                    param.Add("msgid", 16132);
+                    param.Add("msgid", MsgID);
                     param.Add("srcid", mMsg.readUnsignedInt());
                     param.Add("newhp", mMsg.readInt());
                     param.Add("change", mMsg.readInt());
@@ -612,7 +607,7 @@ namespace InterMsg
                     // evaluated as long and then narrowed to int. With tick 5000 and ttdelay 300
                     // the entry carries tttime 5300. Once the sum passes int.MaxValue, the
                     // narrowed value wraps to a negative number.
-                    param.Add("tttime", (int)((UInt32)getcurtime() + (int)param["ttdelay"]));
+                    param.Add("tttime", (int)(getcurtime() + (int)param["ttdelay"]));
                     param.Add("flags", mMsg.readInt());
 
                     // This update is not dispatched here. The entry waits in mDelayMsg, which
@@ -625,13 +620,13 @@ namespace InterMsg
                     break;
                 case 16133:
                     param = new Dictionary<object, object>();
-                    param.Add("msgid", 16133);
+                    param.Add("msgid", MsgID);
                     param.Add("srcid", mMsg.readUnsignedInt());
                     param.Add("ttdelay", mMsg.readInt());
                     // Before queuing, a text line showing the delay is sent to listeners under id
                     // 1.
                     this.dispatchMsg(1, "ttdelay:" + param["ttdelay"].ToString());
-                    param.Add("tttime", (int)((UInt32)getcurtime() + (int)param["ttdelay"]));
+                    param.Add("tttime", (int)(getcurtime() + (int)param["ttdelay"]));
                     param.Add("remainAliveTimes", mMsg.readInt());
                     param.Add("specialDead", mMsg.readInt());
                     param.Add("attacker", mMsg.readInt());
@@ -668,8 +663,8 @@ namespace InterMsg
                 case 16215:
                     ghost = null;
                     id = mMsg.readUnsignedInt();
-                    str = readString(mMsg);
-                    SubStr = readString(mMsg);
+                    namePre = readString(mMsg);
+                    namePro = readString(mMsg);
                     lock (this.mMap.mGhosts)
                     {
                         // An unknown id gets a fresh placeholder ghost, so the check below always
@@ -682,7 +677,7 @@ namespace InterMsg
                         if (this.mMap.mGhosts.ContainsKey(id.ToString()))
                         {
                             ghost = this.mMap.mGhosts[id.ToString()];
-                            ghost.mNamePre = str;
+                            ghost.mNamePre = namePre;
                             // The marker is stripped from the prefix and sets mIconAdd to 1. For
                             // example, "##icon##Lord" becomes "Lord". A prefix without the marker
                             // leaves mIconAdd as it was.
@@ -691,19 +686,18 @@ namespace InterMsg
                                 ghost.mIconAdd = 1;
                                 ghost.mNamePre = ghost.mNamePre.Replace("##icon##", "");
                             }
-                            ghost.mNamePro = SubStr;
+                            ghost.mNamePro = namePro;
                             this.dispatchMsg(MsgID, id);
                         }
                     }
                     break;
                 case 16136:
-                    skill_no = -1;
                     skill_no = mMsg.readInt();
                     skill_level = mMsg.readInt();
                     skill_exp = mMsg.readInt();
                     skill_param = mMsg.readInt();
                     skill_isactive = mMsg.readInt();
-                    per = mMsg.readInt();
+                    skill_power_add = mMsg.readInt();
 
                     lock (this.mMainCharacter.mSkills)
                     {
@@ -714,7 +708,7 @@ namespace InterMsg
                             skill.mExp = skill_exp;
                             skill.mParam1 = skill_param;
                             skill.misactive = skill_isactive;
-                            skill.power_add = per;
+                            skill.power_add = skill_power_add;
                         }
                         else
                         {
@@ -724,7 +718,7 @@ namespace InterMsg
                             skill.mExp = skill_exp;
                             skill.mParam1 = skill_param;
                             skill.misactive = skill_isactive;
-                            skill.power_add = per;
+                            skill.power_add = skill_power_add;
                             this.mMainCharacter.mSkills[skill_no] = skill;
                         }
 
@@ -753,7 +747,7 @@ namespace InterMsg
                     this.dispatchMsg(MsgID, param);
                     break;
                 case 13329:
-                    List<InterGoods> list1 = new List<InterGoods>();
+                    List<InterGoods> goodsList = new List<InterGoods>();
                     param = new Dictionary<object, object>();
                     param.Add("srcid", mMsg.readUnsignedInt());
                     param.Add("msg", readString(mMsg));
@@ -771,10 +765,10 @@ namespace InterMsg
                         goods.price_type = mMsg.readInt();
                         goods.price = mMsg.readInt();
                         goods.oldprice = mMsg.readInt();
-                        list1.Add(goods);
+                        goodsList.Add(goods);
                     }
 
-                    param.Add("data", list1);
+                    param.Add("data", goodsList);
                     lock (this.mMap.mGhosts)
                     {
                         if (this.mMap.mGhosts.ContainsKey(param["srcid"].ToString()))
@@ -950,17 +944,15 @@ namespace InterMsg
                     this.dispatchMsg(MsgID, null);
                     break;
                 case 16289:
-                    this.dispatchMsg(MsgID, (int)mMsg.readInt());
+                    this.dispatchMsg(MsgID, mMsg.readInt());
                     break;
                 case 13121:
                     param = new Dictionary<object, object>();
                     num = mMsg.readInt();
-                    int shortcut_id = 0;
                     for (j = 0; j < num; j++)
                     {
-                        shortcut_id = mMsg.readInt();
                         Dictionary<object, object> shortcut_param = new Dictionary<object, object>();
-                        shortcut_param.Add("shortcut_id", shortcut_id);
+                        shortcut_param.Add("shortcut_id", mMsg.readInt());
                         shortcut_param.Add("type", mMsg.readInt());
                         shortcut_param.Add("param", mMsg.readInt());
                         // Shortcuts are keyed by their position in the message as text ("0", "1",
@@ -1191,11 +1183,11 @@ namespace InterMsg
                         {
                             // A ghost not yet known is created here with only its id and guild
                             // fields set.
-                            InterGhost ghost1 = new InterGhost();
-                            ghost1.mID = (uint)param["id"];
-                            ghost1.mGuildName = (string)param["guild_name"];
-                            ghost1.mGuildTitle = (int)param["guild_title"];
-                            this.mMap.mGhosts[ghost1.mID.ToString()] = ghost1;
+                            InterGhost newGhost = new InterGhost();
+                            newGhost.mID = (uint)param["id"];
+                            newGhost.mGuildName = (string)param["guild_name"];
+                            newGhost.mGuildTitle = (int)param["guild_title"];
+                            this.mMap.mGhosts[newGhost.mID.ToString()] = newGhost;
                         }
                     }
                     this.dispatchMsg(MsgID, param);
@@ -1280,13 +1272,13 @@ namespace InterMsg
                     mMainCharacter.mGroupName = readString(mMsg);
                     mMainCharacter.mGroupLeader = readString(mMsg);
                     num = mMsg.readInt();
-                    Dictionary<object, object>[] tempL;
+                    Dictionary<object, object>[] oldMembers;
                     // The old members are copied before clearing, so that state, hp and mp last
                     // set by 16164 survive a roster refresh. They carry over by name only when all
                     // three keys exist. If the old roster holds a name twice, the later entry
                     // wins.
-                    tempL = new Dictionary<object, object>[mMainCharacter.mGroupMembers.Count];
-                    mMainCharacter.mGroupMembers.CopyTo(tempL);
+                    oldMembers = new Dictionary<object, object>[mMainCharacter.mGroupMembers.Count];
+                    mMainCharacter.mGroupMembers.CopyTo(oldMembers);
                     mMainCharacter.mGroupMembers.Clear();
                     for (i = 0; i < num; i++)
                     {
@@ -1298,20 +1290,19 @@ namespace InterMsg
                         param.Add("vips", mMsg.readInt());
                         param.Add("rebornlevel", mMsg.readInt());
                         param.Add("comat_effectiveness", mMsg.readInt());
-                        for (int k = 0; k < tempL.Length; k++)
+                        for (int k = 0; k < oldMembers.Length; k++)
                         {
-                            if (object.Equals(tempL[k]["name"], param["name"])
-                                && tempL[k].ContainsKey("state") && tempL[k].ContainsKey("hp") && tempL[k].ContainsKey("mp"))
+                            if (object.Equals(oldMembers[k]["name"], param["name"])
+                                && oldMembers[k].ContainsKey("state") && oldMembers[k].ContainsKey("hp") && oldMembers[k].ContainsKey("mp"))
                             {
-                                param["state"] = tempL[k]["state"];
-                                param["hp"] = tempL[k]["hp"];
-                                param["mp"] = tempL[k]["mp"];
+                                param["state"] = oldMembers[k]["state"];
+                                param["hp"] = oldMembers[k]["hp"];
+                                param["mp"] = oldMembers[k]["mp"];
                             }
                         }
                         mMainCharacter.mGroupMembers.Add(param);
                     }
                     this.dispatchMsg(MsgID, null);
-                    tempL = null;
                     break;
                 case 16164:
                     mMainCharacter.mGroupID = mMsg.readInt();
@@ -1412,23 +1403,23 @@ namespace InterMsg
                         // dispatch.
                         if (this.mMainCharacter.mTasks.ContainsKey(taskid))
                         {
-                            InterTask task1 = this.mMainCharacter.mTasks[taskid] as InterTask;
-                            task1.mDespState = despstate;
-                            task1.mDesp = despstr;
+                            InterTask knownTask = this.mMainCharacter.mTasks[taskid] as InterTask;
+                            knownTask.mDespState = despstate;
+                            knownTask.mDesp = despstr;
                             this.dispatchMsg(MsgID, taskid);
                         }
                     }
                     break;
                 case 16176:
-                    uint ghostid2 = mMsg.readUnsignedInt();
+                    uint npcId = mMsg.readUnsignedInt();
                     int flags = mMsg.readInt();
                     lock (this.mMap.mGhosts)
                     {
-                        if (this.mMap.mGhosts.ContainsKey(ghostid2.ToString()))
+                        if (this.mMap.mGhosts.ContainsKey(npcId.ToString()))
                         {
-                            InterGhost ghost2 = (InterGhost)this.mMap.mGhosts[ghostid2.ToString()];
-                            ghost2.mNpcShowFlags = flags;
-                            this.dispatchMsg(MsgID, ghost2);
+                            InterGhost npc = this.mMap.mGhosts[npcId.ToString()];
+                            npc.mNpcShowFlags = flags;
+                            this.dispatchMsg(MsgID, npc);
                         }
                     }
                     break;
@@ -1442,8 +1433,7 @@ namespace InterMsg
                     netResInfoPlayer(mMsg);
                     break;
                 case 16177:
-                    String msg = readString(mMsg);
-                    this.dispatchMsg(MsgID, msg);
+                    this.dispatchMsg(MsgID, readString(mMsg));
                     break;
                 case 16261:
                     param = new Dictionary<object, object>();
@@ -1486,11 +1476,8 @@ namespace InterMsg
                 case 16303:
                     Dictionary<string, int> winParam = new Dictionary<string, int>();
 
-                    int windowID = mMsg.readInt();
-                    int flag = mMsg.readInt();
-
-                    winParam.Add("windowid", windowID);
-                    winParam.Add("flag", flag);
+                    winParam.Add("windowid", mMsg.readInt());
+                    winParam.Add("flag", mMsg.readInt());
                     this.dispatchMsg(MsgID, winParam);
                     break;
                 case 16180:
@@ -1527,8 +1514,7 @@ namespace InterMsg
                     this.dispatchMsg(MsgID, param);
                     break;
                 case 16182:
-                    charName = readString(mMsg);
-                    this.dispatchMsg(MsgID, charName);
+                    this.dispatchMsg(MsgID, readString(mMsg));
                     break;
                 case 16183:
                     netNotifyTradeInfo(mMsg);
@@ -1645,7 +1631,7 @@ namespace InterMsg
                     netNotifyMonsterChat(mMsg);
                     break;
                 case 15137:
-                    this.dispatchMsg(15137, null);
+                    this.dispatchMsg(MsgID, null);
                     break;
                 case 16229:
                     netNotifyOfflineExpInfo(mMsg);
