@@ -17,7 +17,7 @@ public class ExpController : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        MsgDispatch.AddListener(32794, this.AdjustScreen);
+        MsgDispatch.AddListener(LocalMsgType.CHANGE_UI_SIZE, this.AdjustScreen);
         MsgDispatch.AddListener(16147, this.UpdateExperience);
     }
 
@@ -32,7 +32,7 @@ public class ExpController : MonoBehaviour
 
     void OnDestroy()
     {
-        MsgDispatch.RemoveListener(32794, this.AdjustScreen);
+        MsgDispatch.RemoveListener(LocalMsgType.CHANGE_UI_SIZE, this.AdjustScreen);
         MsgDispatch.RemoveListener(16147, this.UpdateExperience);
     }
 

@@ -21,7 +21,7 @@ public class GameMsgReceive : MonoBehaviour
         MsgDispatch.AddListener(16137, OnAbility);
         MsgDispatch.AddListener(16144, OnMoney);
         MsgDispatch.AddListener(16145, OnHpMp);
-        MsgDispatch.AddListener(16148, OnLevelUp);
+        MsgDispatch.AddListener(SysMsg.MMSGID_MAIN_UPDATE_LEVELUP, OnLevelUp);
         MsgDispatch.AddListener(16301, OnEnableWindow);
         MsgDispatch.AddListener(LocalMsgType.ADDFRIEND, OnAddFriend);
         MsgDispatch.AddListener(LocalMsgType.INVITEJOINTEAM, OnInviteJoinTeam);
@@ -34,7 +34,7 @@ public class GameMsgReceive : MonoBehaviour
         MsgDispatch.RemoveListener(16137, OnAbility);
         MsgDispatch.RemoveListener(16144, OnMoney);
         MsgDispatch.RemoveListener(16145, OnHpMp);
-        MsgDispatch.RemoveListener(16148, OnLevelUp);
+        MsgDispatch.RemoveListener(SysMsg.MMSGID_MAIN_UPDATE_LEVELUP, OnLevelUp);
         MsgDispatch.RemoveListener(16301, OnEnableWindow);
         MsgDispatch.RemoveListener(LocalMsgType.ADDFRIEND, OnAddFriend);
         MsgDispatch.RemoveListener(LocalMsgType.INVITEJOINTEAM, OnInviteJoinTeam);

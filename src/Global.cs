@@ -333,7 +333,7 @@ public class Global
     //登录界面快速提示信息
     public static void Alert(string msg)
     {
-        ZalvaNo.MsgDispatch.SendMsg(32834, msg);
+        ZalvaNo.MsgDispatch.SendMsg(LocalMsgType.ADDTASKTIPS, msg);
     }
 
     public static void OpenAFMenuWindow(string windowName)
