@@ -41,9 +41,9 @@ public class ExpController : MonoBehaviour
         float anchor_width = rightAnchor.localPosition.x - leftAnchor.localPosition.x;
         // The bar is scaled against a 1280-wide reference. For example, an anchor span of 640
         // gives an x scale of 0.5.
-        float xOffset = (anchor_width / ((float)1280));
+        float xScale = anchor_width / 1280f;
 
-        base.transform.localScale = new Vector3(xOffset, 1, 1);
+        base.transform.localScale = new Vector3(xScale, 1, 1);
     }
 
     private void UpdateExperience(object param = null)
@@ -103,10 +103,10 @@ public class ExpController : MonoBehaviour
         isGrowing = false;
     }
 
-    private void ChangeExpPer(int nowExp)
+    private void ChangeExpPer(int percent)
     {
-        TransformUtil.SetScaleX(expTransform, (float)nowExp / (float)100);
-        tip.text = nowExp.ToString() + "%";
+        TransformUtil.SetScaleX(expTransform, (float)percent / 100);
+        tip.text = percent.ToString() + "%";
     }
 
 }
