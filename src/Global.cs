@@ -147,7 +147,7 @@ public class Global
             if (PlayerPrefs.GetInt("isIncidentalMusicOn") == 1) //判断是否开小音乐边上的三角符号消音
             { return; }
             UIOpen.clip = buttonsound;
-            UIOpen.volume = (float)0.5;
+            UIOpen.volume = 0.5f;
             // A spatialBlend of 0 keeps the sound fully 2D, so its volume does not depend on where
             // the camera is.
             UIOpen.spatialBlend = 0;//2D
@@ -168,7 +168,7 @@ public class Global
             if (PlayerPrefs.GetInt("isIncidentalMusicOn") == 1) //判断是否开小音乐边上的三角符号消音
             { return; }
             UIOpen.clip = interfacesound;
-            UIOpen.volume = (float)0.5;
+            UIOpen.volume = 0.5f;
             UIOpen.spatialBlend = 0;
             if (UIOpen.enabled)
                 UIOpen.Play();
@@ -187,7 +187,7 @@ public class Global
                 UIOpen.Stop();
 
             UIOpen.clip = mTabClickSound;
-            UIOpen.volume = (float)0.5;
+            UIOpen.volume = 0.5f;
             UIOpen.spatialBlend = 0;
             if (UIOpen.enabled)
                 UIOpen.Play();
@@ -205,7 +205,7 @@ public class Global
                 UIOpen.Stop();
 
             UIOpen.clip = skillPageSound;
-            UIOpen.volume = (float)0.5;
+            UIOpen.volume = 0.5f;
             UIOpen.spatialBlend = 0;
             if (UIOpen.enabled)
                 UIOpen.Play();
@@ -246,8 +246,7 @@ public class Global
     public static uint getTime()
     {
         float fTime = Time.realtimeSinceStartup * 1000;
-        uint time = (uint)fTime;
-        return time;
+        return (uint)fTime;
     }
 
     /// <summary>
@@ -361,7 +360,7 @@ public class Global
     public static string RemoveNotNumber(string key)
     {
         // Removes every non-digit, e.g. "a1b2" gives "12".
-        return Regex.Replace(key, @"[^\d]*", string.Empty); ;
+        return Regex.Replace(key, @"[^\d]*", string.Empty);
     }
 
     /// <summary>
@@ -434,8 +433,7 @@ public class Global
     public static string[] SplitString(string src,char c)
     {
         // Consecutive separators produce no empty items, e.g. "a,,b" gives {"a","b"}.
-        string[] item = src.Split(new char[] { c }, StringSplitOptions.RemoveEmptyEntries);
-        return item;
+        return src.Split(new char[] { c }, StringSplitOptions.RemoveEmptyEntries);
     }
     /// <summary>
     /// rightPosition 1 is the lowest bit. For example, 6 is "110", so position 1 gives false and
