@@ -344,10 +344,10 @@ public class Global
 
     public static string RemoveLastNum(string key)
     {
-        string flag = RemoveNumber(key);
-        if (flag == string.Empty)
+        string withoutNumber = RemoveNumber(key);
+        if (withoutNumber == string.Empty)
             return string.Empty;
-        string lastchar = flag.Substring(flag.Length - 1);
+        string lastchar = withoutNumber.Substring(withoutNumber.Length - 1);
         int lastindex = key.LastIndexOf(lastchar);
         return key.Substring(0, lastindex + 1);
     }
@@ -498,10 +498,10 @@ public class Global
     /// <summary>
     /// Returns an NGUI color tag for type 1..5. Any other value gives white.
     /// </summary>
-    public static string SetNameColor(int TypeID)
+    public static string SetNameColor(int quality)
     {
         string mString = "[ffffff]";
-        switch (TypeID)
+        switch (quality)
         {
             case 1:
                 mString = "[00b1ff]";
