@@ -194,7 +194,7 @@ public class EquipItem : MonoBehaviour
 		LoadIcon(mTypeId);
 	}
 
-	public void LoadIcon(int iconId)
+	public void LoadIcon(int itemTypeId)
 	{
 		// The slot counts as filled from the moment loading starts, even before the icon arrives.
 		isEmpty = false;
@@ -202,7 +202,7 @@ public class EquipItem : MonoBehaviour
 		if (characterTip != null)
 			characterTip.SetActive(false);
 
-		StartAsyncLoad(iconId);
+		StartAsyncLoad(itemTypeId);
 	}
 	
 	public void HideLoading()
@@ -225,18 +225,17 @@ public class EquipItem : MonoBehaviour
 		}
 	}
 
-	void StartAsyncLoad(int iconID)
+	void StartAsyncLoad(int itemTypeId)
 	{
-		// Despite its name, iconID is the item type id; it is passed to GetDesp.
-		typeId = iconID;
-		EquipUtil.GetDesp(iconID, OnGetDespCallback, null);
+		typeId = itemTypeId;
+		EquipUtil.GetDesp(itemTypeId, OnGetDespCallback, null);
 	}
 	
 	void OnGetDespCallback(InterMsg.InterItemDef itemDef, object param) 
 	{
-		string iconPath = ToolsID2String.tran(itemDef.mIconID);
-		string icon = "data/i/"+iconPath+".png";
-		Global.netload.LoadData(icon, LoadDone, null, true);
+		string iconId = ToolsID2String.tran(itemDef.mIconID);
+		string path = "data/i/"+iconId+".png";
+		Global.netload.LoadData(path, LoadDone, null, true);
 	}
 
 	#endregion
