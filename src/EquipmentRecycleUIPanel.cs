@@ -175,10 +175,10 @@ public class EquipmentRecycleUIPanel : CustomBehavior
             // The "Item" child is what gets stored and wired, and ShowItem reads EquipSpr and
             // EquipmentRecycleButton from that child.
             _packageItemGos.Add(item.transform.FindChild("Item").gameObject);
-            EquipmentRecycleButton images = item.transform.FindChild("Item").GetComponent<EquipmentRecycleButton>();
-            images.onClick = this.OnItemClick;
-            images.onTwoClick = this.OnItemTwoClick;
-            images.msg = "package";
+            EquipmentRecycleButton button = item.transform.FindChild("Item").GetComponent<EquipmentRecycleButton>();
+            button.onClick = this.OnItemClick;
+            button.onTwoClick = this.OnItemTwoClick;
+            button.msg = "package";
         }
         _packageGrid.Reposition();
         for (int i = 0; i < RECYCLE_MAX; i++)
@@ -189,10 +189,10 @@ public class EquipmentRecycleUIPanel : CustomBehavior
             item.transform.localPosition = Vector3.zero;
             item.name = _prefab_item.name + i;
             _recycleItemGos.Add(item.transform.FindChild("Item").gameObject);
-            EquipmentRecycleButton images = item.transform.FindChild("Item").GetComponent<EquipmentRecycleButton>();
-            images.onClick = this.OnItemClick;
-            images.onTwoClick = this.OnItemTwoClick;
-            images.msg = "recycle";
+            EquipmentRecycleButton button = item.transform.FindChild("Item").GetComponent<EquipmentRecycleButton>();
+            button.onClick = this.OnItemClick;
+            button.onTwoClick = this.OnItemTwoClick;
+            button.msg = "recycle";
         }
         _recycleGrid.Reposition();
     }
@@ -805,7 +805,7 @@ public class EquipmentRecycleUIPanel : CustomBehavior
             var binslot = new string(charboolslot);
             // Page 0 is always sent.
             int pagenum = 0;
-            Global.mInterClient.OneKeyDecomposeEquip(pagenum, binslot.ToString());
+            Global.mInterClient.OneKeyDecomposeEquip(pagenum, binslot);
         }
     }
     /// <summary>
