@@ -87,13 +87,13 @@ public class GemToBeSeclect : MonoBehaviour {
         // Null or undecodable data leaves the material unset, so the spinner keeps running.
         byte[] byValue = (byte[])(retValue);
         if (byValue != null) {
-            Texture2D k = Global.byte2texture(byValue);
-            if (k != null) {
-                Material m = new Material(shader);
-                m.mainTexture = k;
-                texture.material = m;
-                k = null;
-                m = null;
+            Texture2D tex = Global.byte2texture(byValue);
+            if (tex != null) {
+                Material mat = new Material(shader);
+                mat.mainTexture = tex;
+                texture.material = mat;
+                tex = null;
+                mat = null;
             }
             byValue = null;
         }
