@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class GemsPopup : MonoBehaviour {
     public XiangQian XiangQianPanel;
-    BSXQHole BSXQGem;
+    BSXQHole targetHole;
 
     /// <summary>
     /// Orders by descending type id, since CompareTo subtracts this id from the other one.
@@ -27,7 +27,7 @@ public class GemsPopup : MonoBehaviour {
     /// build the grid.
     /// </summary>
     public void Init(BSXQHole targetHole, float x, float y, bool flipX, bool flipY) {
-        this.BSXQGem = targetHole;
+        this.targetHole = targetHole;
         this.type = targetHole.type;
 
         gameObject.SetActive(true);
@@ -158,7 +158,7 @@ public class GemsPopup : MonoBehaviour {
 
     public void SelectGem(int GemTypeID) {
         // Picking the gem already in this hole only closes the popup.
-        if (GemTypeID == this.BSXQGem.gemID) {
+        if (GemTypeID == this.targetHole.gemID) {
             ClosePopup();
             return;
         }
@@ -166,7 +166,7 @@ public class GemsPopup : MonoBehaviour {
         // reach here.
         if (GemsTypeAndNum[GemTypeID] > 0) {
             GemsTypeAndNum[GemTypeID] -= 1;
-            XiangQianPanel.SelectGemToHole(BSXQGem.HoleIndex, GemTypeID);
+            XiangQianPanel.SelectGemToHole(targetHole.HoleIndex, GemTypeID);
         }
         ClosePopup();
         // Inlay starts immediately after a gem is chosen.
@@ -188,11 +188,11 @@ public class GemsPopup : MonoBehaviour {
     private void GenerateOneGem(ItemPair itemPair, int i) {
         // Row is index / 4, column index % 4; e.g. index 6 sits at row 1, column 2, offset (220,
         // -110).
-        int iCount = i / 4;
-        int jCount = i - iCount * 4;
+        int row = i / 4;
+        int column = i - row * 4;
         GameObject gem = NGUITools.AddChild(gemParent.gameObject, origin.gameObject);
-        gem.GetComponent<GemToBeSeclect>().Init(this.BSXQGem.HoleIndex, itemPair.typeID, itemPair.num);
-        gem.transform.localPosition = new Vector3(jCount * 110f, -iCount * 110f, 0f);
+        gem.GetComponent<GemToBeSeclect>().Init(this.targetHole.HoleIndex, itemPair.typeID, itemPair.num);
+        gem.transform.localPosition = new Vector3(column * 110f, -row * 110f, 0f);
         gem.SetActive(true);
     }
 
