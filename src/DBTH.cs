@@ -51,20 +51,20 @@ public class DBTH : MonoBehaviour {
 			msg = msg.Split(new char[]{'?'})[0];
 			// Old rows are destroyed before building, so a repeat reply replaces the list.
 			ClearParam();
-			string[] HandBook = msg.Split(new char[]{';'});
-			for(int i=0;i<HandBook.Length;i++)
+			string[] rows = msg.Split(new char[]{';'});
+			for(int i=0;i<rows.Length;i++)
 			{
-				if(!string.IsNullOrEmpty(HandBook[i]))
+				if(!string.IsNullOrEmpty(rows[i]))
 				{
-					GameObject mHandBookObj = GameObject.Instantiate(DragPrefab) as GameObject;
-					mHandBookObj.transform.parent = DragPanel;
-					mHandBookObj.transform.localScale = Vector3.one;
+					GameObject rowObj = GameObject.Instantiate(DragPrefab) as GameObject;
+					rowObj.transform.parent = DragPanel;
+					rowObj.transform.localScale = Vector3.one;
 					// Rows are spaced 130 units apart by source index, so skipped empty entries
 					// leave gaps.
-					mHandBookObj.transform.localPosition = new Vector3(0,i* -130);
-					DBTHObj mHandBook = mHandBookObj.GetComponent<DBTHObj>();
-					AllDrags.Add(mHandBook);
-					mHandBook.SetData(HandBook[i]);
+					rowObj.transform.localPosition = new Vector3(0,i* -130);
+					DBTHObj row = rowObj.GetComponent<DBTHObj>();
+					AllDrags.Add(row);
+					row.SetData(rows[i]);
 				}
 			}
 			if(AllDrags.Count == 0)
