@@ -38,15 +38,14 @@ public class EquipObtainWayPanel : CustomBehavior {
     /// </summary>
     public EquipObtainWayPanel() {
         // 功能名, 对话图标文件名
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
-        dictionary.Add("装备获取", "100");
-        dictionary.Add("元神", "200");
-        dictionary.Add("勋章", "300");
-        dictionary.Add("锻造", "400");
-        dictionary.Add("坐骑", "500");
-        dictionary.Add("翅膀", "600");
-        dictionary.Add("神器", "700");
-        iconTalkDictionary = dictionary;
+        iconTalkDictionary = new Dictionary<string, string>();
+        iconTalkDictionary.Add("装备获取", "100");
+        iconTalkDictionary.Add("元神", "200");
+        iconTalkDictionary.Add("勋章", "300");
+        iconTalkDictionary.Add("锻造", "400");
+        iconTalkDictionary.Add("坐骑", "500");
+        iconTalkDictionary.Add("翅膀", "600");
+        iconTalkDictionary.Add("神器", "700");
 
         modelDictionary = new Dictionary<string, int>();
         // Model 1 shows the item chain and hides the star grid. Model 2 hides the item chain and
