@@ -45,14 +45,12 @@ public class CommonTexture : MonoBehaviour {
 
 	private Texture LoadTex()
 	{
-		Texture tex = Global.TextAssetToTexture(path +"/"+ name);
-		return tex;
+		return Global.TextAssetToTexture(path +"/"+ name);
 	}
 	
 	private Texture LoadTexAlpha()
 	{
-		Texture tex = Global.TextAssetToTexture(path +"/"+ name +"_Alpha");
-		return tex;
+		return Global.TextAssetToTexture(path +"/"+ name +"_Alpha");
 	}
 	
 	/// <summary>
