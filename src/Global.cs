@@ -269,11 +269,9 @@ public class Global
     /// </summary>
     public static Vector2 ScreenToPiex(float x, float y)
     {
-        Vector2 pos;
         float l_invGameScale = 1.0f / GameMsgReceive.GameScale;
         Vector3 Temp = Camera.main.ScreenToWorldPoint(new Vector3(x, y, 0));
-        pos = new Vector2(Temp.x * l_invGameScale, Temp.y * l_invGameScale);
-        return pos;
+        return new Vector2(Temp.x * l_invGameScale, Temp.y * l_invGameScale);
     }
 
     /// <summary>
@@ -282,13 +280,11 @@ public class Global
     /// </summary>
     public static Vector2 ScreenToLogic(float x, float y)
     {
-        Vector2 pos;
         float l_invGameScale = 1.0f / GameMsgReceive.GameScale;
         Vector3 Temp = Camera.main.ScreenToWorldPoint(new Vector3(x, y, 0));
 
         Vector2 tpos = new Vector2(Temp.x * l_invGameScale, Temp.y * l_invGameScale);
-        pos = new Vector2(tpos.x / 48, tpos.y / 32);
-        return pos;
+        return new Vector2(tpos.x / 48, tpos.y / 32);
     }
     //控制key值转化为显示列表
     public static List<int> ControlList(string control)
