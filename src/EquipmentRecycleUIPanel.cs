@@ -606,24 +606,24 @@ public class EquipmentRecycleUIPanel : CustomBehavior
         LoadParam para = (LoadParam)param;
         if (data != null)
         {
-            Texture2D tu = Global.byte2texture(data);
-            if (tu != null)
+            Texture2D tex = Global.byte2texture(data);
+            if (tex != null)
             {
                 // Materials are cached per icon ID, so a repeated icon reuses the first material
                 // and the newly decoded texture is destroyed.
                 if (ItemMat.ContainsKey(para.IconID))
                 {
                     para.ItemTex.material = ItemMat[para.IconID];
-                    Destroy(tu);
+                    Destroy(tex);
                 }
                 else
                 {
                     Material mat = new Material(Item_Shader);
-                    mat.mainTexture = tu;
+                    mat.mainTexture = tex;
                     para.ItemTex.material = mat;
                     ItemMat[para.IconID] = mat;
                 }
-                tu = null;
+                tex = null;
             }
             data = null;
         }
