@@ -147,7 +147,7 @@ public class Global
             if (PlayerPrefs.GetInt("isIncidentalMusicOn") == 1) //判断是否开小音乐边上的三角符号消音
             { return; }
             UIOpen.clip = buttonsound;
-            UIOpen.volume = (float)0.5;
+            UIOpen.volume = 0.5f;
             // A spatialBlend of 0 keeps the sound fully 2D, so its volume does not depend on where
             // the camera is.
             UIOpen.spatialBlend = 0;//2D
@@ -168,7 +168,7 @@ public class Global
             if (PlayerPrefs.GetInt("isIncidentalMusicOn") == 1) //判断是否开小音乐边上的三角符号消音
             { return; }
             UIOpen.clip = interfacesound;
-            UIOpen.volume = (float)0.5;
+            UIOpen.volume = 0.5f;
             UIOpen.spatialBlend = 0;
             if (UIOpen.enabled)
                 UIOpen.Play();
@@ -187,7 +187,7 @@ public class Global
                 UIOpen.Stop();
 
             UIOpen.clip = mTabClickSound;
-            UIOpen.volume = (float)0.5;
+            UIOpen.volume = 0.5f;
             UIOpen.spatialBlend = 0;
             if (UIOpen.enabled)
                 UIOpen.Play();
@@ -205,7 +205,7 @@ public class Global
                 UIOpen.Stop();
 
             UIOpen.clip = skillPageSound;
-            UIOpen.volume = (float)0.5;
+            UIOpen.volume = 0.5f;
             UIOpen.spatialBlend = 0;
             if (UIOpen.enabled)
                 UIOpen.Play();
@@ -246,8 +246,7 @@ public class Global
     public static uint getTime()
     {
         float fTime = Time.realtimeSinceStartup * 1000;
-        uint time = (uint)fTime;
-        return time;
+        return (uint)fTime;
     }
 
     /// <summary>
@@ -270,11 +269,9 @@ public class Global
     /// </summary>
     public static Vector2 ScreenToPiex(float x, float y)
     {
-        Vector2 pos;
         float l_invGameScale = 1.0f / GameMsgReceive.GameScale;
         Vector3 Temp = Camera.main.ScreenToWorldPoint(new Vector3(x, y, 0));
-        pos = new Vector2(Temp.x * l_invGameScale, Temp.y * l_invGameScale);
-        return pos;
+        return new Vector2(Temp.x * l_invGameScale, Temp.y * l_invGameScale);
     }
 
     /// <summary>
@@ -283,13 +280,11 @@ public class Global
     /// </summary>
     public static Vector2 ScreenToLogic(float x, float y)
     {
-        Vector2 pos;
         float l_invGameScale = 1.0f / GameMsgReceive.GameScale;
         Vector3 Temp = Camera.main.ScreenToWorldPoint(new Vector3(x, y, 0));
 
         Vector2 tpos = new Vector2(Temp.x * l_invGameScale, Temp.y * l_invGameScale);
-        pos = new Vector2(tpos.x / 48, tpos.y / 32);
-        return pos;
+        return new Vector2(tpos.x / 48, tpos.y / 32);
     }
     //控制key值转化为显示列表
     public static List<int> ControlList(string control)
@@ -333,7 +328,7 @@ public class Global
     //登录界面快速提示信息
     public static void Alert(string msg)
     {
-        ZalvaNo.MsgDispatch.SendMsg(32834, msg);
+        ZalvaNo.MsgDispatch.SendMsg(LocalMsgType.ADDTASKTIPS, msg);
     }
 
     public static void OpenAFMenuWindow(string windowName)
@@ -345,10 +340,10 @@ public class Global
 
     public static string RemoveLastNum(string key)
     {
-        string flag = RemoveNumber(key);
-        if (flag == string.Empty)
+        string withoutNumber = RemoveNumber(key);
+        if (withoutNumber == string.Empty)
             return string.Empty;
-        string lastchar = flag.Substring(flag.Length - 1);
+        string lastchar = withoutNumber.Substring(withoutNumber.Length - 1);
         int lastindex = key.LastIndexOf(lastchar);
         return key.Substring(0, lastindex + 1);
     }
@@ -361,7 +356,7 @@ public class Global
     public static string RemoveNotNumber(string key)
     {
         // Removes every non-digit, e.g. "a1b2" gives "12".
-        return Regex.Replace(key, @"[^\d]*", string.Empty); ;
+        return Regex.Replace(key, @"[^\d]*", string.Empty);
     }
 
     /// <summary>
@@ -434,8 +429,7 @@ public class Global
     public static string[] SplitString(string src,char c)
     {
         // Consecutive separators produce no empty items, e.g. "a,,b" gives {"a","b"}.
-        string[] item = src.Split(new char[] { c }, StringSplitOptions.RemoveEmptyEntries);
-        return item;
+        return src.Split(new char[] { c }, StringSplitOptions.RemoveEmptyEntries);
     }
     /// <summary>
     /// rightPosition 1 is the lowest bit. For example, 6 is "110", so position 1 gives false and
@@ -500,10 +494,10 @@ public class Global
     /// <summary>
     /// Returns an NGUI color tag for type 1..5. Any other value gives white.
     /// </summary>
-    public static string SetNameColor(int TypeID)
+    public static string SetNameColor(int quality)
     {
         string mString = "[ffffff]";
-        switch (TypeID)
+        switch (quality)
         {
             case 1:
                 mString = "[00b1ff]";
