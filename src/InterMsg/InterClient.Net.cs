@@ -262,11 +262,11 @@ namespace InterMsg
         void netNotifyWarInfo(ByteArray msg) { mWarState = msg.readInt(); dispatchMsg(16211, mWarState); }
 
         // The chat replies: the player's own text as the server accepted it.
-        void netResNormalChat(ByteArray msg) { dispatchMsg(12609, readString(msg)); }
-        void netResGroupChat(ByteArray msg) { dispatchMsg(12593, readString(msg)); }
-        void netResGuildChat(ByteArray msg) { dispatchMsg(12577, readString(msg)); }
-        void netResWorldChat(ByteArray msg) { dispatchMsg(12641, readString(msg)); }
-        void netResHornChat(ByteArray msg) { dispatchMsg(12625, readString(msg)); }
+        void netResNormalChat(ByteArray msg) { dispatchMsg((int)FIT.GUI.eFAEvents.FAE_MsgGotNormalChat, readString(msg)); }
+        void netResGroupChat(ByteArray msg) { dispatchMsg((int)FIT.GUI.eFAEvents.FAE_MsgGotGroupChat, readString(msg)); }
+        void netResGuildChat(ByteArray msg) { dispatchMsg((int)FIT.GUI.eFAEvents.FAE_MsgGotGuildChat, readString(msg)); }
+        void netResWorldChat(ByteArray msg) { dispatchMsg((int)FIT.GUI.eFAEvents.FAE_MsgGotWorldChat, readString(msg)); }
+        void netResHornChat(ByteArray msg) { dispatchMsg((int)FIT.GUI.eFAEvents.FAE_MsgGotHornChat, readString(msg)); }
 
         /// <summary>12561: target name, then the text.</summary>
         void netResPrivateChat(ByteArray msg)
@@ -274,7 +274,7 @@ namespace InterMsg
             Dictionary<object, object> p = new Dictionary<object, object>();
             p.Add("targetname", readString(msg));
             p.Add("msg", readString(msg));
-            dispatchMsg(12561, p);
+            dispatchMsg((int)FIT.GUI.eFAEvents.FAE_MsgGotPrivateChat, p);
         }
 
         /// <summary>16304: the VIP reward flags that have been drawn.</summary>
@@ -282,7 +282,7 @@ namespace InterMsg
         {
             Dictionary<object, object> p = new Dictionary<object, object>();
             p.Add("draw", msg.readInt());
-            dispatchMsg(16304, p);
+            dispatchMsg((int)MSGINTERGER.VIP_REFRESH, p);
         }
 
         // Messages nothing in the game reads: handed on undecoded under their id.
@@ -367,8 +367,8 @@ namespace InterMsg
         void netNotifyAchieveDone(ByteArray msg) { dispatchMsg(16256, msg); }
         void netNotifyFreeDirectFly(ByteArray msg) { dispatchMsg(16257, msg); }
         void netNotifyGotoEnd(ByteArray msg) { dispatchMsg(16258, msg); }
-        void netNotifyVipInfo(ByteArray msg) { dispatchMsg(16263, msg); }
-        void netNotifyIfVip(ByteArray msg) { dispatchMsg(16266, msg); }
+        void netNotifyVipInfo(ByteArray msg) { dispatchMsg((int)MSGINTERGER.RECEIVE_VIP_INFO, msg); }
+        void netNotifyIfVip(ByteArray msg) { dispatchMsg((int)MSGINTERGER.PRIVILEGE_REFRESH, msg); }
         void netNotifyHaveNoVipProps(ByteArray msg) { dispatchMsg(16268, msg); }
         void netNotifyTreasuresList(ByteArray msg) { dispatchMsg(13424, msg); }
         void netNotifyItemStrongInfo(ByteArray msg) { dispatchMsg(16276, msg); }
