@@ -58,7 +58,7 @@ public class GameHost
             hud.name = path.Substring(path.LastIndexOf('/') + 1);
             hud.transform.parent = h.UI.transform;
         }
-        ZalvaNo.MsgDispatch.AddListener(32834, msg => Console.WriteLine("alert: " + msg));
+        ZalvaNo.MsgDispatch.AddListener(LocalMsgType.ADDTASKTIPS, msg => Console.WriteLine("alert: " + msg));
         return h;
     }
 

@@ -78,11 +78,11 @@ public class EquipObtainWayPanel : CustomBehavior {
     }
 
     private void OnEnable() {
-        MsgDispatch.AddListener(13314, OnNpcTalkWindow);
+        MsgDispatch.AddListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
     }
 
     private void OnDisable() {
-        MsgDispatch.RemoveListener(13314, OnNpcTalkWindow);
+        MsgDispatch.RemoveListener((int)MsgID.NPCTALK, OnNpcTalkWindow);
     }
 
     private void OnDestroy() {

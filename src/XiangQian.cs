@@ -23,14 +23,14 @@ public class XiangQian : CustomBehavior
     {
         MsgDispatch.AddListener(16403, OnChange);
         MsgDispatch.AddListener(16404, OnChange);
-        MsgDispatch.AddListener(16134, OnChange);
+        MsgDispatch.AddListener((int)MsgID.ITEM_CHANGE, OnChange);
     }
 
     void OnDestroy()
     {
         MsgDispatch.RemoveListener(16403, OnChange);
         MsgDispatch.RemoveListener(16404, OnChange);
-        MsgDispatch.RemoveListener(16134, OnChange);
+        MsgDispatch.RemoveListener((int)MsgID.ITEM_CHANGE, OnChange);
     }
 
     void Start()
